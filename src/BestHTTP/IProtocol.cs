@@ -1,0 +1,12 @@
+namespace BestHTTP
+{
+    /// <summary>
+    /// Implementers supply HandleEvents and a read-only IsClosed property.
+    /// </summary>
+    public interface IProtocol
+    {
+        void HandleEvents();
+
+        bool IsClosed { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+/// <summary>
+/// levelDataList is a reference and stays shared when this struct is copied.
+/// </summary>
+public struct CardPlayData{
+	public CardGenericData genericData;
+	public List<CardLevelData> levelDataList;
+	public CardPrefab cardPrefab;
+}

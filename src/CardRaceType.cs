@@ -1,0 +1,11 @@
+/// <summary>
+/// Unknown is -1; All is 4 and follows the three races.
+/// </summary>
+public enum CardRaceType
+{
+	Unknown = -1,
+	Science = 1,
+	Fear = 2,
+	Nature = 3,
+	All = 4
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class OnlineParm
+{
+    public bool showRank;
+    public bool showWinBGM;
+
+    public int oneceFaild;
+    public int increaseFalid;
+
+}

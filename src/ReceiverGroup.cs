@@ -1,0 +1,9 @@
+/// <summary>
+/// Byte-backed; Others is 0, All 1, MasterClient 2.
+/// </summary>
+public enum ReceiverGroup : byte
+{
+    Others,
+    All,
+    MasterClient
+}

@@ -1,0 +1,75 @@
+using UnityEngine;
+
+/// <summary>
+/// State for units that must play a setup animation before attacking; progress is tracked in
+/// element.setUpstatus.
+/// </summary>
+public class SetUpStatus : AIStatus<Element>
+{
+    public static SetUpStatus instance;
+
+    public static SetUpStatus Instance()
+    {
+        if (instance == null)
+        {
+            instance = new SetUpStatus();
+        }
+        return instance;
+    }
+
+    public override void Enter(Element element)
+    {
+        if (element.spriteAnimator != null)
+        {
+
+            // First entry starts the animation and marks SetUping; setUpFinish from the animation
+            // event later moves it to SetUpFinish.
+            if (element.setUpstatus == Element.SetUpStatus.UnSetUp )
+            {
+                element.spriteAnimator.SetBool("setUp", true);
+				element.spriteAnimator.SetBool("aidl", false);
+				element.spriteAnimator.SetBool("move", false);
+				element.setUpstatus=Element.SetUpStatus.SetUping;
+            }
+            // Only a finished, attack-enabled unit goes on to attack; a SetUping unit stays here
+            // until re-entered.
+            if (element.setUpstatus == Element.SetUpStatus.SetUpFinish && element.canAttack)
+            {
+                element.getAIMachinel().changeState(AttackStatus.Instance());
+				element.spriteAnimator.SetBool("setUp", false);
+                
+            }
+            if (element.shadowAnimator != null)
+            {
+                // The unit status was already set to SetUping above, so this check no longer
+                // matches on the same call and the shadow setUp flag stays unset on first entry.
+                if (element.setUpstatus == Element.SetUpStatus.UnSetUp)
+                {
+                    element.shadowAnimator.SetBool("setUp",true);
+					element.shadowAnimator.SetBool("aidl", false);
+					element.shadowAnimator.SetBool("move", false);
+                }
+                if (element.setUpstatus == Element.SetUpStatus.SetUpFinish && element.canAttack)
+                {
+					element.shadowAnimator.SetBool("setUp", false);
+
+                }
+            }
+            // Status 3 is set on every entry with a sprite animator, whichever branch ran.
+            element.currentStatus = 3f;
+      
+
+        }
+    }
+
+    public override void Exit(Element element)
+    {
+        
+    }
+
+
+    public override void Execute(Element element)
+    {
+        
+    }
+}
