@@ -332,6 +332,7 @@ namespace StandIn
                 Time.s_InFixed = true;
                 foreach (MonoBehaviour mb in ActiveBehaviours())
                     if (mb.m_Started && mb.isActiveAndEnabled) Messages.SendIfPresent(mb, "FixedUpdate");
+                Physics.StepTriggers();
                 Time.s_InFixed = false;
             }
             if (steps > 10) s_FixedAccumulator = 0;
