@@ -54,7 +54,7 @@ namespace BrareRa
         #endregion
 
         #region 加解密
-        public static string Encrypt(string plainText, int dataMode)
+        public static string Encrypt(string plainText, int dataMode = (int)DataMode.PLAIN)
         {
             // PLAIN is only Base64 over UTF-8 bytes, not encryption; unknown modes yield an empty
             // string.

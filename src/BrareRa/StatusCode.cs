@@ -1,0 +1,98 @@
+namespace BrareRa
+{
+    /// <summary>
+    /// The result codes of the game server, and the client's own (connection, parsing, local
+    /// checks). The numbers the code compares literally are kept: 101, 112, 201, 301, 401/402,
+    /// 500, 504/505, 506/507, 508/509, 701/702, 900/901, 903/904/907, 909, 910, 911.
+    /// </summary>
+    public enum StatusCode
+    {
+        // Account
+        OK_NOT_NAME = 101,
+        SIGNUP_USERNAME_EXIST = 102,
+        SIGNUP_PASSWORD_DIFFER = 103,
+        SENSITIVE_FAILE = 104,
+        BIND_ACCOUNT_ALREADY_BIDN = 110,
+        BIND_ACCOUNT_USERNAME_EXIST = 111,
+        BIND_ACCOUNT_SUCCESS = 112,
+        BIND_ACCOUNT_USERNAME_ILLEGAL = 113,
+        BIND_ACCOUNT_PHONE_EXIST = 114,
+        CHANGE_PASSWORD_FAILD_SMS_CODE_ERROR = 115,
+
+        // Login
+        OK_BEGIN = 201,
+        LOGIN_USERNAME_NOT_EXIST = 202,
+        LOGIN_PASSWORD_ERROR = 203,
+        LOGIN_USERNAME_EMPTY = 204,
+        LOGIN_PASSWORD_EMPTY = 205,
+        LOGIN_FAILD_INACTIVE = 206,
+
+        // Nickname, explore
+        NICKNAME_SUCCESS = 301,
+        RELOAD_GALAXY_DATA_SUCCESS = 301,
+        NICKNAME_ILLEGAL = 401,
+        NICKNAME_EXIST = 402,
+
+        // Queries
+        QUERY_SUCCESS = 500,
+        OK_LOAD = 500,
+        GETPLAYERSTATE_SUCCESS = 500,
+        OPEN_TREASURE_SUCCESS = 500,
+        ACHIEVEMENTITEMCOMPLATE_SUCCESS = 500,
+        QUERY_FAILED = 501,
+        POST_ANNOUNCEMENT_SUCCESS = 504,
+        QUERY_FRIEND_SUCCESS = 508,
+        QUERY_LADDER_SUCCESS = 510,
+        PHONE_IS_BINDING = 511,
+        PHONE_UNBINDING = 512,
+        ARCHIVE_GUIDE_A_STEP_SUCCESS = 513,
+        POST_CHEATER_DETECTED_SUCCESS = 514,
+
+        // Cards
+        UPGRADE_CARD_SUCCESS = 600,
+        UPGRADE_CARD_FAILED_CARD_NOT_EXIST = 601,
+        UPGRADE_CARD_FAILED_MAX_LV = 602,
+        UPGRADE_CARD_FAILED_NOT_ENOUGH_COIN = 603,
+        UPGRADE_CARD_FAILED_NOT_ENOUGH_CARD = 604,
+
+        // Purchases
+        PURCHASE_SUCCESS = 700,
+        PURCHASE_FAILED_NOT_ENOUGH_COIN = 701,
+        PURCHASE_FAILED_NOT_ENOUGH_DIAMOND = 702,
+        BUY_CARD_UNSUCCESS = 702,
+        PURCHASE_FAILED_UNKNOWN = 703,
+        BUY_TREASURE_SUCCESS = 704,
+        BUY_COIN_SUCCESS = 705,
+        BUY_CARD_SUCCESS = 706,
+        SUCCEEDED = 707,
+        ERR_VERIFY_FAILED_INVALID_CARDS = 708,
+
+        // SMS
+        SMS_GET_ERROR = 801,
+        SMS_POST_ERROR = 802,
+
+        // Energy, formats, session, server
+        CONSUME_ENERGY_SUCCESS = 900,
+        SIGNUP_PASSWORD_ERROR = 903,
+        SIGNUP_USERNAME_ERROR = 904,
+        MD5_INVALID = 905,
+        EMAIL_FORMAT_ERROR = 906,
+        NICKNAME_FORMAT_ERROR = 907,
+        PARAMETER_ERROR = 908,
+        LOGIN_INVALID = 909,
+        SERVER_CLOSED = 910,
+        PHONE_FORMAT_ERROR = 911,
+        UNKNOWN = 999,
+
+        // Client only
+        CONNECT_ERROR = 1001,
+        PARSE_ERROR = 1002,
+
+        // Local checks, reported through the same texts as the server's codes.
+        WARNINNG_USERNAME_EMPTY = LOGIN_USERNAME_EMPTY,
+        WARNINNG_PASSWORD_EMPTY = LOGIN_PASSWORD_EMPTY,
+        WARNINNG_INVALID_USERNAME = SIGNUP_USERNAME_ERROR,
+        WARNINNG_INVALID_PASSWORD = SIGNUP_PASSWORD_ERROR,
+        WARNINNG_NEED_SAME_PASSWORD = SIGNUP_PASSWORD_DIFFER,
+    }
+}
