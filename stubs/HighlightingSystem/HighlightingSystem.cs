@@ -1,0 +1,28 @@
+// Stand-in for the Highlighting System asset: the camera's HighlightingRenderer with its blur
+// settings, and a Highlighter per object that keeps the colour it is told to glow with. Nothing
+// is drawn.
+using UnityEngine;
+
+namespace HighlightingSystem
+{
+    public class HighlightingRenderer : MonoBehaviour
+    {
+        public int downsampleFactor = 4;
+        public float blurMinSpread = 0.65f;
+        public float blurSpread = 0.25f;
+        public float blurIntensity = 0.3f;
+    }
+
+    public class Highlighter : MonoBehaviour
+    {
+        bool m_Constant;
+        Color m_ConstantColor;
+
+        /// <summary>Turns the constant highlight on in the given colour, fading in over time seconds.</summary>
+        public void ConstantOn(Color color, float time)
+        {
+            m_Constant = true;
+            m_ConstantColor = color;
+        }
+    }
+}
