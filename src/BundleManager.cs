@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using BrareRa;
 
 public class BundleManager : ManagerBase<BundleManager>
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace BrareRa
 {
-    public class Utils
+    public partial class Utils
     {
         /// <summary>
         /// Never read in the shown code; GenFullUrl picks the address type itself.
