@@ -469,7 +469,7 @@ public class CardListUI
         // Player1 owns the team-1 tiles, and team-2 tiles are marked red as enemy tiles. Any other
         // team owns the team-2 tiles, and every other tile, including ones with no spawn, is
         // marked enemy.
-        if (selfPlayer.teamType == Game_Common.TeamType.Player1)
+        if (selfPlayer.teamType == TeamType.Player1)
         {
             for (int i = 0; i < mapManager.nodeWidth; i++)
             {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using AssemblyCSharp;
 /// <summary>
 /// levelDataList is a reference and stays shared when this struct is copied.
 /// </summary>

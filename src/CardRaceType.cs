@@ -1,5 +1,5 @@
 /// <summary>
-/// Unknown is -1; All is 4 and follows the three races.
+/// Unknown is -1; All is 4 and follows the three races; Market comes last.
 /// </summary>
 public enum CardRaceType
 {
@@ -7,5 +7,6 @@ public enum CardRaceType
 	Science = 1,
 	Fear = 2,
 	Nature = 3,
-	All = 4
+	All = 4,
+	Market = 5
 }

@@ -1,4 +1,3 @@
-using QpProto;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using BrareRa;
-using CommonStruct;
 
 /// <summary>
 /// Add-friend-by-nickname window; the nickname goes through local checks before any server query.

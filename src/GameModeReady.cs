@@ -3,8 +3,6 @@ using DG.Tweening;
 using DG.Tweening.Core;
 using UnityEngine.UI;
 using BrareRa;
-using MDDataPool;
-using MDUIEvent;
 
 /// <summary>
 /// Mode-select window with three mode buttons. Locked modes play a pulse animation instead of

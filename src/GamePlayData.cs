@@ -4,6 +4,7 @@ using UnityEngine;
 using LitJson;
 using Mono.Data.Sqlite;
 using System.IO;
+using AssemblyCSharp;
 
 public class GamePlayData
 {

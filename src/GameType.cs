@@ -9,5 +9,6 @@ public enum GameType
     Wheel,
     MapRandom,
     GuideExplore,
-    Size
+    Size,
+    DoubleLadder
 }

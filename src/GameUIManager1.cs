@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using com.talretia.data;
 using Pathfinding;
 using UnityEngine.UI;
-using CoC.Net;
 using System;
 
 public class GameUIManager1

@@ -103,7 +103,7 @@ public class GradeCard : BaseCard
             gradeImage.sprite = UIResourceManager.GetInstance().GetPlayerGrdLvSpriteByGrdLv(gradeLv);
         }
 
-        if (data.result == SettlementResult.win)//胜利
+        if (data.result == GameResult.Win)//胜利
         {
             addnumberText.text = "+1";
         }

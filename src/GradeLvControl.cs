@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using BrareRa;
-using MDDataPool;
-using MDUIEvent;
 
 /// <summary>
 /// Career grade window. Shows the description of the current grade and the player's career wins

@@ -1,7 +1,5 @@
 using UnityEngine;
 using BrareRa;
-using MDDataPool;
-using MDUIEvent;
 
 /// <summary>
 /// Paged rules help. There are six pages, and each page shows the rules for one game type.

@@ -60,7 +60,7 @@ public class HomePhotonViewObserver : Photon.MonoBehaviour
         if (health != preHealth)
         {
             elementScript.changeBlood();
-            GALRARIX.GAME.Manager.getInstance().uiManager.changeBaseHealth(elementScript);
+            Manager.getInstance().uiManager.changeBaseHealth(elementScript);
         }
         preHealth = health;
     }
@@ -108,7 +108,7 @@ public class HomePhotonViewObserver : Photon.MonoBehaviour
                 elementScript.healthMax = GamePlayData.GetInstance().getPlayerLvInfo(JalnoBexManager.defaultManager.enemyPlayerMatch.playerLevel).base_hp;
                 // Dictionary.Add throws if the same player id is registered twice, e.g. when the
                 // object is instantiated again.
-                GALRARIX.GAME.Manager.getInstance().gameManager.homeManager.homeIdDic.Add(GALRARIX.GAME.Manager.getInstance().playerManager.getEnemyPlayer().playerId, home);
+                Manager.getInstance().gameManager.homeManager.homeIdDic.Add(Manager.getInstance().playerManager.getEnemyPlayer().playerId, home);
                 elementScript.self = home;
             }
         }
@@ -128,7 +128,7 @@ public class HomePhotonViewObserver : Photon.MonoBehaviour
             {
                 healthMax = GamePlayData.GetInstance().getPlayerLvInfo(GamePlayData.GetInstance().GetPlayerLevel()).base_hp;
                 elementScript.healthMax = GamePlayData.GetInstance().getPlayerLvInfo(GamePlayData.GetInstance().GetPlayerLevel()).base_hp;
-                GALRARIX.GAME.Manager.getInstance().gameManager.homeManager.homeIdDic.Add(GALRARIX.GAME.Manager.getInstance().playerManager.getSelfPlayer().playerId, home);
+                Manager.getInstance().gameManager.homeManager.homeIdDic.Add(Manager.getInstance().playerManager.getSelfPlayer().playerId, home);
                 elementScript.self = home;
             }
         }
@@ -145,11 +145,11 @@ public class HomePhotonViewObserver : Photon.MonoBehaviour
         // homeDic groups bases by team; the list is created on first use for that team.
         if (!PhotonNetwork.isMasterClient)
         {
-            if (!GALRARIX.GAME.Manager.getInstance().gameManager.homeManager.homeDic.ContainsKey(home.teamType))
+            if (!Manager.getInstance().gameManager.homeManager.homeDic.ContainsKey(home.teamType))
             {
-                GALRARIX.GAME.Manager.getInstance().gameManager.homeManager.homeDic.Add(home.teamType, new List<Home>());
+                Manager.getInstance().gameManager.homeManager.homeDic.Add(home.teamType, new List<Home>());
             }
-            GALRARIX.GAME.Manager.getInstance().gameManager.homeManager.homeDic[home.teamType].Add(home);
+            Manager.getInstance().gameManager.homeManager.homeDic[home.teamType].Add(home);
         }
         gameObject.SetActive(true);
     }

@@ -436,7 +436,7 @@ public class JalnoBexManager
         // levels come from saved card data.
         if (defaultManager.isAI)
         {
-            foreach (KeyValuePair<int, CardBase> kev in GALRARIX.GAME.Manager.getInstance().playerManager.getEnemyPlayer().buildingCardList)
+            foreach (KeyValuePair<int, CardBase> kev in Manager.getInstance().playerManager.getEnemyPlayer().buildingCardList)
             {
                 buildIngCardDic.Add(kev.Key, kev.Value.level);
             }
@@ -444,7 +444,7 @@ public class JalnoBexManager
         }
         else {
 
-            foreach (KeyValuePair<int, CardBase> kev in GALRARIX.GAME.Manager.getInstance().playerManager.getSelfPlayer().buildingCardList)
+            foreach (KeyValuePair<int, CardBase> kev in Manager.getInstance().playerManager.getSelfPlayer().buildingCardList)
             {
                 buildIngCardDic.Add(kev.Key, GamePlayData.GetInstance().GetPlayerCardLevel(kev.Key));
             }
@@ -489,7 +489,7 @@ public class JalnoBexManager
     {
         byte eventCode = EventCode.GAMERESULT;  //输赢
         // A win with fewer than 4 career wins also updates guide data on the server.
-        if (winerId == GALRARIX.GAME.Manager.getInstance().playerManager.getSelfPlayer().playerId && GamePlayData.GetInstance().GetPlayerCareerWin() < 4)
+        if (winerId == Manager.getInstance().playerManager.getSelfPlayer().playerId && GamePlayData.GetInstance().GetPlayerCareerWin() < 4)
         {
             BrareRa.HttpHelper.UpdateGuideData(null);
         }

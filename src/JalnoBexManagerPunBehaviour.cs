@@ -1158,7 +1158,7 @@ public class JalnoBexManagerPunBehaviour : PunBehaviour {
 				if(string.IsNullOrEmpty(str))
 				{
 					
-						if(GamePlayData.GetInstance().GameSettlementData.result==MatchResult.Winner)
+						if(GamePlayData.GetInstance().GameSettlementData.result==GameResult.Win)
 						{
 								GamePlayData.GetInstance().SetPlayerGalaxyStarComplete(JalnoBexManager.defaultManager.explorStarID);
 										

@@ -5,8 +5,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using BrareRa;
-using MDDataPool;
-using MDUIEvent;
 	
 /// <summary>
 /// Login screen that lists saved accounts. The last option in the dropdown always opens the manual

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using BrareRa;
-using GameCore;
 using AssemblyCSharp;
 
 public class LoginManager {
@@ -70,7 +69,7 @@ public class LoginManager {
 
 	public void Login4Tourist(ResponseCallback callback)
 	{
-		string uuid = GameCore.DeviceID.Get ();
+		string uuid = DeviceID.Get ();
 
 		HttpHelper.Login4Tourist (
 			new Hashtable () {

@@ -3,10 +3,10 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using GalaxyExplore;
 using System.Collections.Generic;
 using System;
 using System.Globalization;
+using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.Chat;
 
 /// <summary>

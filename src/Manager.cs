@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using CallaTo;
+using KeepForgotten;
 using ThinksquirrelSoftware.Utilities;
 using Pathfinding;
 using ExitGames.Client.Photon;

@@ -403,7 +403,7 @@ public class NoviceGuide : MonoBehaviour
     /// <summary>
     /// 创建新手引导图片
     /// </summary>
-    public void CreateGuidePanel(Transform tf, Transform oldPar, GameObject target, GameObject is3D, bool isSmall, bool isNeedTipsImage = true, bool isNeedTipImageAnimation = false)
+    public void CreateGuidePanel(Transform tf, Transform oldPar, GameObject target, GameObject is3D = null, bool isSmall = false, bool isNeedTipsImage = true, bool isNeedTipImageAnimation = false)
     {
         if (noviceGuidePanel == null)
         {

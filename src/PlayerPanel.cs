@@ -1,5 +1,4 @@
 using System.Text.RegularExpressions;
-using QpProto;
 using UnityEngine;
 using UnityEngine.UI;
 

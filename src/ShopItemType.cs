@@ -7,5 +7,6 @@ public enum ShopItemType{
 	Diamond ,
 	Supply ,
 	Card,
-	Unknown
+	Unknown,
+	None
 }

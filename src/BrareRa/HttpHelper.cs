@@ -8,7 +8,6 @@ using SA.iOS.Events;
 using SA.iOS.StoreKit;
 using SA.Nendo.iOS;
 using LitJson;
-using MD.Utils;
 
 namespace BrareRa
 {
@@ -162,7 +161,7 @@ namespace BrareRa
 
         #region HeaderData
 
-        private static void SendRequsetGET(ResponseCallback callback, string url, Hashtable data, bool shield = true, bool needEndTips = false)
+        private static void SendRequsetGET(ResponseCallback callback, string url, Hashtable data = null, bool shield = true, bool needEndTips = false)
         {
             Debug.Log(url);
             #region 发送请求前触发遮罩
