@@ -1,0 +1,92 @@
+// The servers' stand-in: the players, kept in memory while the server runs, with what a new
+// player starts with (level 1, coins, diamonds, a chest of each kind, the grade-1 cards of every
+// race and three decks per race built from them, the novice guide at its first step, full energy
+// and three explore missions).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace GameServer
+{
+    public sealed class Player
+    {
+        public int Id;
+        public string Username, Password, Uuid;
+        public bool IsGuest;
+        public string Nickname = "";
+        public string Token;
+        public int Level = 1, Exp, Coin = 1000, Diamond = 100;
+        public int Ladder = 1, LadderExp, LadderTopRank, LadderRecord, CareerWin, CareerTotal;
+        public string Email = "", Phone = "";
+        public int Gdi = 1, Grade = 1, GuideStep;
+        public int Energy = 5;
+        public Dictionary<int, int> Treasures = new Dictionary<int, int> { { 1, 1 }, { 2, 1 }, { 3, 0 }, { 4, 0 } };
+        /// <summary>Owned cards: id → (count, level, bought early).</summary>
+        public Dictionary<int, (int num, int level, int bought)> Cards = new Dictionary<int, (int, int, int)>();
+        /// <summary>deck_&lt;race&gt;_&lt;1..3&gt; → "[ids]".</summary>
+        public Dictionary<string, string> Decks = new Dictionary<string, string>();
+        public int[] DefaultDeck = new int[3];
+        public HashSet<int> Friends = new HashSet<int>();
+        public HashSet<int> FriendRequests = new HashSet<int>();
+        public bool Online;
+    }
+
+    public sealed class PlayerStore
+    {
+        readonly object m_Lock = new object();
+        readonly List<Player> m_Players = new List<Player>();
+        readonly GameData m_Data;
+        int m_NextId = 10001;
+
+        public PlayerStore(GameData data) { m_Data = data; }
+
+        public T Locked<T>(Func<T> f) { lock (m_Lock) return f(); }
+
+        public Player ByUsername(string username) => m_Players.Find(p => p.Username == username);
+        public Player ByUuid(string uuid) => m_Players.Find(p => p.IsGuest && p.Uuid == uuid);
+        public Player ByToken(string token) => string.IsNullOrEmpty(token) ? null : m_Players.Find(p => p.Token == token);
+        public Player ById(int id) => m_Players.Find(p => p.Id == id);
+        public Player ByNickname(string nickname) => m_Players.Find(p => p.Nickname == nickname);
+        public Player ByPhone(string phone) => m_Players.Find(p => p.Phone == phone);
+
+        public Player Create(string username, string password, string uuid)
+        {
+            Player p = new Player { Id = m_NextId++, Username = username, Password = password, Uuid = uuid, IsGuest = uuid != null };
+            foreach (int race in new[] { 1, 2, 3 })
+            {
+                List<int> ids = m_Data.Cards.Where(c => c.race == race && c.grade <= 1).Select(c => c.id).ToList();
+                foreach (int id in ids) p.Cards[id] = (1, 1, 0);
+                string deck = "[" + string.Join(",", ids.Take(6)) + "]";
+                for (int i = 1; i <= 3; i++) p.Decks["deck_" + race + "_" + i] = deck;
+            }
+            m_Players.Add(p);
+            return p;
+        }
+
+        public static string NewToken() => Guid.NewGuid().ToString("N");
+
+        // ---- the JSON-in-string fields of gamedata/info and gamedata/cards ----
+        public static string TreasuresJson(Player p)
+            => JsonSerializer.Serialize(p.Treasures.ToDictionary(kv => kv.Key.ToString(), kv => Enumerable.Repeat(kv.Key, kv.Value).ToArray()));
+
+        public static string CardsJson(Player p)
+            => JsonSerializer.Serialize(p.Cards.ToDictionary(kv => kv.Key.ToString(), kv => new[] { kv.Value.num, kv.Value.level, kv.Value.bought }));
+
+        /// <summary>Three explore missions on the maps the server hands out, with the AI decks of KF.db.</summary>
+        public static string MissionsJson()
+        {
+            var missions = new Dictionary<string, object>();
+            string[] maps = { "desert.kfmap", "forest.kfmap", "normal.kfmap" };
+            int[][] decks = { new[] { 1, 2, 3, 4, 5, 6 }, new[] { 11, 12, 13, 14, 15, 16 }, new[] { 21, 22, 23, 24, 25, 26 } };
+            for (int i = 0; i < 3; i++)
+                missions[i.ToString()] = new Dictionary<string, object>
+                {
+                    { "name_num", i + 1 }, { "desc_num", i + 1 }, { "difficulty", i + 1 }, { "complete", false },
+                    { "aitree", "AI_Easy" }, { "aideck", decks[i] }, { "map", maps[i] }, { "airace", i + 1 },
+                    { "aicardlv", new[] { 1, 1, 1, 1, 1, 1 } },
+                };
+            return JsonSerializer.Serialize(new Dictionary<string, object> { { "Missions", missions }, { "Treasure", new Dictionary<string, int> { { "type", 1 } } } });
+        }
+    }
+}

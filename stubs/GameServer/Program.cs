@@ -1,0 +1,78 @@
+// The stand-in for the game's servers: one plain ASP.NET Core program on 127.0.0.1 that answers
+// as the gateway, the CDN and the HTTP game server, keeping players in memory. The client's fixed
+// hosts reach it through the standard HTTP_PROXY setting (it answers a request by its path,
+// whatever host it names). Settings:
+//   --port N                 the port (default 5200; 0 picks a free one)
+//   --client-version V       the client version the server accepts (default 1.2.0)
+//   --maintenance TEXT       the gateway reports maintenance with this text
+//   --closed TEXT            the server is closed: the version check answers 910, the CDN file says TEXT
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+
+namespace GameServer
+{
+    public sealed class ServerSettings
+    {
+        public int Port = 5200;
+        public string ClientVersion = "1.2.0";
+        public string UpdateUrl = "http://127.0.0.1/download/kf.apk";
+        public string Maintenance;
+        public string Closed;
+        public string DataDir = Path.Combine(AppContext.BaseDirectory, "data");
+        public string WorkDir = Path.Combine(Path.GetTempPath(), "kf-gameserver-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        /// <summary>The port the server listens on once started.</summary>
+        public int BoundPort;
+
+        public static ServerSettings Parse(string[] args)
+        {
+            ServerSettings s = new ServerSettings();
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--port": s.Port = int.Parse(args[i + 1]); break;
+                    case "--client-version": s.ClientVersion = args[i + 1]; break;
+                    case "--maintenance": s.Maintenance = args[i + 1]; break;
+                    case "--closed": s.Closed = args[i + 1]; break;
+                    default: throw new ArgumentException("unknown setting " + args[i]);
+                }
+            }
+            if (args.Length % 2 != 0) throw new ArgumentException("a setting needs a value: " + args[args.Length - 1]);
+            return s;
+        }
+    }
+
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            WebApplication app = Start(ServerSettings.Parse(args));
+            Console.WriteLine("Game server stand-in on http://127.0.0.1:" + app.Services.GetRequiredService<ServerSettings>().BoundPort);
+            app.WaitForShutdown();
+        }
+
+        /// <summary>Builds the data files, starts listening and returns the running server.</summary>
+        public static WebApplication Start(ServerSettings settings)
+        {
+            GameData data = new GameData(settings.DataDir, settings.WorkDir);
+            WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
+            builder.Logging.ClearProviders();
+            builder.WebHost.UseUrls("http://127.0.0.1:" + settings.Port);
+            builder.Services.AddSingleton(settings);
+            WebApplication app = builder.Build();
+            Api.Map(app, settings, data, new PlayerStore(data));
+            app.Start();
+            string url = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+            settings.BoundPort = new Uri(url).Port;
+            return app;
+        }
+    }
+}
