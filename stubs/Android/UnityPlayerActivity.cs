@@ -24,7 +24,7 @@ namespace StandIn.Android
         {
             m_Phone = phone;
             m_Code = s_Random.Next(1000, 10000).ToString();
-            Debug.Log("[SMS] verification code for " + phone + ": " + m_Code);
+            Engine.Note("[SMS] verification code for " + phone + ": " + m_Code);
             SendMessage(SmsReceiver, "OnSMSCodeGetResponse", "true");
         }
 
@@ -36,7 +36,7 @@ namespace StandIn.Android
 
         public void Pay(int payPointId, string receiver)
         {
-            Debug.Log("[billing] pay point " + payPointId + ": not paid (no store on this device)");
+            Engine.Note("[billing] pay point " + payPointId + ": not paid (no store on this device)");
             SendMessage(receiver, "OnAndroidPayFailed", "not paid");
         }
 

@@ -2,7 +2,8 @@
 // persistent object's Update under Time.timeScale, with the eases the game uses, delays,
 // relative values, loops (Restart, Yoyo), autokill, Pause/Play/PlayForward/PlayBackwards/
 // Rewind/Restart/Kill, the OnPlay/OnRewind/OnPause/OnUpdate/OnComplete callbacks, Sequence with
-// Append, and the shortcuts on Transform and the UI graphics.
+// Append, and the shortcuts on Transform and the UI graphics. As in DOTween, a call on a null
+// or killed tween does nothing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -298,25 +299,25 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetAutoKill<T>(this T t) where T : Tween { t.autoKill = true; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetRelative<T>(this T t) where T : Tween { t.isRelative = true; return t; }
-        public static T SetRelative<T>(this T t, bool isRelative) where T : Tween { t.isRelative = isRelative; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t == null) return t; t.ease = ease; return t; }
+        public static T SetAutoKill<T>(this T t) where T : Tween { if (t == null) return t; t.autoKill = true; return t; }
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { if (t == null) return t; t.autoKill = autoKillOnCompletion; return t; }
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t == null) return t; t.delay = delay; return t; }
+        public static T SetRelative<T>(this T t) where T : Tween { if (t == null) return t; t.isRelative = true; return t; }
+        public static T SetRelative<T>(this T t, bool isRelative) where T : Tween { if (t == null) return t; t.isRelative = isRelative; return t; }
+        public static T SetLoops<T>(this T t, int loops) where T : Tween { if (t == null) return t; t.loops = loops == 0 ? 1 : loops; return t; }
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { if (t == null) return t; t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
+        public static T SetId<T>(this T t, object id) where T : Tween { if (t == null) return t; t.id = id; return t; }
+        public static T SetTarget<T>(this T t, object target) where T : Tween { if (t == null) return t; t.target = target; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => t;
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { t.onPlay = action; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { t.onPause = action; return t; }
-        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { t.onRewind = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
-        public static Sequence Append(this Sequence s, Tween t) { s.Add(s.duration, t); return s; }
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onComplete = action; return t; }
+        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onPlay = action; return t; }
+        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onStart = action; return t; }
+        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onPause = action; return t; }
+        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onRewind = action; return t; }
+        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onUpdate = action; return t; }
+        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onKill = action; return t; }
+        public static Sequence Append(this Sequence s, Tween t) { if (s == null || t == null) return s; s.Add(s.duration, t); return s; }
         public static Sequence Join(this Sequence s, Tween t)
         {
             float start = s.children.Count > 0 ? s.children[s.children.Count - 1].start : 0;
@@ -330,25 +331,26 @@ namespace DG.Tweening
     {
         public static T Pause<T>(this T t) where T : Tween
         {
+            if (t == null) return t;
             if (t.isPlaying) { t.isPlaying = false; Tween.Call(t.onPause); }
             return t;
         }
         public static T Play<T>(this T t) where T : Tween
         {
-            if (!t.active) return t;
+            if (t == null || !t.active) return t;
             if (!t.isPlaying) { t.isPlaying = true; if (t.delayComplete) Tween.Call(t.onPlay); }
             return t;
         }
         public static void PlayForward(this Tween t)
         {
-            if (!t.active) return;
+            if (t == null || !t.active) return;
             t.isBackwards = false;
             if (!float.IsInfinity(t.FullDuration) && t.Elapsed >= t.FullDuration && t.started) return;
             t.Play();
         }
         public static void PlayBackwards(this Tween t)
         {
-            if (!t.active) return;
+            if (t == null || !t.active) return;
             t.isBackwards = true;
             t.isComplete = false;
             if (t.Elapsed <= 0) return;
@@ -357,7 +359,7 @@ namespace DG.Tweening
         }
         public static void Rewind(this Tween t, bool includeDelay = true)
         {
-            if (!t.active) return;
+            if (t == null || !t.active) return;
             bool wasAtStart = !t.started || t.Elapsed <= 0 && (!includeDelay || t.elapsedDelay <= 0);
             t.isPlaying = false;
             t.isBackwards = false;
@@ -368,7 +370,7 @@ namespace DG.Tweening
         }
         public static void Restart(this Tween t, bool includeDelay = true)
         {
-            if (!t.active) return;
+            if (t == null || !t.active) return;
             t.Rewind(includeDelay);
             t.isPlaying = true;
             if (t.delayComplete) Tween.Call(t.onPlay);
@@ -383,7 +385,7 @@ namespace DG.Tweening
         }
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (!t.active) return;
+            if (t == null || !t.active) return;
             if (complete && !t.isComplete && !float.IsInfinity(t.FullDuration))
             {
                 t.Goto(t.FullDuration);
@@ -393,13 +395,13 @@ namespace DG.Tweening
             t.Kill();
             TweenManager.Remove(t);
         }
-        public static float Duration(this Tween t, bool includeLoops = true) => includeLoops ? t.FullDuration : t.duration;
-        public static float Elapsed(this Tween t, bool includeLoops = true) => includeLoops ? t.Elapsed : t.position;
-        public static bool IsPlaying(this Tween t) => t.active && t.isPlaying;
-        public static bool IsActive(this Tween t) => t.active;
-        public static bool IsComplete(this Tween t) => t.isComplete;
-        public static void Goto(this Tween t, float to, bool andPlay = false) { t.Goto(to); t.isPlaying = andPlay; }
-        public static void TogglePause(this Tween t) { if (t.isPlaying) t.Pause(); else t.Play(); }
+        public static float Duration(this Tween t, bool includeLoops = true) => t == null ? 0 : includeLoops ? t.FullDuration : t.duration;
+        public static float Elapsed(this Tween t, bool includeLoops = true) => t == null ? 0 : includeLoops ? t.Elapsed : t.position;
+        public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
+        public static bool IsActive(this Tween t) => t != null && t.active;
+        public static bool IsComplete(this Tween t) => t != null && t.isComplete;
+        public static void Goto(this Tween t, float to, bool andPlay = false) { if (t == null) return; t.Goto(to); t.isPlaying = andPlay; }
+        public static void TogglePause(this Tween t) { if (t == null) return; if (t.isPlaying) t.Pause(); else t.Play(); }
     }
 
     public static class ShortcutExtensions

@@ -28,7 +28,7 @@ namespace GameServer
             new Dictionary<string, object> { { "p", 2 }, { "c", "天梯赛季火热进行中，赢取传奇段位！" }, { "t", 2 } },
         };
 
-        public static void Map(WebApplication app, ServerSettings s, GameData data, PlayerStore players)
+        public static void Map(WebApplication app, ServerOptions s, GameData data, PlayerStore players)
         {
             // ---- gateway and CDN (reached through the client's proxy setting) ----
             app.MapPost("/api/game/server/address", async (HttpContext ctx) =>

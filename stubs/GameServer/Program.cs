@@ -19,7 +19,7 @@ using Microsoft.Extensions.Logging;
 
 namespace GameServer
 {
-    public sealed class ServerSettings
+    public sealed class ServerOptions
     {
         public int Port = 5200;
         public string ClientVersion = "1.2.0";
@@ -31,9 +31,9 @@ namespace GameServer
         /// <summary>The port the server listens on once started.</summary>
         public int BoundPort;
 
-        public static ServerSettings Parse(string[] args)
+        public static ServerOptions Parse(string[] args)
         {
-            ServerSettings s = new ServerSettings();
+            ServerOptions s = new ServerOptions();
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -54,13 +54,13 @@ namespace GameServer
     {
         public static void Main(string[] args)
         {
-            WebApplication app = Start(ServerSettings.Parse(args));
-            Console.WriteLine("Game server stand-in on http://127.0.0.1:" + app.Services.GetRequiredService<ServerSettings>().BoundPort);
+            WebApplication app = Start(ServerOptions.Parse(args));
+            Console.WriteLine("Game server stand-in on http://127.0.0.1:" + app.Services.GetRequiredService<ServerOptions>().BoundPort);
             app.WaitForShutdown();
         }
 
         /// <summary>Builds the data files, starts listening and returns the running server.</summary>
-        public static WebApplication Start(ServerSettings settings)
+        public static WebApplication Start(ServerOptions settings)
         {
             GameData data = new GameData(settings.DataDir, settings.WorkDir);
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });

@@ -37,7 +37,7 @@ public class IOSDialog
 
     public static IOSDialog Create(string title, string message)
     {
-        Debug.Log("IOSDialog: " + title + ": " + message);
+        StandIn.Engine.Note("IOSDialog: " + title + ": " + message);
         return new IOSDialog();
     }
 }

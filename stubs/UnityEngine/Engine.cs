@@ -29,6 +29,9 @@ namespace StandIn
         public static string AssetsPath { get; set; } = "Assets";
         public static bool QuitRequested { get; internal set; }
 
+        /// <summary>A note of the stand-in's own (a scene loaded, what the device did), printed whatever the game's log setting.</summary>
+        public static void Note(string text) => UnityEngine.Debug.WriteLine(text);
+
         /// <summary>Runs the action on the main thread at the start of the next frame.</summary>
         public static void Post(Action action) => s_MainThread.Enqueue(action);
 
@@ -56,7 +59,7 @@ namespace StandIn
         {
             AsyncOperation op = new AsyncOperation();
             s_PendingLoads.Add((name, mode, op, Time.frameCount));
-            if (async) Debug.Log("Loading scene '" + SceneName(name) + "' in the background");
+            if (async) Note("Loading scene '" + SceneName(name) + "' in the background");
             return op;
         }
 
@@ -88,7 +91,7 @@ namespace StandIn
             string file = Path.Combine(AssetsPath, "Scenes", scene + ".txt");
             if (!File.Exists(file))
             {
-                Debug.LogError("Scene '" + scene + "' couldn't be loaded because it has not been added to the build (Assets/Scenes/" + scene + ".txt is missing).");
+                Note("Error: Scene '" + scene + "' couldn't be loaded because it has not been added to the build (Assets/Scenes/" + scene + ".txt is missing).");
                 return false;
             }
             if (mode == LoadSceneMode.Single)
@@ -102,7 +105,7 @@ namespace StandIn
             s_ActiveScene = loaded;
             List<GameObject> roots = Views.Build(file, true);
             if (mode == LoadSceneMode.Additive) s_ActiveScene = previous;
-            Debug.Log("Scene '" + scene + "' loaded");
+            Note("Scene '" + scene + "' loaded");
             foreach (GameObject root in roots) if (root.activeInHierarchy) Activate(root);
             return true;
         }
@@ -362,28 +365,34 @@ namespace StandIn
         }
 
         // ---- the screen dump ----
-        /// <summary>The active objects of the world, indented, with what each shows.</summary>
+        /// <summary>What is on the screen: the active objects under a canvas or with a renderer or camera
+        /// (and the objects above them), indented, with what each shows; then what OnGUI drew.</summary>
         public static string Dump()
         {
             StringBuilder sb = new StringBuilder();
             foreach (GameObject root in s_Roots.ToArray())
-                if ((root.hideFlags & HideFlags.HideInHierarchy) == 0) DumpObject(sb, root, 0);
+                if ((root.hideFlags & HideFlags.HideInHierarchy) == 0) DumpObject(sb, root, 0, false);
             foreach (string line in s_GuiLines) sb.Append("[GUI] ").AppendLine(line);
             return sb.ToString();
         }
 
-        static void DumpObject(StringBuilder sb, GameObject go, int depth)
+        static bool DumpObject(StringBuilder sb, GameObject go, int depth, bool underCanvas)
         {
-            if (!go.activeInHierarchy) return;
-            sb.Append(' ', depth * 2).Append(go.name);
+            if (!go.activeInHierarchy) return false;
+            underCanvas |= go.GetComponent<Canvas>() != null;
+            StringBuilder line = new StringBuilder().Append(' ', depth * 2).Append(go.name);
             foreach (Component c in go.m_Components)
             {
                 if (c.m_Destroyed || (c is Behaviour b && !b.m_Enabled)) continue;
                 string info = c.DumpInfo();
-                if (!string.IsNullOrEmpty(info)) sb.Append(' ').Append(info);
+                if (!string.IsNullOrEmpty(info)) line.Append(' ').Append(info);
             }
-            sb.AppendLine();
-            foreach (Transform child in go.transform.m_Children) DumpObject(sb, child.m_GameObject, depth + 1);
+            StringBuilder children = new StringBuilder();
+            bool any = false;
+            foreach (Transform child in go.transform.m_Children) any |= DumpObject(children, child.m_GameObject, depth + 1, underCanvas);
+            if (!any && !underCanvas && go.GetComponent<Renderer>() == null && go.GetComponent<Camera>() == null) return false;
+            sb.Append(line).AppendLine().Append(children);
+            return true;
         }
     }
 }

@@ -56,9 +56,10 @@ namespace UnityEngine
             if (!s_Logger.logEnabled && type != LogType.Exception) return;
             string text = message?.ToString() ?? "Null";
             string prefix = type switch { LogType.Error => "Error: ", LogType.Warning => "Warning: ", LogType.Exception => "Exception: ", LogType.Assert => "Assert: ", _ => "" };
-            lock (s_Lock) Console.WriteLine(prefix + text);
+            WriteLine(prefix + text);
             OnLog?.Invoke(type, text);
         }
+        internal static void WriteLine(string line) { lock (s_Lock) Console.WriteLine(line); }
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
@@ -120,7 +121,7 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void Quit() => Engine.Quit();
-        public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
+        public static void OpenURL(string url) => Engine.Note("Application.OpenURL: " + url);
         public static AsyncOperation LoadLevelAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name);
         public static AsyncOperation LoadLevelAdditiveAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name, SceneManagement.LoadSceneMode.Additive);
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);

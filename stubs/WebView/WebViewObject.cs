@@ -1,5 +1,5 @@
 // Stand-in for unity-webview's WebViewObject, a native web view laid over the game. Nothing is
-// drawn here: each page it would load is logged with Debug.Log.
+// drawn here: each page it would load is noted on the console.
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
@@ -9,5 +9,5 @@ public class WebViewObject : MonoBehaviour
     public void Init(Callback callback, bool transparent, string userAgent) { }
     public void SetMargins(int left, int top, int right, int bottom) { }
     public void SetVisibility(bool visible) { }
-    public void LoadURL(string url) => Debug.Log("WebViewObject: loading " + url);
+    public void LoadURL(string url) => StandIn.Engine.Note("WebViewObject: loading " + url);
 }
