@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 
 namespace Game.Tests
 {
@@ -11,6 +13,8 @@ namespace Game.Tests
     {
         public string DataDir { get; }
         readonly bool m_OwnsData;
+        Process m_Process;
+        readonly StringBuilder m_Output = new StringBuilder();
 
         public GameProcess(string dataDir = null)
         {
@@ -22,6 +26,14 @@ namespace Game.Tests
         /// <summary>Runs the script (one command a line) to its end and returns everything printed.</summary>
         public string Run(string script, IDictionary<string, string> environment = null, int timeoutSeconds = 120)
         {
+            Start(environment);
+            Send(script);
+            return End(timeoutSeconds);
+        }
+
+        /// <summary>Starts the game; commands follow with Send, and End closes its input.</summary>
+        public void Start(IDictionary<string, string> environment = null)
+        {
             ProcessStartInfo psi = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
@@ -32,18 +44,46 @@ namespace Game.Tests
             psi.ArgumentList.Add("--data");
             psi.ArgumentList.Add(DataDir);
             if (environment != null) foreach (var kv in environment) psi.Environment[kv.Key] = kv.Value;
-            StringBuilder output = new StringBuilder();
-            using Process p = new Process { StartInfo = psi };
-            p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
-            p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
-            p.Start();
-            p.BeginOutputReadLine();
-            p.BeginErrorReadLine();
-            p.StandardInput.Write(script.Replace("\r", ""));
-            p.StandardInput.Close();
-            if (!p.WaitForExit(timeoutSeconds * 1000)) { p.Kill(true); throw new TimeoutException("the game did not end:\n" + output); }
-            p.WaitForExit();
-            lock (output) return output.ToString();
+            lock (m_Output) m_Output.Clear();
+            m_Process = new Process { StartInfo = psi };
+            m_Process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_Output) m_Output.AppendLine(e.Data); };
+            m_Process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (m_Output) m_Output.AppendLine(e.Data); };
+            m_Process.Start();
+            m_Process.BeginOutputReadLine();
+            m_Process.BeginErrorReadLine();
+        }
+
+        public void Send(string commands)
+        {
+            m_Process.StandardInput.Write(commands.Replace("\r", ""));
+            m_Process.StandardInput.Flush();
+        }
+
+        /// <summary>Waits until the output holds a match of the pattern, and returns it.</summary>
+        public Match WaitFor(string pattern, int timeoutSeconds = 30)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < timeoutSeconds)
+            {
+                Match m;
+                lock (m_Output) m = Regex.Match(m_Output.ToString(), pattern);
+                if (m.Success) return m;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("no output matching " + pattern + ":\n" + Output);
+        }
+
+        public string Output { get { lock (m_Output) return m_Output.ToString(); } }
+
+        /// <summary>Closes the game's input, waits for it to end and returns everything printed.</summary>
+        public string End(int timeoutSeconds = 120)
+        {
+            m_Process.StandardInput.Close();
+            if (!m_Process.WaitForExit(timeoutSeconds * 1000)) { m_Process.Kill(true); throw new TimeoutException("the game did not end:\n" + Output); }
+            m_Process.WaitForExit();
+            m_Process.Dispose();
+            m_Process = null;
+            return Output;
         }
 
         /// <summary>The screens that "show" printed, in order.</summary>
@@ -62,6 +102,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            if (m_Process != null) { try { m_Process.Kill(true); } catch (InvalidOperationException) { } m_Process.Dispose(); }
             if (m_OwnsData) try { Directory.Delete(DataDir, true); } catch (IOException) { }
         }
     }

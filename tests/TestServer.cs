@@ -27,6 +27,13 @@ namespace Game.Tests
         };
 
         public string Run(GameProcess game, string script) => game.Run(script, Environment);
+        public void Start(GameProcess game) => game.Start(Environment);
+
+        public AccountStore Players => m_App.Services.GetService(typeof(AccountStore)) as AccountStore;
+
+        /// <summary>An account the server already holds, as one signed up and named earlier.</summary>
+        public Account AddAccount(string username, string password, string nickname, string phone = "")
+            => Players.Locked(() => { Account p = Players.Create(username, password, null); p.Nickname = nickname; p.Phone = phone; return p; });
 
         public void Dispose()
         {

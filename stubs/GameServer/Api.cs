@@ -28,7 +28,7 @@ namespace GameServer
             new Dictionary<string, object> { { "p", 2 }, { "c", "天梯赛季火热进行中，赢取传奇段位！" }, { "t", 2 } },
         };
 
-        public static void Map(WebApplication app, ServerOptions s, GameData data, PlayerStore players)
+        public static void Map(WebApplication app, ServerOptions s, GameData data, AccountStore accounts)
         {
             // ---- gateway and CDN (reached through the client's proxy setting) ----
             app.MapPost("/api/game/server/address", async (HttpContext ctx) =>
@@ -65,14 +65,14 @@ namespace GameServer
             {
                 var a = await Args(ctx);
                 string username = Str(a, "username"), password = Str(a, "password");
-                return players.Locked(() =>
+                return accounts.Locked(() =>
                 {
                     if (!IsUsername(username)) return Reply(StatusCode.SIGNUP_USERNAME_ERROR);
                     if (IsSensitive(username)) return Reply(StatusCode.SENSITIVE_FAILE);
                     if (!IsPassword(password)) return Reply(StatusCode.SIGNUP_PASSWORD_ERROR);
-                    if (players.ByUsername(username) != null) return Reply(StatusCode.SIGNUP_USERNAME_EXIST);
-                    Player p = players.Create(username, password, null);
-                    p.Token = PlayerStore.NewToken();
+                    if (accounts.ByUsername(username) != null) return Reply(StatusCode.SIGNUP_USERNAME_EXIST);
+                    Account p = accounts.Create(username, password, null);
+                    p.Token = AccountStore.NewToken();
                     return Reply(StatusCode.OK_NOT_NAME, new Dictionary<string, object> { { "token", p.Token } });
                 });
             });
@@ -80,14 +80,14 @@ namespace GameServer
             {
                 var a = await Args(ctx);
                 string username = Str(a, "username"), password = Str(a, "password");
-                return players.Locked(() =>
+                return accounts.Locked(() =>
                 {
                     if (string.IsNullOrEmpty(username)) return Reply(StatusCode.LOGIN_USERNAME_EMPTY);
                     if (string.IsNullOrEmpty(password)) return Reply(StatusCode.LOGIN_PASSWORD_EMPTY);
-                    Player p = players.ByUsername(username);
+                    Account p = accounts.ByUsername(username);
                     if (p == null) return Reply(StatusCode.LOGIN_USERNAME_NOT_EXIST);
                     if (p.Password != password) return Reply(StatusCode.LOGIN_PASSWORD_ERROR);
-                    p.Token = PlayerStore.NewToken();
+                    p.Token = AccountStore.NewToken();
                     return Reply(StatusCode.OK_BEGIN, new Dictionary<string, object> { { "token", p.Token } });
                 });
             });
@@ -95,11 +95,11 @@ namespace GameServer
             {
                 var a = await Args(ctx);
                 string uuid = Str(a, "uuid");
-                return players.Locked(() =>
+                return accounts.Locked(() =>
                 {
                     if (string.IsNullOrEmpty(uuid)) return Reply(StatusCode.PARAMETER_ERROR, null, "uuid is empty");
-                    Player p = players.ByUuid(uuid) ?? players.Create(uuid, uuid, uuid);
-                    p.Token = PlayerStore.NewToken();
+                    Account p = accounts.ByUuid(uuid) ?? accounts.Create(uuid, uuid, uuid);
+                    p.Token = AccountStore.NewToken();
                     return Reply(p.Nickname.Length == 0 ? StatusCode.OK_NOT_NAME : StatusCode.OK_BEGIN, new Dictionary<string, object> { { "token", p.Token } });
                 });
             });
@@ -107,10 +107,10 @@ namespace GameServer
             {
                 var a = await Args(ctx);
                 string phone = Str(a, "phone"), psw = Str(a, "psw");
-                return players.Locked(() =>
+                return accounts.Locked(() =>
                 {
                     if (!IsPassword(psw)) return Reply(StatusCode.SIGNUP_PASSWORD_ERROR);
-                    Player p = players.ByPhone(phone) ?? players.ByUsername(phone);
+                    Account p = accounts.ByPhone(phone) ?? accounts.ByUsername(phone);
                     if (p == null) return Reply(StatusCode.LOGIN_USERNAME_NOT_EXIST);
                     p.Password = psw;
                     return Reply(116);
@@ -120,11 +120,11 @@ namespace GameServer
             {
                 var a = await Args(ctx);
                 string nickname = Str(a, "nickname");
-                return WithPlayer(ctx, players, p =>
+                return WithPlayer(ctx, accounts, p =>
                 {
                     if (!IsNickname(nickname)) return Reply(StatusCode.NICKNAME_FORMAT_ERROR);
                     if (IsSensitive(nickname)) return Reply(StatusCode.NICKNAME_ILLEGAL);
-                    Player other = players.ByNickname(nickname);
+                    Account other = accounts.ByNickname(nickname);
                     if (other != null && other != p) return Reply(StatusCode.NICKNAME_EXIST);
                     // Naming oneself the first time is free; a change costs diamonds, as the
                     // client shows (it deducts them when it holds more than the cost).
@@ -141,11 +141,11 @@ namespace GameServer
             {
                 var a = await Args(ctx);
                 string username = Str(a, "username"), password = Str(a, "password");
-                return WithPlayer(ctx, players, p =>
+                return WithPlayer(ctx, accounts, p =>
                 {
                     if (!p.IsGuest) return Reply(StatusCode.BIND_ACCOUNT_ALREADY_BIDN);
                     if (!IsUsername(username) || IsSensitive(username) || !IsPassword(password)) return Reply(StatusCode.BIND_ACCOUNT_USERNAME_ILLEGAL);
-                    if (players.ByUsername(username) != null) return Reply(StatusCode.BIND_ACCOUNT_USERNAME_EXIST);
+                    if (accounts.ByUsername(username) != null) return Reply(StatusCode.BIND_ACCOUNT_USERNAME_EXIST);
                     p.IsGuest = false; p.Username = username; p.Password = password;
                     return Reply(StatusCode.BIND_ACCOUNT_SUCCESS);
                 });
@@ -154,16 +154,16 @@ namespace GameServer
             {
                 var a = await Args(ctx);
                 string phone = Str(a, "phone");
-                return WithPlayer(ctx, players, p => Reply(players.ByPhone(phone) != null ? StatusCode.PHONE_IS_BINDING : StatusCode.PHONE_UNBINDING));
+                return WithPlayer(ctx, accounts, p => Reply(accounts.ByPhone(phone) != null ? StatusCode.PHONE_IS_BINDING : StatusCode.PHONE_UNBINDING));
             });
             app.MapPost("/api/player/binding_phone", async (HttpContext ctx) =>
             {
                 var a = await Args(ctx);
                 string phone = Str(a, "phone");
-                return WithPlayer(ctx, players, p =>
+                return WithPlayer(ctx, accounts, p =>
                 {
                     if (!IsPhone(phone)) return Reply(StatusCode.PHONE_FORMAT_ERROR);
-                    Player other = players.ByPhone(phone);
+                    Account other = accounts.ByPhone(phone);
                     if (other != null && other != p) return Reply(StatusCode.BIND_ACCOUNT_PHONE_EXIST);
                     p.Phone = phone;
                     return Reply(StatusCode.QUERY_SUCCESS);
@@ -173,7 +173,7 @@ namespace GameServer
             {
                 var a = await Args(ctx);
                 string email = Str(a, "email");
-                return WithPlayer(ctx, players, p =>
+                return WithPlayer(ctx, accounts, p =>
                 {
                     if (email == null || !Regex.IsMatch(email, @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$")) return Reply(StatusCode.EMAIL_FORMAT_ERROR);
                     p.Email = email;
@@ -182,11 +182,11 @@ namespace GameServer
             });
             // The mail that confirms an address is the mail service's: an address counts as
             // confirmed once it is bound.
-            app.MapGet("/api/player/email_is_valid", (HttpContext ctx) => WithPlayer(ctx, players, p =>
+            app.MapGet("/api/player/email_is_valid", (HttpContext ctx) => WithPlayer(ctx, accounts, p =>
                 Reply(StatusCode.QUERY_SUCCESS, new Dictionary<string, object> { { "email_is_valid", p.Email.Length > 0 ? 1 : 0 } })));
-            app.MapGet("/api/player/token_version_is_valid", (HttpContext ctx, string v) => players.Locked(() =>
+            app.MapGet("/api/player/token_version_is_valid", (HttpContext ctx, string v) => accounts.Locked(() =>
             {
-                Player p = players.ByToken(Token(ctx));
+                Account p = accounts.ByToken(Token(ctx));
                 if (p == null) return Reply(-2);
                 if (v != s.ClientVersion)
                 {
@@ -197,41 +197,41 @@ namespace GameServer
             }));
 
             // ---- the player's data ----
-            app.MapGet("/api/player/gamedata/info", (HttpContext ctx) => WithPlayer(ctx, players, p =>
+            app.MapGet("/api/player/gamedata/info", (HttpContext ctx) => WithPlayer(ctx, accounts, p =>
             {
                 int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 var d = new Dictionary<string, object>
                 {
                     { "id", p.Id }, { "nn", p.Nickname }, { "pl", p.Level }, { "pe", p.Exp }, { "pme", 100 * p.Level },
-                    { "ts", PlayerStore.TreasuresJson(p) }, { "ll", p.Ladder }, { "le", p.LadderExp }, { "lme", 5 },
+                    { "ts", AccountStore.TreasuresJson(p) }, { "ll", p.Ladder }, { "le", p.LadderExp }, { "lme", 5 },
                     { "lr", p.LadderTopRank }, { "lsml", p.LadderRecord }, { "c", p.Coin }, { "d", p.Diamond },
                     { "cw", p.CareerWin }, { "ct", p.CareerTotal }, { "ev", p.Email.Length > 0 ? 1 : 0 }, { "pb", p.Phone.Length > 0 ? 1 : 0 },
                     { "ba", p.IsGuest ? 0 : 1 }, { "ach", "" }, { "lhr", "" }, { "frdlmt", 20 }, { "ia", 0 },
-                    { "missions", PlayerStore.MissionsJson() }, { "exphp", p.Energy }, { "timestamp", now }, { "exphpnt", now + 3600 },
+                    { "missions", AccountStore.MissionsJson() }, { "exphp", p.Energy }, { "timestamp", now }, { "exphpnt", now + 3600 },
                     { "gdi", p.Gdi }, { "grdLv", p.Grade }, { "gdps", p.GuideStep },
                     { "1yg", false }, { "b60d", false }, { "b300d", false }, { "b980d", false }, { "b1980d", false }, { "b3280d", false }, { "b6480d", false },
                     { "photon_c", "UDP" },
                 };
                 return Reply(StatusCode.QUERY_SUCCESS, d);
             }));
-            app.MapGet("/api/player/gamedata/cards", (HttpContext ctx) => WithPlayer(ctx, players, p =>
+            app.MapGet("/api/player/gamedata/cards", (HttpContext ctx) => WithPlayer(ctx, accounts, p =>
             {
                 var d = new Dictionary<string, object>(p.Decks.ToDictionary(kv => kv.Key, kv => (object)kv.Value));
-                d["cards"] = PlayerStore.CardsJson(p);
+                d["cards"] = AccountStore.CardsJson(p);
                 for (int race = 1; race <= 3; race++) d["def_sel_deck_" + race + "_index"] = p.DefaultDeck[race - 1];
                 return Reply(StatusCode.QUERY_SUCCESS, d);
             }));
-            app.MapGet("/api/player/friendslist", (HttpContext ctx) => WithPlayer(ctx, players, p =>
-                Reply(StatusCode.QUERY_SUCCESS, new Dictionary<string, object> { { "fls", FriendList(players, p.Friends) }, { "sls", FriendList(players, p.FriendRequests) } })));
-            app.MapPost("/api/announcement/check", (HttpContext ctx, int v) => WithPlayer(ctx, players, p =>
+            app.MapGet("/api/player/friendslist", (HttpContext ctx) => WithPlayer(ctx, accounts, p =>
+                Reply(StatusCode.QUERY_SUCCESS, new Dictionary<string, object> { { "fls", FriendList(accounts, p.Friends) }, { "sls", FriendList(accounts, p.FriendRequests) } })));
+            app.MapPost("/api/announcement/check", (HttpContext ctx, int v) => WithPlayer(ctx, accounts, p =>
                 v >= AnnouncementVersion ? Reply(505)
                     : Reply(StatusCode.POST_ANNOUNCEMENT_SUCCESS, new Dictionary<string, object> { { "r", JsonSerializer.Serialize(Announcements) }, { "v", AnnouncementVersion } })));
         }
 
-        /// <summary>"[[id, "name", state, grade], …]" of these players, or "" for none.</summary>
-        static string FriendList(PlayerStore players, IEnumerable<int> ids)
+        /// <summary>"[[id, "name", state, grade], …]" of these accounts, or "" for none.</summary>
+        static string FriendList(AccountStore accounts, IEnumerable<int> ids)
         {
-            var list = ids.Select(players.ById).Where(f => f != null).Select(f => new object[] { f.Id, f.Nickname, f.Online ? 2 : 1, f.Grade }).ToList();
+            var list = ids.Select(accounts.ById).Where(f => f != null).Select(f => new object[] { f.Id, f.Nickname, f.Online ? 2 : 1, f.Grade }).ToList();
             return list.Count == 0 ? "" : JsonSerializer.Serialize(list);
         }
 
@@ -253,9 +253,9 @@ namespace GameServer
             catch (FormatException) { return null; }
         }
 
-        static IResult WithPlayer(HttpContext ctx, PlayerStore players, Func<Player, IResult> f) => players.Locked(() =>
+        static IResult WithPlayer(HttpContext ctx, AccountStore accounts, Func<Account, IResult> f) => accounts.Locked(() =>
         {
-            Player p = players.ByToken(Token(ctx));
+            Account p = accounts.ByToken(Token(ctx));
             return p == null ? Results.StatusCode(401) : f(p);
         });
 

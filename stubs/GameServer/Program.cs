@@ -67,8 +67,9 @@ namespace GameServer
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls("http://127.0.0.1:" + settings.Port);
             builder.Services.AddSingleton(settings);
+            builder.Services.AddSingleton(new AccountStore(data));
             WebApplication app = builder.Build();
-            Api.Map(app, settings, data, new PlayerStore(data));
+            Api.Map(app, settings, data, app.Services.GetRequiredService<AccountStore>());
             app.Start();
             string url = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             settings.BoundPort = new Uri(url).Port;

@@ -1,4 +1,4 @@
-// The servers' stand-in: the players, kept in memory while the server runs, with what a new
+// The servers' stand-in: the players' accounts, kept in memory while the server runs, with what a new
 // player starts with (level 1, coins, diamonds, a chest of each kind, the grade-1 cards of every
 // race and three decks per race built from them, the novice guide at its first step, full energy
 // and three explore missions).
@@ -9,7 +9,7 @@ using System.Text.Json;
 
 namespace GameServer
 {
-    public sealed class Player
+    public sealed class Account
     {
         public int Id;
         public string Username, Password, Uuid;
@@ -32,27 +32,27 @@ namespace GameServer
         public bool Online;
     }
 
-    public sealed class PlayerStore
+    public sealed class AccountStore
     {
         readonly object m_Lock = new object();
-        readonly List<Player> m_Players = new List<Player>();
+        readonly List<Account> m_Players = new List<Account>();
         readonly GameData m_Data;
         int m_NextId = 10001;
 
-        public PlayerStore(GameData data) { m_Data = data; }
+        public AccountStore(GameData data) { m_Data = data; }
 
         public T Locked<T>(Func<T> f) { lock (m_Lock) return f(); }
 
-        public Player ByUsername(string username) => m_Players.Find(p => p.Username == username);
-        public Player ByUuid(string uuid) => m_Players.Find(p => p.IsGuest && p.Uuid == uuid);
-        public Player ByToken(string token) => string.IsNullOrEmpty(token) ? null : m_Players.Find(p => p.Token == token);
-        public Player ById(int id) => m_Players.Find(p => p.Id == id);
-        public Player ByNickname(string nickname) => m_Players.Find(p => p.Nickname == nickname);
-        public Player ByPhone(string phone) => m_Players.Find(p => p.Phone == phone);
+        public Account ByUsername(string username) => m_Players.Find(p => p.Username == username);
+        public Account ByUuid(string uuid) => m_Players.Find(p => p.IsGuest && p.Uuid == uuid);
+        public Account ByToken(string token) => string.IsNullOrEmpty(token) ? null : m_Players.Find(p => p.Token == token);
+        public Account ById(int id) => m_Players.Find(p => p.Id == id);
+        public Account ByNickname(string nickname) => m_Players.Find(p => p.Nickname == nickname);
+        public Account ByPhone(string phone) => m_Players.Find(p => p.Phone == phone);
 
-        public Player Create(string username, string password, string uuid)
+        public Account Create(string username, string password, string uuid)
         {
-            Player p = new Player { Id = m_NextId++, Username = username, Password = password, Uuid = uuid, IsGuest = uuid != null };
+            Account p = new Account { Id = m_NextId++, Username = username, Password = password, Uuid = uuid, IsGuest = uuid != null };
             foreach (int race in new[] { 1, 2, 3 })
             {
                 List<int> ids = m_Data.Cards.Where(c => c.race == race && c.grade <= 1).Select(c => c.id).ToList();
@@ -67,10 +67,10 @@ namespace GameServer
         public static string NewToken() => Guid.NewGuid().ToString("N");
 
         // ---- the JSON-in-string fields of gamedata/info and gamedata/cards ----
-        public static string TreasuresJson(Player p)
+        public static string TreasuresJson(Account p)
             => JsonSerializer.Serialize(p.Treasures.ToDictionary(kv => kv.Key.ToString(), kv => Enumerable.Repeat(kv.Key, kv.Value).ToArray()));
 
-        public static string CardsJson(Player p)
+        public static string CardsJson(Account p)
             => JsonSerializer.Serialize(p.Cards.ToDictionary(kv => kv.Key.ToString(), kv => new[] { kv.Value.num, kv.Value.level, kv.Value.bought }));
 
         /// <summary>Three explore missions on the maps the server hands out, with the AI decks of KF.db.</summary>
