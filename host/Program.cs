@@ -130,17 +130,21 @@ namespace Host
             }
         }
 
-        /// <summary>The active object a name or a path (its end, or the whole from the root) names; the topmost of several.</summary>
+        /// <summary>The active object a name names, or a path "A/B": an object B under an object A (not only a
+        /// direct child); the topmost of several.</summary>
         public static GameObject FindTarget(string spec)
         {
             GameObject found = null;
-            string suffix = "/" + spec.Trim('/');
+            string[] parts = spec.Trim('/').Split('/');
             foreach (GameObject root in Engine.Roots)
-                Visit(root, go =>
-                {
-                    if (spec.Contains("/") ? ("/" + PathOf(go)).EndsWith(suffix) : go.name == spec) found = go;
-                });
+                Visit(root, go => { if (go.name == parts[parts.Length - 1] && Under(go.transform.parent, parts, parts.Length - 2)) found = go; });
             return found;
+        }
+        static bool Under(Transform t, string[] parts, int i)
+        {
+            for (; i >= 0 && t != null; t = t.parent)
+                if (t.gameObject.name == parts[i]) i--;
+            return i < 0;
         }
         static void Visit(GameObject go, Action<GameObject> f)
         {
@@ -148,7 +152,6 @@ namespace Host
             f(go);
             for (int i = 0; i < go.transform.childCount; i++) Visit(go.transform.GetChild(i).gameObject, f);
         }
-        static string PathOf(GameObject go) => go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
 
         static GameObject Target(string spec)
         {
@@ -162,7 +165,8 @@ namespace Host
             GameObject go = FindTarget(spec);
             if (go == null)
             {
-                // An OnGUI button has no object: it is tapped in the next GUI pass.
+                // An OnGUI button has no object: it is tapped in the next GUI pass, if one has that text.
+                Console.WriteLine("no active object named " + spec + "; tapping an OnGUI button of that text if there is one");
                 Input.ClickGuiButton(spec);
                 return;
             }

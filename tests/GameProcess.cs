@@ -23,6 +23,18 @@ namespace Game.Tests
             Directory.CreateDirectory(DataDir);
         }
 
+        /// <summary>The start as built in its own folder (tests/bin/&lt;config&gt;/&lt;tfm&gt; → host/bin/&lt;config&gt;/&lt;tfm&gt;),
+        /// so that it runs with its own dependencies.</summary>
+        static string HostPath
+        {
+            get
+            {
+                DirectoryInfo tfm = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+                string root = tfm.Parent.Parent.Parent.Parent.FullName;
+                return Path.Combine(root, "host", "bin", tfm.Parent.Name, tfm.Name, "Host.dll");
+            }
+        }
+
         /// <summary>Runs the script (one command a line) to its end and returns everything printed.</summary>
         public string Run(string script, IDictionary<string, string> environment = null, int timeoutSeconds = 120)
         {
@@ -40,7 +52,7 @@ namespace Game.Tests
                 UseShellExecute = false, WorkingDirectory = AppContext.BaseDirectory,
                 StandardOutputEncoding = Encoding.UTF8,
             };
-            psi.ArgumentList.Add(typeof(Host.Program).Assembly.Location);
+            psi.ArgumentList.Add(HostPath);
             psi.ArgumentList.Add("--data");
             psi.ArgumentList.Add(DataDir);
             if (environment != null) foreach (var kv in environment) psi.Environment[kv.Key] = kv.Value;

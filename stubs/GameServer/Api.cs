@@ -103,12 +103,15 @@ namespace GameServer
                     return Reply(p.Nickname.Length == 0 ? StatusCode.OK_NOT_NAME : StatusCode.OK_BEGIN, new Dictionary<string, object> { { "token", p.Token } });
                 });
             });
+            // The SMS code was sent by the device's SMS service, which is not here to confirm it:
+            // a reset needs a code given, and the phone's account.
             app.MapPost("/api/player/new_psw", async (HttpContext ctx) =>
             {
                 var a = await Args(ctx);
-                string phone = Str(a, "phone"), psw = Str(a, "psw");
+                string phone = Str(a, "phone"), psw = Str(a, "psw"), code = Str(a, "code");
                 return accounts.Locked(() =>
                 {
+                    if (string.IsNullOrEmpty(code)) return Reply(StatusCode.CHANGE_PASSWORD_FAILD_SMS_CODE_ERROR);
                     if (!IsPassword(psw)) return Reply(StatusCode.SIGNUP_PASSWORD_ERROR);
                     Account p = accounts.ByPhone(phone) ?? accounts.ByUsername(phone);
                     if (p == null) return Reply(StatusCode.LOGIN_USERNAME_NOT_EXIST);
