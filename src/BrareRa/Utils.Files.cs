@@ -92,8 +92,7 @@ namespace BrareRa
         }
 
         /// <summary>
-        /// Copies a file from StreamingAssets to the same name under persistentDataPath. On Android
-        /// StreamingAssets is inside the apk and only WWW reads it.
+        /// Copies a file from StreamingAssets to the same name under persistentDataPath.
         /// </summary>
         public static void CopyAsset(string name)
         {
@@ -102,20 +101,7 @@ namespace BrareRa
 
             CheckFileDirectory(outPath);
 
-            if (inPath.Contains("://"))
-            {
-                WWW www = new WWW(inPath);
-                while (!www.isDone)
-                {
-                }
-                if (!string.IsNullOrEmpty(www.error))
-                {
-                    Debug.LogWarning("Copy " + name + " failed: " + www.error);
-                    return;
-                }
-                File.WriteAllBytes(outPath, www.bytes);
-            }
-            else if (File.Exists(inPath))
+            if (File.Exists(inPath))
             {
                 File.Copy(inPath, outPath, true);
             }
