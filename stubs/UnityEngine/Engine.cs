@@ -334,22 +334,22 @@ namespace StandIn
                 s_FixedAccumulator -= Time.fixedDeltaTime;
                 Time.s_InFixed = true;
                 foreach (MonoBehaviour mb in ActiveBehaviours())
-                    if (mb.m_Started && mb.isActiveAndEnabled) Messages.SendIfPresent(mb, "FixedUpdate");
+                    if (mb.m_Started && mb.isActiveAndEnabled) Messages.Send(mb, "FixedUpdate");
                 Physics.StepTriggers();
                 Time.s_InFixed = false;
             }
             if (steps > 10) s_FixedAccumulator = 0;
 
             foreach (MonoBehaviour mb in ActiveBehaviours())
-                if (mb.m_Started && mb.isActiveAndEnabled) Messages.SendIfPresent(mb, "Update");
+                if (mb.m_Started && mb.isActiveAndEnabled) Messages.Send(mb, "Update");
             Coroutines.RunFrame();
             Invokes.Run();
             foreach (MonoBehaviour mb in ActiveBehaviours())
-                if (mb.m_Started && mb.isActiveAndEnabled) Messages.SendIfPresent(mb, "LateUpdate");
+                if (mb.m_Started && mb.isActiveAndEnabled) Messages.Send(mb, "LateUpdate");
 
             s_GuiLines.Clear();
             foreach (MonoBehaviour mb in ActiveBehaviours())
-                if (mb.isActiveAndEnabled) Messages.SendIfPresent(mb, "OnGUI");
+                if (mb.isActiveAndEnabled) Messages.Send(mb, "OnGUI");
 
             Coroutines.RunEndOfFrame();
             ProcessDestroys();
@@ -361,7 +361,7 @@ namespace StandIn
         {
             if (QuitRequested) return;
             QuitRequested = true;
-            foreach (MonoBehaviour mb in ActiveBehaviours()) Messages.SendIfPresent(mb, "OnApplicationQuit");
+            foreach (MonoBehaviour mb in ActiveBehaviours()) Messages.Send(mb, "OnApplicationQuit");
         }
 
         // ---- the screen dump ----

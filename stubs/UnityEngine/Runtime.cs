@@ -55,8 +55,7 @@ namespace StandIn
             }
         }
 
-        internal static void Send(MonoBehaviour mb, string name) => SendIfPresent(mb, name);
-        internal static void SendIfPresent(MonoBehaviour mb, string name)
+        internal static void Send(MonoBehaviour mb, string name)
         {
             MethodInfo m = Find(mb.GetType(), name, 0);
             if (m != null) Call(mb, m, null);
