@@ -2,26 +2,13 @@ using System.IO;
 using System.Text.RegularExpressions;
 using GameServer;
 using Xunit;
+using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
     /// <summary>Jobs B1-B12 and C1: accounts and the main menu, from the start against the servers' stand-in.</summary>
     public class AccountTests
     {
-        const string Boot = "wait 9\n";
-        const string CloseAnnouncement = "click Announcement/Button-Close\nwait 1\n";
-
-        static string SignUp(string user, string password, string repeat = null)
-            => "click LoginManual/Button-Signup\nwait 1\ntype Signup/InputField-Username " + user + "\ntype Signup/InputField-Password1 " + password
-               + "\ntype Signup/InputField-Password2 " + (repeat ?? password) + "\nclick Signup/Button-Signup\nwait 3\n";
-
-        static string Login(string user, string password)
-            => "type LoginManual/InputField-Username " + user + "\ntype LoginManual/InputField-Password " + password + "\nclick LoginManual/Button-Login\nwait 3\n";
-
-        static string Name(string nickname) => "type NickName/InputField-Name " + nickname + "\nclick NickName/Button-Sure\nwait 2\n";
-
-        static string Last(string output) { var s = GameProcess.Screens(output); return s[s.Count - 1]; }
-
         // B4: a new player signs up and is asked for a name he can't skip.
         [Fact]
         public void SignUpLeadsToTheNicknameWindow()

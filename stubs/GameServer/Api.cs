@@ -239,11 +239,11 @@ namespace GameServer
         }
 
         // ---- the envelope ----
-        static IResult Reply(StatusCode code, Dictionary<string, object> data = null, string msg = "") => Reply((int)code, data, msg);
-        static IResult Reply(int code, Dictionary<string, object> data = null, string msg = "")
+        internal static IResult Reply(StatusCode code, Dictionary<string, object> data = null, string msg = "") => Reply((int)code, data, msg);
+        internal static IResult Reply(int code, Dictionary<string, object> data = null, string msg = "")
             => Results.Json(new Dictionary<string, object> { { "code", code }, { "msg", msg }, { "data", data ?? new Dictionary<string, object>() } });
 
-        static string Token(HttpContext ctx)
+        internal static string Token(HttpContext ctx)
         {
             string auth = ctx.Request.Headers["Authorization"].ToString();
             if (!auth.StartsWith("Basic ")) return null;
@@ -256,14 +256,14 @@ namespace GameServer
             catch (FormatException) { return null; }
         }
 
-        static IResult WithPlayer(HttpContext ctx, AccountStore accounts, Func<Account, IResult> f) => accounts.Locked(() =>
+        internal static IResult WithPlayer(HttpContext ctx, AccountStore accounts, Func<Account, IResult> f) => accounts.Locked(() =>
         {
             Account p = accounts.ByToken(Token(ctx));
             return p == null ? Results.StatusCode(401) : f(p);
         });
 
         /// <summary>The request's arguments: the JSON in the body's "data", decoded by its "dataMode".</summary>
-        static async Task<Dictionary<string, JsonElement>> Args(HttpContext ctx)
+        internal static async Task<Dictionary<string, JsonElement>> Args(HttpContext ctx)
         {
             try
             {
@@ -279,7 +279,7 @@ namespace GameServer
             }
         }
 
-        static string Str(Dictionary<string, JsonElement> a, string key)
+        internal static string Str(Dictionary<string, JsonElement> a, string key)
             => a != null && a.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : null;
 
         // ---- the server's rules, the same as the client's checks ----

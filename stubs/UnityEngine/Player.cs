@@ -1,5 +1,5 @@
-// Stand-ins for Unity's player services: Time, Debug (to the console), Application (a desktop
-// player; persistentDataPath set by the start), PlayerPrefs (kept in a file under
+// Stand-ins for Unity's player services: Time, Debug (to the console), Application (the Android
+// player the game is built for; persistentDataPath set by the start), PlayerPrefs (kept in a file under
 // persistentDataPath), SceneManager/Scene, and the GUI/GUILayout calls whose labels go to the
 // screen dump.
 using System;
@@ -110,8 +110,8 @@ namespace UnityEngine
         public static string dataPath => Path.GetFullPath(Engine.AssetsPath);
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string temporaryCachePath => Path.Combine(persistentDataPath, "Cache");
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isMobilePlatform => false;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static bool isMobilePlatform => true;
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = 30;
