@@ -1,7 +1,7 @@
 // The servers' stand-in: the players' accounts, kept in memory while the server runs, with what a new
 // player starts with (level 1, coins, diamonds, a chest of each kind, the grade-1 cards of every
 // race and three decks per race built from them, the novice guide at its first step, full energy
-// and three explore missions).
+// and three explore missions). Energy comes back a point an hour up to 5.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +21,11 @@ namespace GameServer
         public string Email = "", Phone = "";
         public int Gdi = 1, Grade = 1, GuideStep;
         public int Energy = 5;
+        /// <summary>The unix second from which the next energy point is counted (AccountStore.CountEnergy).</summary>
+        public int EnergyTime;
+        /// <summary>The explore missions, in the order of their ids "0".."n-1", and the chest they earn.</summary>
+        public List<Dictionary<string, object>> Missions = AccountStore.StartMissions();
+        public int MissionTreasure = 1;
         public Dictionary<int, int> Treasures = new Dictionary<int, int> { { 1, 1 }, { 2, 1 }, { 3, 0 }, { 4, 0 } };
         /// <summary>Owned cards: id → (count, level, bought early).</summary>
         public Dictionary<int, (int num, int level, int bought)> Cards = new Dictionary<int, (int, int, int)>();
@@ -74,19 +79,42 @@ namespace GameServer
             => JsonSerializer.Serialize(p.Cards.ToDictionary(kv => kv.Key.ToString(), kv => new[] { kv.Value.num, kv.Value.level, kv.Value.bought }));
 
         /// <summary>Three explore missions on the maps the server hands out, with the AI decks of KF.db.</summary>
-        public static string MissionsJson()
+        public static List<Dictionary<string, object>> StartMissions()
         {
-            var missions = new Dictionary<string, object>();
+            var missions = new List<Dictionary<string, object>>();
             string[] maps = { "desert.kfmap", "forest.kfmap", "normal.kfmap" };
             int[][] decks = { new[] { 1, 2, 3, 4, 5, 6 }, new[] { 11, 12, 13, 14, 15, 16 }, new[] { 21, 22, 23, 24, 25, 26 } };
             for (int i = 0; i < 3; i++)
-                missions[i.ToString()] = new Dictionary<string, object>
+                missions.Add(new Dictionary<string, object>
                 {
                     { "name_num", i + 1 }, { "desc_num", i + 1 }, { "difficulty", i + 1 }, { "complete", false },
                     { "aitree", "AI_Easy" }, { "aideck", decks[i] }, { "map", maps[i] }, { "airace", i + 1 },
                     { "aicardlv", new[] { 1, 1, 1, 1, 1, 1 } },
-                };
-            return JsonSerializer.Serialize(new Dictionary<string, object> { { "Missions", missions }, { "Treasure", new Dictionary<string, int> { { "type", 1 } } } });
+                });
+            return missions;
+        }
+
+        /// <summary>The player's missions as gamedata/info and the explore calls send them: {"Missions":{"0":…}, "Treasure":{"type"}}.</summary>
+        public static string MissionsJson(Account p)
+        {
+            var missions = new Dictionary<string, object>();
+            for (int i = 0; i < p.Missions.Count; i++) missions[i.ToString()] = p.Missions[i];
+            return JsonSerializer.Serialize(new Dictionary<string, object> { { "Missions", missions }, { "Treasure", new Dictionary<string, int> { { "type", p.MissionTreasure } } } });
+        }
+
+        public const int EnergyMax = 5, EnergySeconds = 3600;
+
+        /// <summary>Brings the player's energy up to now (a point each EnergySeconds below EnergyMax) and returns the unix second of the next point.</summary>
+        public static int CountEnergy(Account p, int now)
+        {
+            if (p.Energy >= EnergyMax) p.EnergyTime = now;
+            else
+            {
+                int points = (now - p.EnergyTime) / EnergySeconds;
+                p.Energy = Math.Min(EnergyMax, p.Energy + points);
+                p.EnergyTime = p.Energy >= EnergyMax ? now : p.EnergyTime + points * EnergySeconds;
+            }
+            return p.EnergyTime + EnergySeconds;
         }
     }
 }

@@ -194,7 +194,7 @@ namespace GameServer
                 if (v != s.ClientVersion)
                 {
                     int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-                    return Reply(506, new Dictionary<string, object> { { "url", s.UpdateUrl }, { "exphp", p.Energy }, { "timestamp", now }, { "exphpnt", now + 3600 } });
+                    return Reply(506, new Dictionary<string, object> { { "url", s.UpdateUrl }, { "exphpnt", AccountStore.CountEnergy(p, now) }, { "exphp", p.Energy }, { "timestamp", now } });
                 }
                 return Reply(507);
             }));
@@ -210,7 +210,7 @@ namespace GameServer
                     { "lr", p.LadderTopRank }, { "lsml", p.LadderRecord }, { "c", p.Coin }, { "d", p.Diamond },
                     { "cw", p.CareerWin }, { "ct", p.CareerTotal }, { "ev", p.Email.Length > 0 ? 1 : 0 }, { "pb", p.Phone.Length > 0 ? 1 : 0 },
                     { "ba", p.IsGuest ? 0 : 1 }, { "ach", "" }, { "lhr", "" }, { "frdlmt", 20 }, { "ia", 0 },
-                    { "missions", AccountStore.MissionsJson() }, { "exphp", p.Energy }, { "timestamp", now }, { "exphpnt", now + 3600 },
+                    { "missions", AccountStore.MissionsJson(p) }, { "exphpnt", AccountStore.CountEnergy(p, now) }, { "exphp", p.Energy }, { "timestamp", now },
                     { "gdi", p.Gdi }, { "grdLv", p.Grade }, { "gdps", p.GuideStep },
                     { "1yg", false }, { "b60d", false }, { "b300d", false }, { "b980d", false }, { "b1980d", false }, { "b3280d", false }, { "b6480d", false },
                     { "photon_c", "UDP" },
@@ -229,6 +229,7 @@ namespace GameServer
             app.MapPost("/api/announcement/check", (HttpContext ctx, int v) => WithPlayer(ctx, accounts, p =>
                 v >= AnnouncementVersion ? Reply(505)
                     : Reply(StatusCode.POST_ANNOUNCEMENT_SUCCESS, new Dictionary<string, object> { { "r", JsonSerializer.Serialize(Announcements) }, { "v", AnnouncementVersion } })));
+            ExploreApi.Map(app, s, data, accounts);
         }
 
         /// <summary>"[[id, "name", state, grade], …]" of these accounts, or "" for none.</summary>
