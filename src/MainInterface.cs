@@ -94,6 +94,7 @@ public class MainInterface : UIBaseWindow,IChatClientListener
         EventTriggerListener.OnClickAdd(playerBtnGo, OnPlayerClick);
         EventTriggerListener.OnClickAdd(raceBtnGo, OnRaceClick);
         EventTriggerListener.OnClickAdd(exploreBtnGo, OnExploreClick);
+        EventTriggerListener.OnClickAdd(grdBtn, OnGradeLvClick);
         // The gift bag uses the raw trigger callback with (GameObject, int) rather than
         // OnClickAdd, so its handler has a different signature from the other buttons.
         EventTriggerListener.Get(giftBag).onClick = OnGiftBagClick;

@@ -12,6 +12,8 @@ namespace Game.Tests
     public sealed class GameProcess : IDisposable
     {
         public string DataDir { get; }
+        /// <summary>Where the start runs: it finds Assets up from here.</summary>
+        public string WorkingDirectory { get; set; } = AppContext.BaseDirectory;
         readonly bool m_OwnsData;
         Process m_Process;
         readonly StringBuilder m_Output = new StringBuilder();
@@ -49,7 +51,7 @@ namespace Game.Tests
             ProcessStartInfo psi = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                UseShellExecute = false, WorkingDirectory = AppContext.BaseDirectory,
+                UseShellExecute = false, WorkingDirectory = WorkingDirectory,
                 StandardOutputEncoding = Encoding.UTF8,
             };
             psi.ArgumentList.Add(HostPath);

@@ -30,6 +30,12 @@ namespace GameServer
         public HashSet<int> Friends = new HashSet<int>();
         public HashSet<int> FriendRequests = new HashSet<int>();
         public bool Online;
+        /// <summary>Achievements and seasons (AchievementApi): the level to claim next per achievement type (1 at
+        /// first); the games and wins when the phone binding was first seen; the past seasons' [final ladder,
+        /// record, top rank].</summary>
+        public Dictionary<int, int> AchievementLevels = new Dictionary<int, int>();
+        public int[] PhoneBoundAt;
+        public Dictionary<int, int[]> LadderHistory = new Dictionary<int, int[]>();
     }
 
     public sealed class AccountStore

@@ -478,14 +478,15 @@ INSERT INTO achievements VALUES
 (62,6,2,'沙场老兵','累计进行100场对战',100,60),
 (63,6,3,'百战之师','累计进行500场对战',500,150);
 
--- Past ladder seasons: legend_rank is [[player id, nickname, rank], ...].
+-- Ladder seasons: legend_rank is [[player id, nickname, rank], ...]; the newest, under way, has no legends yet.
 CREATE TABLE legend_ranks (
   season_num INTEGER PRIMARY KEY,
   season_name TEXT,
   legend_rank TEXT);
 INSERT INTO legend_ranks VALUES
 (1,'第一赛季','[[10001,"星河战神",1],[10038,"暗影猎手",2],[10075,"钢铁洪流",3],[10112,"虫群之心",4],[10149,"翡翠守望",5],[10186,"雷霆一击",6],[10223,"破晓之光",7],[10260,"孤狼",8],[10297,"深空舰长",9],[10334,"烈焰风暴",10]]'),
-(2,'第二赛季','[[10003,"虫群之心",1],[10040,"星河战神",2],[10077,"寒冰王座",3],[10114,"钢铁洪流",4],[10151,"夜色撩人",5],[10188,"疾风剑豪",6],[10225,"破晓之光",7],[10262,"机甲狂人",8],[10299,"森林之子",9],[10336,"无敌小萌新",10]]');
+(2,'第二赛季','[[10003,"虫群之心",1],[10040,"星河战神",2],[10077,"寒冰王座",3],[10114,"钢铁洪流",4],[10151,"夜色撩人",5],[10188,"疾风剑豪",6],[10225,"破晓之光",7],[10262,"机甲狂人",8],[10299,"森林之子",9],[10336,"无敌小萌新",10]]'),
+(3,'第三赛季','[]');
 
 -- Explore missions' name_num / desc_num. {PlanetName} and {Race} are filled in by the client.
 CREATE TABLE planet_info (
