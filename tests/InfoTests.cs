@@ -51,8 +51,8 @@ namespace Game.Tests
             Assert.Equal(120, server.Players.Locked(() => p.Diamond));
         }
 
-        // Each type's progress comes from the stored player: the rank achievement's next level asks for a
-        // better rank, and the phone's later levels count only the games and wins after the binding.
+        // Each type's progress comes from the stored player, one number compared with each level's target:
+        // the rank achievement's next level asks for a better rank, and the phone's for a game after the binding.
         [Fact]
         public void AchievementProgressFollowsThePlayer()
         {
@@ -62,14 +62,15 @@ namespace Game.Tests
             JsonElement a = Progress(server);
             int[] expected = { 7, 4, 1, 12, 1, 25 };
             for (int type = 1; type <= 6; type++) Assert.Equal(expected[type - 1], a.GetProperty(type.ToString()).GetProperty("n").GetInt32());
-            Get(server, "/api/achievement/finish?t=3");
-            Get(server, "/api/achievement/finish?t=5");
-            a = Progress(server);
-            Assert.Equal(0, a.GetProperty("3").GetProperty("n").GetInt32());
-            Assert.Equal(0, a.GetProperty("5").GetProperty("n").GetInt32());
+            Assert.Equal(500, Get(server, "/api/achievement/finish?t=3").GetProperty("code").GetInt32());
+            Assert.Equal(501, Get(server, "/api/achievement/finish?t=3").GetProperty("code").GetInt32());
+            Assert.Equal(500, Get(server, "/api/achievement/finish?t=5").GetProperty("code").GetInt32());
+            Assert.Equal(501, Get(server, "/api/achievement/finish?t=5").GetProperty("code").GetInt32());
             server.Players.Locked(() => p.CareerTotal++);
-            Assert.Equal(1, Progress(server).GetProperty("5").GetProperty("n").GetInt32());
-            Assert.Equal(2, Progress(server).GetProperty("5").GetProperty("l").GetInt32());
+            a = Progress(server);
+            Assert.Equal(2, a.GetProperty("5").GetProperty("n").GetInt32());
+            Assert.Equal(2, a.GetProperty("5").GetProperty("l").GetInt32());
+            Assert.Equal(500, Get(server, "/api/achievement/finish?t=5").GetProperty("code").GetInt32());
         }
 
         // J4: the rank window opens on the last finished season with its legends and the player's final

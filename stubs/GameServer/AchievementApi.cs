@@ -15,7 +15,7 @@ namespace GameServer
 {
     public static class AchievementApi
     {
-        /// <summary>The legend rank each level of the rank achievement (type 3) asks for, as its descriptions say.</summary>
+        /// <summary>The legend ranks the levels of the rank achievement (type 3) ask for, as its descriptions say.</summary>
         static readonly int[] RankLimits = { 100, 50, 10 };
 
         const string QuizPage = "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>玩家问卷</title></head><body>"
@@ -39,7 +39,7 @@ namespace GameServer
                 int level = Level(p, type);
                 var row = rows.Find(r => r.level == level);
                 if (row.type == 0) return Reply(StatusCode.QUERY_FAILED, null, "成就奖励已全部领取");
-                if (Count(p, row.type, level) < row.target) return Reply(StatusCode.QUERY_FAILED, null, "成就尚未达成");
+                if (Count(p, type) < row.target) return Reply(StatusCode.QUERY_FAILED, null, "成就尚未达成");
                 p.Diamond += row.reward;
                 p.AchievementLevels[row.type] = level + 1;
                 return Reply(StatusCode.ACHIEVEMENTITEMCOMPLATE_SUCCESS, new Dictionary<string, object> { { "t", row.type }, { "l", level + 1 }, { "d", p.Diamond } });
@@ -51,7 +51,7 @@ namespace GameServer
         /// <summary>`ach` / `a`: {"type": {"n": progress, "l": level to claim}} for every type of the table.</summary>
         public static string Progress(GameData data, Account p)
             => JsonSerializer.Serialize(Rows(data).Select(r => r.type).Distinct().ToDictionary(type => type.ToString(),
-                type => new Dictionary<string, int> { { "n", Count(p, type, Level(p, type)) }, { "l", Level(p, type) } }));
+                type => new Dictionary<string, int> { { "n", Count(p, type) }, { "l", Level(p, type) } }));
 
         /// <summary>`lhr`: {"season": [final ladder, record, top rank]}: the past seasons kept for the player and
         /// the season under way (the newest of KF.db's legend_ranks) from the player's ladder now; "" for none.</summary>
@@ -65,22 +65,22 @@ namespace GameServer
 
         static int Level(Account p, int type) => p.AchievementLevels.TryGetValue(type, out int l) ? l : 1;
 
-        /// <summary>The progress toward a type's level, as the table's descriptions define it: the player's level,
-        /// ladder level, a legend rank within the level's limit, wins, the phone bound (then a game and a win
-        /// played since), games.</summary>
-        static int Count(Account p, int type, int level)
+        /// <summary>A type's progress, the one number the client compares with each level's target, as the table's
+        /// descriptions define it: the player's level, ladder level, the legend rank limits met, wins, the phone
+        /// bound and then a game and a win played since, games.</summary>
+        static int Count(Account p, int type)
         {
             switch (type)
             {
                 case 1: return p.Level;
                 case 2: return p.Ladder;
-                case 3: return p.LadderTopRank > 0 && p.LadderTopRank <= RankLimits[Math.Min(level, RankLimits.Length) - 1] ? 1 : 0;
+                case 3: return RankLimits.Count(limit => p.LadderTopRank > 0 && p.LadderTopRank <= limit);
                 case 4: return p.CareerWin;
                 case 5:
                     if (p.Phone.Length == 0) return 0;
                     // The games and wins when the binding was first seen count as before it.
                     p.PhoneBoundAt ??= new[] { p.CareerTotal, p.CareerWin };
-                    return level <= 1 ? 1 : level == 2 ? p.CareerTotal - p.PhoneBoundAt[0] : p.CareerWin - p.PhoneBoundAt[1];
+                    return 1 + (p.CareerTotal > p.PhoneBoundAt[0] ? 1 : 0) + (p.CareerWin > p.PhoneBoundAt[1] ? 1 : 0);
                 case 6: return p.CareerTotal;
                 default: return 0;
             }

@@ -449,7 +449,8 @@ INSERT INTO treasures VALUES
 (4,4,'超级战利品',2,450,80.0,360);
 
 -- AchievementItemType 1 Level 2 Ladder 3 Rank 4 GamesWin 5 BindingPhone 6 GamesTotal, levels 1..3.
--- Progress n of a Rank or BindingPhone level counts 1 once reached.
+-- Progress n of Rank and BindingPhone counts the levels' conditions met so far: the client compares one n per
+-- type with each level's target, so their targets are 1, 2, 3.
 CREATE TABLE achievements (
   id INTEGER PRIMARY KEY,
   type INTEGER,
@@ -466,14 +467,14 @@ INSERT INTO achievements VALUES
 (22,2,2,'天梯精英','天梯等级达到6级',6,50),
 (23,2,3,'天梯大师','天梯等级达到10级',10,100),
 (31,3,1,'榜上有名','天梯排名进入前100名',1,50),
-(32,3,2,'百里挑一','天梯排名进入前50名',1,100),
-(33,3,3,'巅峰王者','天梯排名进入前10名',1,200),
+(32,3,2,'百里挑一','天梯排名进入前50名',2,100),
+(33,3,3,'巅峰王者','天梯排名进入前10名',3,200),
 (41,4,1,'首战告捷','累计获得10场胜利',10,20),
 (42,4,2,'常胜将军','累计获得50场胜利',50,60),
 (43,4,3,'战无不胜','累计获得200场胜利',200,150),
 (51,5,1,'安全第一','绑定手机号码',1,50),
-(52,5,2,'安全认证','绑定手机后完成一场对战',1,20),
-(53,5,3,'账号守护者','绑定手机后获得一场胜利',1,30),
+(52,5,2,'安全认证','绑定手机后完成一场对战',2,20),
+(53,5,3,'账号守护者','绑定手机后获得一场胜利',3,30),
 (61,6,1,'新兵报到','累计进行20场对战',20,20),
 (62,6,2,'沙场老兵','累计进行100场对战',100,60),
 (63,6,3,'百战之师','累计进行500场对战',500,150);
