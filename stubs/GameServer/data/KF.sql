@@ -449,7 +449,8 @@ INSERT INTO treasures VALUES
 (4,4,'超级战利品',2,450,80.0,360);
 
 -- AchievementItemType 1 Level 2 Ladder 3 Rank 4 GamesWin 5 BindingPhone 6 GamesTotal, levels 1..3.
--- Progress n of a Rank or BindingPhone level counts 1 once reached.
+-- Progress n of Rank and BindingPhone counts the levels' conditions met so far: the client compares one n per
+-- type with each level's target, so their targets are 1, 2, 3.
 CREATE TABLE achievements (
   id INTEGER PRIMARY KEY,
   type INTEGER,
@@ -466,26 +467,27 @@ INSERT INTO achievements VALUES
 (22,2,2,'天梯精英','天梯等级达到6级',6,50),
 (23,2,3,'天梯大师','天梯等级达到10级',10,100),
 (31,3,1,'榜上有名','天梯排名进入前100名',1,50),
-(32,3,2,'百里挑一','天梯排名进入前50名',1,100),
-(33,3,3,'巅峰王者','天梯排名进入前10名',1,200),
+(32,3,2,'百里挑一','天梯排名进入前50名',2,100),
+(33,3,3,'巅峰王者','天梯排名进入前10名',3,200),
 (41,4,1,'首战告捷','累计获得10场胜利',10,20),
 (42,4,2,'常胜将军','累计获得50场胜利',50,60),
 (43,4,3,'战无不胜','累计获得200场胜利',200,150),
 (51,5,1,'安全第一','绑定手机号码',1,50),
-(52,5,2,'安全认证','绑定手机后完成一场对战',1,20),
-(53,5,3,'账号守护者','绑定手机后获得一场胜利',1,30),
+(52,5,2,'安全认证','绑定手机后完成一场对战',2,20),
+(53,5,3,'账号守护者','绑定手机后获得一场胜利',3,30),
 (61,6,1,'新兵报到','累计进行20场对战',20,20),
 (62,6,2,'沙场老兵','累计进行100场对战',100,60),
 (63,6,3,'百战之师','累计进行500场对战',500,150);
 
--- Past ladder seasons: legend_rank is [[player id, nickname, rank], ...].
+-- Ladder seasons: legend_rank is [[player id, nickname, rank], ...]; the newest, under way, has no legends yet.
 CREATE TABLE legend_ranks (
   season_num INTEGER PRIMARY KEY,
   season_name TEXT,
   legend_rank TEXT);
 INSERT INTO legend_ranks VALUES
 (1,'第一赛季','[[10001,"星河战神",1],[10038,"暗影猎手",2],[10075,"钢铁洪流",3],[10112,"虫群之心",4],[10149,"翡翠守望",5],[10186,"雷霆一击",6],[10223,"破晓之光",7],[10260,"孤狼",8],[10297,"深空舰长",9],[10334,"烈焰风暴",10]]'),
-(2,'第二赛季','[[10003,"虫群之心",1],[10040,"星河战神",2],[10077,"寒冰王座",3],[10114,"钢铁洪流",4],[10151,"夜色撩人",5],[10188,"疾风剑豪",6],[10225,"破晓之光",7],[10262,"机甲狂人",8],[10299,"森林之子",9],[10336,"无敌小萌新",10]]');
+(2,'第二赛季','[[10003,"虫群之心",1],[10040,"星河战神",2],[10077,"寒冰王座",3],[10114,"钢铁洪流",4],[10151,"夜色撩人",5],[10188,"疾风剑豪",6],[10225,"破晓之光",7],[10262,"机甲狂人",8],[10299,"森林之子",9],[10336,"无敌小萌新",10]]'),
+(3,'第三赛季','[]');
 
 -- Explore missions' name_num / desc_num. {PlanetName} and {Race} are filled in by the client.
 CREATE TABLE planet_info (
