@@ -75,6 +75,8 @@ public class CardBag : UIBaseWindow
             crtCurrent = CardRaceType.Science;
         }
         crpScript.Init(crtCurrent, OnCardRaceChange);
+        cipScript.Init(citCurrent, OnCardIndexChange);
+        cfpScript.Init(cftCurrent, OnCardFuncChange);
         cppScript.Init(this);
         cepScript.Init(this);
         ccScript.Init(cepScript, cppScript);
