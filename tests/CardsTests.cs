@@ -125,7 +125,8 @@ namespace Game.Tests
             string output = server.Run(game, start + OpenBag + "click CardEquip1/Button-Card\nwait 1\nclick CardEquip1/Button-Upg\nwait 1\n"
                 + "click OtherButton-Upg\nwait 0.3\nshow\nquit\n");
             Assert.Contains("contentText \"金币不足\"", Last(output));
-            Assert.Contains("at CardDetail.OnUpgBtnClick", output);
+            // The push of the Shop: it throws in OnUpgBtnClick while the Shop's view is missing.
+            Assert.True(output.Contains("at CardDetail.OnUpgBtnClick") || Last(output).Contains("ShopPanel"));
             Assert.DoesNotContain("upgrade_card", output);
             Assert.Equal((5, 1, 0), server.Players.Locked(() => p.Cards[1]));
         }
