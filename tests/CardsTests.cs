@@ -17,24 +17,24 @@ namespace Game.Tests
 
         static void OwnAll(Account p) { foreach (int id in AllCards) if (!p.Cards.ContainsKey(id)) p.Cards[id] = (1, 1, 0); }
 
-        // D1: a card equipped into a Science deck and one into a Fear deck are stored by the server
-        // when the window is left with Back.
+        // D1: a card equipped into a free slot of a Science deck, and one into the full Fear deck
+        // (its cards shake, and a tap on one swaps it out), are stored by the server on Back.
         [Fact]
-        public void EquippedCardsOfTwoRacesAreStoredOnBack()
+        public void CardsEquippedIntoTwoRacesDecksAreStoredOnBack()
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
             string start = ToMainMenu(server, out Account p);
-            server.Players.Locked(() => { OwnAll(p); p.Decks["deck_1_1"] = "[1,2,3,4,6]"; p.Decks["deck_2_1"] = "[11,12,13,14,15]"; return 0; });
+            server.Players.Locked(() => { OwnAll(p); p.Decks["deck_1_1"] = "[1,2,3,4,6]"; return 0; });
             string output = server.Run(game, start + OpenBag + EquipLastPocketCard + "click Toggle-Fear\nwait 1\n" + EquipLastPocketCard
-                + "show\nclick CardBag/Button-Back\nwait 2\nshow\nquit\n");
+                + "click CardEquip1/Button-Card\nwait 1\nshow\nclick CardBag/Button-Back\nwait 2\nshow\nquit\n");
             var screens = GameProcess.Screens(output);
-            Assert.Contains("虫网束缚", screens[0].Substring(screens[0].IndexOf("CardEquip6")));
+            Assert.Contains("虫网束缚", screens[0].Substring(screens[0].IndexOf("CardEquip1"), screens[0].IndexOf("CardEquip2") - screens[0].IndexOf("CardEquip1")));
             Assert.DoesNotContain("CardBag", screens[1]);
             server.Players.Locked(() =>
             {
                 Assert.Equal("[1,2,3,4,6,103]", p.Decks["deck_1_1"]);
-                Assert.Equal("[11,12,13,14,15,106]", p.Decks["deck_2_1"]);
+                Assert.Equal("[106,12,13,14,16,20]", p.Decks["deck_2_1"]);
                 return 0;
             });
         }
