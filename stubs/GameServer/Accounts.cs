@@ -27,6 +27,8 @@ namespace GameServer
         /// <summary>deck_&lt;race&gt;_&lt;1..3&gt; → "[ids]".</summary>
         public Dictionary<string, string> Decks = new Dictionary<string, string>();
         public int[] DefaultDeck = new int[3];
+        /// <summary>The shop's daily card deals and when they are picked again.</summary>
+        public int[] Deals = new int[0]; public DateTime DealsUntil;
         public HashSet<int> Friends = new HashSet<int>();
         public HashSet<int> FriendRequests = new HashSet<int>();
         public bool Online;

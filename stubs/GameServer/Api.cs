@@ -229,6 +229,7 @@ namespace GameServer
             app.MapPost("/api/announcement/check", (HttpContext ctx, int v) => WithPlayer(ctx, accounts, p =>
                 v >= AnnouncementVersion ? Reply(505)
                     : Reply(StatusCode.POST_ANNOUNCEMENT_SUCCESS, new Dictionary<string, object> { { "r", JsonSerializer.Serialize(Announcements) }, { "v", AnnouncementVersion } })));
+            ShopApi.Map(app, s, data, accounts);
         }
 
         /// <summary>"[[id, "name", state, grade], …]" of these accounts, or "" for none.</summary>
