@@ -72,7 +72,6 @@ public class Shop : UIBaseWindow {
 	}
 
     void Init() {
-		fliterType = ShopItemType.Card;
         fliterSpt.Init(fliterType,OnShopItemFliterChange);
         successText.DOFade(0, 0);
 		UpdateShopItemList();
@@ -191,6 +190,9 @@ public class Shop : UIBaseWindow {
 
 	private void OnEnable()
 	{
+		// Cards by default; a filter the opener sets right after the push (SetFilter) is kept by
+		// Init when the deals arrive.
+		fliterType = ShopItemType.Card;
 		if (GamePlayData.GetInstance().IsNeedGuide())
 		{
 			RefenceCountDown.SetActive(false);

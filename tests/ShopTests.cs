@@ -37,15 +37,15 @@ namespace Game.Tests
             Assert.Equal(before + 17, CardTotal(server, p));
         }
 
-        /// <summary>A player with these diamonds opens the store, picks the tab and buys its last item
-        /// twice (the first time shown in screen 0, the second in screen 1).</summary>
-        static List<string> BuyTheTabsLastItemTwice(TestServer server, int diamonds, string tab, out Account p)
+        /// <summary>A player with these diamonds opens the shop on a tab and buys its last item twice
+        /// (the first time shown in screen 0, the second in screen 1).</summary>
+        static List<string> BuyTheTabsLastItemTwice(TestServer server, int diamonds, string opening, out Account p)
         {
             string start = ToMainMenu(server, out p);
             Account a = p;
             server.Players.Locked(() => a.Diamond = diamonds);
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, start + "click Button-Store\nwait 2\nclick " + tab + "\nwait 1\nclick ShopItem(Clone)/Button-Buy\nwait 2\nshow\n"
+            string output = server.Run(game, start + opening + "wait 2\nclick ShopItem(Clone)/Button-Buy\nwait 2\nshow\n"
                 + "click ShopItem(Clone)/Button-Buy\nwait 1\nshow\nquit\n");
             return GameProcess.Screens(output);
         }
@@ -56,7 +56,7 @@ namespace Game.Tests
         public void ABoxIsBoughtInTheShopAndTooFewDiamondsSwitchTheFilter()
         {
             using TestServer server = new TestServer();
-            var screens = BuyTheTabsLastItemTwice(server, 500, "Toggle-All", out Account p);
+            var screens = BuyTheTabsLastItemTwice(server, 500, "click Button-Store\nwait 2\nclick Toggle-All\n", out Account p);
             Assert.Matches("Text-Title \"超级战利品\"\\s+Text-Num \"x1\"", screens[0]);
             Assert.Contains("Text-Diamond \"50\"", screens[0]);
             Assert.Contains("contentText \"钻石不足\"", screens[1]);
@@ -86,13 +86,14 @@ namespace Game.Tests
             Assert.Equal((5, 100), server.Players.Locked(() => (p.Cards[7].num, p.Diamond)));
         }
 
-        // H4: the coins' last pack (4500 diamonds for 100000 coins) is bought; a second one is short
-        // of diamonds: the toast, the diamond filter and the shield's error.
+        // H4: the coin display's add button opens the shop on the coins; their last pack (4500
+        // diamonds for 100000 coins) is bought, and a second one is short of diamonds: the toast,
+        // the diamond filter and the shield's error.
         [Fact]
         public void CoinsAreBoughtWithDiamondsAndTooFewDiamondsSwitchTheFilter()
         {
             using TestServer server = new TestServer();
-            var screens = BuyTheTabsLastItemTwice(server, 5000, "Toggle-Coin", out Account p);
+            var screens = BuyTheTabsLastItemTwice(server, 5000, "click Button-AddCoin\n", out Account p);
             Assert.Contains("Text-Coin \"101000\"", screens[0]);
             Assert.Contains("Text-Diamond \"500\"", screens[0]);
             Assert.Contains("contentText \"钻石不足\"", screens[1]);
