@@ -1,5 +1,5 @@
 // The servers' stand-in: the supply boxes and the shop (open a box, buy a box, buy coins, the daily
-// card deals, buy cards) and the novice guide's step, from KF.db and the stored player.
+// card deals, buy cards), from KF.db and the stored player.
 //
 // What a box holds (the server's own table; KF.db has the chests' prices, not their contents):
 // the cards come from the player's unlocked grades (cards.unlock_grade_level <= the player's grade),
@@ -36,7 +36,6 @@ namespace GameServer
         const int DealCount = 4;
         /// <summary>The card the guide has the player buy at its store steps (ShopItem.GuideControl).</summary>
         static readonly Dictionary<int, int> GuideCards = new Dictionary<int, int> { { 1, 15 }, { 4, 1 } };
-        const int GuideDone = 7;
 
         public static void Map(WebApplication app, ServerOptions s, GameData data, AccountStore accounts)
         {
@@ -101,11 +100,6 @@ namespace GameServer
                 if (failed != null) return failed;
                 AddCards(p, cid, count);
                 return Reply(StatusCode.PURCHASE_SUCCESS);
-            }));
-            app.MapGet("/api/player/guide/progress/achieve_a_step", (HttpContext ctx) => WithPlayer(ctx, accounts, p =>
-            {
-                if (p.GuideStep < GuideDone) p.GuideStep++;
-                return Reply(StatusCode.ARCHIVE_GUIDE_A_STEP_SUCCESS, new Dictionary<string, object> { { "gdps", p.GuideStep } });
             }));
         }
 
