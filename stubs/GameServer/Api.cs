@@ -232,6 +232,7 @@ namespace GameServer
             ExploreApi.Map(app, s, data, accounts);
             AchievementApi.Map(app, s, data, accounts);
             CardsApi.Map(app, s, data, accounts);
+            ShopApi.Map(app, s, data, accounts);
         }
 
         /// <summary>"[[id, "name", state, grade], …]" of these accounts, or "" for none.</summary>
