@@ -114,7 +114,7 @@ namespace Game.Tests
         }
 
         // D4's check: with fewer coins than the cost the client sends nothing, shows "金币不足" and
-        // goes for the coin shop (its window is another area's view).
+        // opens the shop.
         [Fact]
         public void UpgradingWithTooFewCoinsShowsTheToast()
         {
@@ -125,8 +125,7 @@ namespace Game.Tests
             string output = server.Run(game, start + OpenBag + "click CardEquip1/Button-Card\nwait 1\nclick CardEquip1/Button-Upg\nwait 1\n"
                 + "click OtherButton-Upg\nwait 0.3\nshow\nquit\n");
             Assert.Contains("contentText \"金币不足\"", Last(output));
-            // The push of the Shop: it throws in OnUpgBtnClick while the Shop's view is missing.
-            Assert.True(output.Contains("at CardDetail.OnUpgBtnClick") || Last(output).Contains("ShopPanel"));
+            Assert.Contains("ShopPanel", Last(output));
             Assert.DoesNotContain("upgrade_card", output);
             Assert.Equal((5, 1, 0), server.Players.Locked(() => p.Cards[1]));
         }
@@ -159,8 +158,25 @@ namespace Game.Tests
             Assert.Equal(5, server.Players.Locked(() => p.Coin));
         }
 
-        // D5: the unlock button asks whether to spend 99 diamonds; its confirm does nothing.
-        // (Reachable only from a supply card's detail, whose window is another area's view.)
+        // D5: a card from a supply box, looked at in detail, offers the unlock button; it asks
+        // whether to spend 99 diamonds; its confirm does nothing (the tip stays), its close closes it.
+        [Fact]
+        public void TheUnlockButtonOnlyAsks()
+        {
+            using TestServer server = new TestServer();
+            using GameProcess game = new GameProcess();
+            string start = ToMainMenu(server, out Account p);
+            server.Players.Locked(() => { p.Treasures[1] = 1; p.Treasures[2] = 0; return 0; });
+            string output = server.Run(game, start + "click Button-Supply\nwait 2\nclick SupplyBox(Clone)/Button-Open\nwait 5\n"
+                + "click SupplyCard(Clone)/Button-Check\nwait 1\nclick CardDetail/Button-unLock\nwait 1\nshow\nclick Tip/Button-Sure\nwait 1\nshow\n"
+                + "click Tip/Button-Close\nwait 1\nshow\nquit\n");
+            var screens = GameProcess.Screens(output);
+            Assert.Contains("你是否花费99钻石购买\\n这张卡片", screens[0]);
+            Assert.Contains("TipPanel", screens[1]);
+            Assert.DoesNotContain("TipPanel", screens[2]);
+            Assert.Contains("CardDetailPanel", screens[2]);
+            Assert.Equal(100, server.Players.Locked(() => p.Diamond));
+        }
 
         // J10, step 2: the guide's hand leads from the Card button to the first card of the
         // collection and to its Equip; the equip moves the stored guide step on.
