@@ -12,9 +12,13 @@ namespace Game.Tests
         readonly WebApplication m_App;
         public ServerOptions Settings { get; }
 
+        static int s_Count;
+
         public TestServer(Action<ServerOptions> configure = null)
         {
-            Settings = new ServerOptions { Port = 0 };
+            // The game's Photon ports are fixed: each server gets a loopback address of its own.
+            int n = System.Threading.Interlocked.Increment(ref s_Count);
+            Settings = new ServerOptions { Port = 0, PhotonHost = "127." + (System.Environment.ProcessId % 200 + 20) + "." + (n / 250) + "." + (n % 250 + 2) };
             configure?.Invoke(Settings);
             m_App = Program.Start(Settings);
         }

@@ -38,7 +38,7 @@ namespace GameServer
                 return Reply(StatusCode.QUERY_SUCCESS, new Dictionary<string, object>
                 {
                     { "mt", s.Maintenance != null }, { "mta", s.Maintenance ?? "" },
-                    { "sa", "http://127.0.0.1:" + s.BoundPort }, { "sb", "127.0.0.1" },
+                    { "sa", "http://127.0.0.1:" + s.BoundPort }, { "sb", s.PhotonHost },
                 });
             });
             app.MapGet("/20160715/tfgg.txt", () => Results.Text(s.Closed ?? "", "text/plain", Encoding.UTF8));
@@ -209,7 +209,7 @@ namespace GameServer
                     { "ts", AccountStore.TreasuresJson(p) }, { "ll", p.Ladder }, { "le", p.LadderExp }, { "lme", 5 },
                     { "lr", p.LadderTopRank }, { "lsml", p.LadderRecord }, { "c", p.Coin }, { "d", p.Diamond },
                     { "cw", p.CareerWin }, { "ct", p.CareerTotal }, { "ev", p.Email.Length > 0 ? 1 : 0 }, { "pb", p.Phone.Length > 0 ? 1 : 0 },
-                    { "ba", p.IsGuest ? 0 : 1 }, { "ach", "" }, { "lhr", "" }, { "frdlmt", 20 }, { "ia", 0 },
+                    { "ba", p.IsGuest ? 0 : 1 }, { "ach", "" }, { "lhr", "" }, { "frdlmt", 20 }, { "ia", s.RootAccounts.Contains(p.Username) ? 1 : 0 },
                     { "missions", AccountStore.MissionsJson() }, { "exphp", p.Energy }, { "timestamp", now }, { "exphpnt", now + 3600 },
                     { "gdi", p.Gdi }, { "grdLv", p.Grade }, { "gdps", p.GuideStep },
                     { "1yg", false }, { "b60d", false }, { "b300d", false }, { "b980d", false }, { "b1980d", false }, { "b3280d", false }, { "b6480d", false },
@@ -229,6 +229,7 @@ namespace GameServer
             app.MapPost("/api/announcement/check", (HttpContext ctx, int v) => WithPlayer(ctx, accounts, p =>
                 v >= AnnouncementVersion ? Reply(505)
                     : Reply(StatusCode.POST_ANNOUNCEMENT_SUCCESS, new Dictionary<string, object> { { "r", JsonSerializer.Serialize(Announcements) }, { "v", AnnouncementVersion } })));
+            MatchingApi.Map(app, s, data, accounts);
         }
 
         /// <summary>"[[id, "name", state, grade], …]" of these accounts, or "" for none.</summary>

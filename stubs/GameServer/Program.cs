@@ -6,6 +6,8 @@
 //   --client-version V       the client version the server accepts (default 1.2.0)
 //   --maintenance TEXT       the gateway reports maintenance with this text
 //   --closed TEXT            the server is closed: the version check answers 910, the CDN file says TEXT
+//   --photon-host ADDRESS    the loopback address of the Photon side, on ports 5055 and 4530 (default 127.0.0.1)
+//   --root USERNAME          an account the game treats as root (its connection overlay); may repeat
 using System;
 using System.IO;
 using System.Linq;
@@ -26,6 +28,9 @@ namespace GameServer
         public string UpdateUrl = "http://127.0.0.1/download/kf.apk";
         public string Maintenance;
         public string Closed;
+        public string PhotonHost = "127.0.0.1";
+        public readonly System.Collections.Generic.HashSet<string> RootAccounts = new System.Collections.Generic.HashSet<string>();
+        public RoomSettings Room = new RoomSettings();
         public string DataDir = Path.Combine(AppContext.BaseDirectory, "data");
         public string WorkDir = Path.Combine(Path.GetTempPath(), "kf-gameserver-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         /// <summary>The port the server listens on once started.</summary>
@@ -42,6 +47,8 @@ namespace GameServer
                     case "--client-version": s.ClientVersion = args[i + 1]; break;
                     case "--maintenance": s.Maintenance = args[i + 1]; break;
                     case "--closed": s.Closed = args[i + 1]; break;
+                    case "--photon-host": s.PhotonHost = args[i + 1]; break;
+                    case "--root": s.RootAccounts.Add(args[i + 1]); break;
                     default: throw new ArgumentException("unknown setting " + args[i]);
                 }
             }
@@ -52,6 +59,9 @@ namespace GameServer
 
     public static class Program
     {
+        /// <summary>The game's fixed Photon ports: 5055 (its UDP setting) and 4530 (TCP).</summary>
+        public const int PhotonUdpPort = 5055, PhotonTcpPort = 4530;
+
         public static void Main(string[] args)
         {
             WebApplication app = Start(ServerOptions.Parse(args));
@@ -65,13 +75,25 @@ namespace GameServer
             GameData data = new GameData(settings.DataDir, settings.WorkDir);
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.Logging.ClearProviders();
-            builder.WebHost.UseUrls("http://127.0.0.1:" + settings.Port);
+            builder.WebHost.UseUrls("http://127.0.0.1:" + settings.Port, "http://" + settings.PhotonHost + ":" + PhotonUdpPort, "http://" + settings.PhotonHost + ":" + PhotonTcpPort);
             builder.Services.AddSingleton(settings);
             builder.Services.AddSingleton(new AccountStore(data));
             WebApplication app = builder.Build();
-            Api.Map(app, settings, data, app.Services.GetRequiredService<AccountStore>());
+            AccountStore accounts = app.Services.GetRequiredService<AccountStore>();
+            GameTables tables = new GameTables(data.DbFile);
+            PhotonServer photon = null;
+            photon = new PhotonServer(room => new RoomLogic(room, photon, accounts, settings.Room, tables));
+            app.UseWebSockets();
+            app.Use(async (ctx, next) =>
+            {
+                int port = ctx.Connection.LocalPort;
+                if ((port == PhotonUdpPort || port == PhotonTcpPort) && ctx.WebSockets.IsWebSocketRequest)
+                    await photon.Serve(await ctx.WebSockets.AcceptWebSocketAsync());
+                else await next(ctx);
+            });
+            Api.Map(app, settings, data, accounts);
             app.Start();
-            string url = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+            string url = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First(a => a.StartsWith("http://127.0.0.1:") && !a.EndsWith(":" + PhotonUdpPort) && !a.EndsWith(":" + PhotonTcpPort));
             settings.BoundPort = new Uri(url).Port;
             return app;
         }

@@ -2,13 +2,18 @@
 // actors and room, the registered PhotonViews and their scene view ids, instantiation from a
 // Resources prefab with OnPhotonInstantiate, network-removal, [PunRPC] dispatch by method name
 // and argument types, and SendMonoMessage (a callback sent by name to every active GameObject
-// with a MonoBehaviour, private methods too). The connection to the servers' stand-in comes with
-// a later issue; until then a connect fails on the next frame as PUN reports an unreachable
-// server (OnFailedToConnectToPhoton with ExceptionOnConnect, then OnDisconnectedFromPhoton).
+// with a MonoBehaviour, private methods too). The connection is a WebSocket to the servers'
+// stand-in at the address and port given to ConnectToMaster; each message is an object[] in the
+// Codec's encoding, { operation, arguments... }. What arrives is handled on the main thread, in
+// the order it came, and turned into PUN's callbacks.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net.WebSockets;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Threading.Tasks;
 using ExitGames.Client.Photon;
 using StandIn;
 using UnityEngine;
@@ -32,11 +37,65 @@ public class NetworkingPeer : PhotonPeer
     internal NetworkingPeer(ConnectionProtocol protocol) { TransportProtocol = protocol; }
 
     // ---- connection ----
+    ClientWebSocket m_Socket;
+    readonly object m_SendLock = new object();
+    Timer m_PingTimer;
+    GameObject m_Handler;
+
     internal bool Connect(string serverAddress)
     {
         ServerAddress = serverAddress;
         State = ClientState.ConnectingToMasterserver;
-        Engine.Post(ConnectFailed);
+        if (m_Handler == null)
+        {
+            m_Handler = new GameObject("PhotonMono") { hideFlags = HideFlags.HideInHierarchy };
+            m_Handler.AddComponent<PhotonHandler>();
+            Object.DontDestroyOnLoad(m_Handler);
+        }
+        ClientWebSocket ws = new ClientWebSocket();
+        ws.Options.Proxy = null;
+        m_Socket = ws;
+        Task.Run(() => Run(ws));
+        return true;
+    }
+
+    async Task Run(ClientWebSocket ws)
+    {
+        try
+        {
+            await ws.ConnectAsync(new Uri("ws://" + ServerAddress + "/"), CancellationToken.None);
+        }
+        catch (Exception)
+        {
+            Engine.Post(() => { if (ws == m_Socket) ConnectFailed(); });
+            return;
+        }
+        byte[] buffer = new byte[64 * 1024];
+        try
+        {
+            while (true)
+            {
+                object[] message = await Codec.Receive(ws, buffer) ?? throw new WebSocketException("closed");
+                Engine.Post(() => { if (ws == m_Socket) Dispatch(message); });
+            }
+        }
+        catch (Exception)
+        {
+            Engine.Post(() => { if (ws == m_Socket) ConnectionLost(); });
+        }
+    }
+
+    /// <summary>Sends one message to the server (false when there is no connection).</summary>
+    internal bool Send(params object[] message)
+    {
+        byte[] data = Codec.Serialize(message);
+        lock (m_SendLock)
+        {
+            ClientWebSocket ws = m_Socket;
+            if (ws == null || ws.State != WebSocketState.Open) return false;
+            try { ws.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Binary, true, CancellationToken.None).GetAwaiter().GetResult(); }
+            catch (Exception) { return false; }
+        }
         return true;
     }
 
@@ -44,9 +103,32 @@ public class NetworkingPeer : PhotonPeer
     {
         if (State != ClientState.ConnectingToMasterserver) return;
         Debug.LogWarning(DisconnectCause.ExceptionOnConnect + " while connecting to: " + ServerAddress + ". Check if the server is available.");
+        CloseSocket();
         State = ClientState.Disconnected;
         SendMonoMessage("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
         SendMonoMessage("OnDisconnectedFromPhoton", null);
+    }
+
+    /// <summary>The server closed the connection or it broke: PUN's OnConnectionFail, then the disconnect.</summary>
+    void ConnectionLost()
+    {
+        if (State == ClientState.ConnectingToMasterserver) { ConnectFailed(); return; }
+        Debug.LogWarning("Connection to " + ServerAddress + " lost: " + DisconnectCause.DisconnectByServer);
+        LeftRoomCleanup();
+        CloseSocket();
+        State = ClientState.Disconnected;
+        SendMonoMessage("OnConnectionFail", DisconnectCause.DisconnectByServer);
+        SendMonoMessage("OnDisconnectedFromPhoton", null);
+    }
+
+    void CloseSocket()
+    {
+        m_PingTimer?.Dispose();
+        m_PingTimer = null;
+        ClientWebSocket ws = m_Socket;
+        m_Socket = null;
+        if (ws != null && ws.State == WebSocketState.Open)
+            ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).ContinueWith(t => ws.Dispose());
     }
 
     internal void Disconnect()
@@ -58,14 +140,148 @@ public class NetworkingPeer : PhotonPeer
         }
         if (State == ClientState.Disconnecting) return;
         State = ClientState.Disconnecting;
+        CloseSocket();
         Engine.Post(() =>
         {
             State = ClientState.Disconnected;
-            CurrentRoom = null;
-            mActors.Clear();
-            mMasterClientId = 0;
+            LeftRoomCleanup();
             SendMonoMessage("OnDisconnectedFromPhoton", null);
         });
+    }
+
+    void LeftRoomCleanup()
+    {
+        CurrentRoom = null;
+        mActors.Clear();
+        mMasterClientId = 0;
+        LocalPlayer.ID = -1;
+    }
+
+    // ---- what the server sends ----
+    void Dispatch(object[] m)
+    {
+        switch ((string)m[0])
+        {
+            case "welcome":
+                SetServerTime((int)m[1], 0);
+                PlayersOnMasterCount = (int)m[2]; PlayersInRoomsCount = (int)m[3];
+                State = ClientState.ConnectedToMaster;
+                m_PingTimer = new Timer(_ => Send("ping", Environment.TickCount), null, 1000, 1000);
+                SendMonoMessage("OnConnectedToMaster", null);
+                break;
+            case "pong":
+                RoundTripTime = Environment.TickCount - (int)m[1];
+                SetServerTime((int)m[2], RoundTripTime);
+                PlayersOnMasterCount = (int)m[3]; PlayersInRoomsCount = (int)m[4];
+                break;
+            case "joinFailed":
+                State = ClientState.ConnectedToMaster;
+                SendMonoMessage((string)m[1] == "create" ? "OnPhotonCreateRoomFailed" : "OnPhotonRandomJoinFailed", new object[] { (short)(int)m[2], m[3] });
+                break;
+            case "joined":
+                {
+                    CurrentRoom = new Room((string)m[2], new RoomOptions { customRoomProperties = (Hashtable)m[3], customRoomPropertiesForLobby = (string[])m[4], maxPlayers = (byte)m[5] });
+                    CurrentRoom.SetOptionsLocally((bool)m[6], (byte)m[5]);
+                    LocalPlayer.ID = (int)m[7];
+                    mMasterClientId = (int)m[8];
+                    mActors.Clear();
+                    foreach (int actor in (int[])m[9]) mActors[actor] = actor == LocalPlayer.ID ? LocalPlayer : new PhotonPlayer(false, actor);
+                    State = ClientState.Joined;
+                    if ((bool)m[1]) SendMonoMessage("OnCreatedRoom", null);
+                    SendMonoMessage("OnJoinedRoom", null);
+                    break;
+                }
+            case "left":
+                LeftRoomCleanup();
+                State = ClientState.ConnectedToMaster;
+                SendMonoMessage("OnLeftRoom", null);
+                // As PUN, the client is back on the master server.
+                SendMonoMessage("OnConnectedToMaster", null);
+                break;
+            case "playerJoined":
+                {
+                    PhotonPlayer p = new PhotonPlayer(false, (int)m[1]);
+                    mActors[p.ID] = p;
+                    SendMonoMessage("OnPhotonPlayerConnected", p);
+                    break;
+                }
+            case "playerLeft":
+                {
+                    mActors.TryGetValue((int)m[1], out PhotonPlayer p);
+                    mActors.Remove((int)m[1]);
+                    int master = (int)m[2];
+                    if (master != mMasterClientId)
+                    {
+                        mMasterClientId = master;
+                        mActors.TryGetValue(master, out PhotonPlayer newMaster);
+                        SendMonoMessage("OnMasterClientSwitched", newMaster);
+                    }
+                    if (p != null) SendMonoMessage("OnPhotonPlayerDisconnected", p);
+                    break;
+                }
+            case "event":
+                PhotonNetwork.OnEventCall?.Invoke((byte)m[1], m[2], (int)m[3]);
+                break;
+            case "props":
+                if (CurrentRoom != null) CurrentRoom.MergeFromServer((Hashtable)m[1]);
+                break;
+            case "roomOpts":
+                CurrentRoom?.SetOptionsLocally((bool)m[1], (byte)m[2]);
+                break;
+            case "rpc":
+                if (m_PhotonViews.TryGetValue((int)m[1], out PhotonView rpcView) && rpcView != null)
+                    ExecuteRpc(rpcView, (string)m[2], (object[])m[3], Player((int)m[4]));
+                else Debug.LogWarning("Received RPC \"" + m[2] + "\" for viewID " + m[1] + " but this PhotonView does not exist!");
+                break;
+            case "inst":
+                {
+                    GameObject prefab = Resources.Load<GameObject>((string)m[1]);
+                    if (prefab == null) { Debug.LogError("PhotonNetwork error: Could not Instantiate the prefab [" + m[1] + "]."); break; }
+                    DoInstantiate(prefab, prefab.GetComponentsInChildren<PhotonView>(true), (Vector3)m[2], (Quaternion)m[3], (int[])m[4], (object[])m[5], Player((int)m[6]), (int)m[7]);
+                    break;
+                }
+            case "destroy":
+                if (m_PhotonViews.TryGetValue((int)m[1], out PhotonView gone) && gone != null) RemoveInstantiatedGO(gone.gameObject, true);
+                break;
+            case "serialize":
+                {
+                    PhotonPlayer sender = Player((int)m[1]);
+                    object[] updates = (object[])m[2];
+                    for (int i = 0; i + 1 < updates.Length; i += 2)
+                        if (m_PhotonViews.TryGetValue((int)updates[i], out PhotonView view) && view != null)
+                            view.Serialize(new PhotonStream(false, (object[])updates[i + 1]), new PhotonMessageInfo(sender, ServerTimeInMilliSeconds, view));
+                    break;
+                }
+        }
+    }
+
+    void SetServerTime(int serverTime, int roundTrip)
+    {
+        m_ServerTimeOffset = serverTime + roundTrip / 2 - Environment.TickCount;
+        m_ServerTimeKnown = true;
+    }
+
+    PhotonPlayer Player(int actor) => mActors.TryGetValue(actor, out PhotonPlayer p) ? p : new PhotonPlayer(false, actor);
+
+    // ---- view streams ----
+    float m_NextSerialize;
+
+    /// <summary>Each frame: at the OnSerialize send rate, the observed views this client controls write their streams, sent in one message.</summary>
+    internal void RunViewUpdate()
+    {
+        if (State != ClientState.Joined || mActors.Count < 2 || Time.realtimeSinceStartup < m_NextSerialize) return;
+        m_NextSerialize = Time.realtimeSinceStartup + 1f / PhotonNetwork.sendRateOnSerialize;
+        List<object> updates = new List<object>();
+        foreach (PhotonView view in new List<PhotonView>(m_PhotonViews.Values))
+        {
+            if (view == null || !view.isMine || !view.isActiveAndEnabled) continue;
+            PhotonStream stream = new PhotonStream(true, null);
+            view.Serialize(stream, new PhotonMessageInfo(LocalPlayer, ServerTimeInMilliSeconds, view));
+            if (stream.Count == 0) continue;
+            updates.Add(view.viewID);
+            updates.Add(stream.ToArray());
+        }
+        if (updates.Count > 0) Send("serialize", updates.ToArray());
     }
 
     /// <summary>PUN's SendMonoMessage: the callback by name to every active GameObject that has an enabled MonoBehaviour.</summary>
@@ -137,7 +353,7 @@ public class NetworkingPeer : PhotonPeer
         PhotonView[] blueprint = prefab.GetComponentsInChildren<PhotonView>(true);
         int[] viewIDs = new int[blueprint.Length];
         for (int i = 0; i < viewIDs.Length; i++) viewIDs[i] = AllocateSceneViewID();
-        // The connection (a later issue) sends the instantiation to the room's other clients.
+        Send("inst", prefabName, position, rotation, viewIDs, data, ServerTimeInMilliSeconds);
         return DoInstantiate(prefab, blueprint, position, rotation, viewIDs, data, LocalPlayer, ServerTimeInMilliSeconds);
     }
 
@@ -193,7 +409,7 @@ public class NetworkingPeer : PhotonPeer
                 Debug.LogError("Failed to 'network-remove' GameObject because it is missing a valid InstantiationId on view: " + viewZero + ". Not Destroying GameObject or PhotonViews!");
                 return;
             }
-            // The connection (a later issue) removes it on the room's other clients.
+            Send("destroy", viewZero.viewID);
         }
         for (int i = views.Length - 1; i >= 0; i--) LocalCleanPhotonView(views[i]);
         Object.Destroy(go);

@@ -1,9 +1,9 @@
 // Stand-in for PUN 1.x's PhotonNetwork (global namespace) and the small types around it:
 // ServerSettings (Resources "PhotonServerSettings"), ClientState, DisconnectCause,
 // RaiseEventOptions and the Extensions class. Connecting, rooms, events and instantiation go
-// through the NetworkingPeer; operations that need the master server or a room fail as PUN's do
-// (an error or warning and false or null) while the client is not there, and before the
-// connection to the servers' stand-in exists (a later issue) it never is.
+// through the NetworkingPeer and its connection to the servers' stand-in; operations that need
+// the master server or a room fail as PUN's do (an error or warning and false or null) while the
+// client is not there.
 using System;
 using ExitGames.Client.Photon;
 using UnityEngine;
@@ -16,7 +16,7 @@ public enum ClientState
     ConnectedToNameServer, DisconnectingFromNameServer, Authenticating
 }
 
-public enum DisconnectCause { ExceptionOnConnect = 1023 }
+public enum DisconnectCause { ExceptionOnConnect = 1023, DisconnectByServer = 2041 }
 
 /// <summary>Receivers and caching of a raised event; the game passes none (null: the room's other players).</summary>
 public class RaiseEventOptions { }
@@ -133,14 +133,25 @@ public static class PhotonNetwork
     }
 
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
-        => OnMasterServer("JoinRandomRoom");
+        => JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers, null, null, null);
 
     /// <summary>matchingType is the game's MatchmakingMode, which this assembly cannot see: any enum is taken.</summary>
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, Enum matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
-        => OnMasterServer("JoinRandomRoom");
+    {
+        if (!OnMasterServer("JoinRandomRoom")) return false;
+        networkingPeer.State = ClientState.Joining;
+        return networkingPeer.Send("joinRandom", expectedCustomRoomProperties ?? new Hashtable(), expectedMaxPlayers,
+            matchingType == null ? 0 : Convert.ToInt32(matchingType), typedLobby?.Name ?? "", typedLobby?.Type ?? 0, sqlLobbyFilter);
+    }
 
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
-        => OnMasterServer("CreateRoom");
+    {
+        if (!OnMasterServer("CreateRoom")) return false;
+        if (roomOptions == null) roomOptions = new RoomOptions();
+        networkingPeer.State = ClientState.Joining;
+        return networkingPeer.Send("create", roomName, roomOptions.customRoomProperties ?? new Hashtable(), roomOptions.customRoomPropertiesForLobby ?? new string[0],
+            roomOptions.maxPlayers, typedLobby?.Name ?? "", typedLobby?.Type ?? 0);
+    }
 
     public static bool LeaveRoom()
     {
@@ -149,8 +160,13 @@ public static class PhotonNetwork
             Debug.LogWarning("PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one. State: " + connectionStateDetailed);
             return false;
         }
-        // In a room (only the connection makes one) the connection sends the leave.
-        return false;
+        if (networkingPeer.State != ClientState.Joined)
+        {
+            Debug.LogWarning("Not sending leave operation. State is not 'Joined': " + networkingPeer.State);
+            return false;
+        }
+        networkingPeer.State = ClientState.Leaving;
+        return networkingPeer.Send("leave");
     }
 
     // ---- events and objects ----
@@ -161,8 +177,7 @@ public static class PhotonNetwork
             Debug.LogWarning("RaiseEvent() failed. Your event is not being sent! Check if your are in a Room and the eventCode must be less than 200 (0..199).");
             return false;
         }
-        // In a room (only the connection makes one) the connection sends the event.
-        return false;
+        return networkingPeer.Send("event", eventCode, eventContent);
     }
 
     /// <summary>Instantiates a Resources prefab carrying a PhotonView as a scene object of the room (master client only).</summary>

@@ -1,10 +1,12 @@
 // Stand-in for PUN 1.x's networked-object types: Photon.MonoBehaviour (photonView),
 // Photon.PunBehaviour (the overridable callbacks that PhotonNetwork sends by name to every
 // MonoBehaviour), PhotonView (viewID, isMine, instantiationData, RPC by method name to the
-// [PunRPC] methods of its GameObject's MonoBehaviours), PhotonStream, PhotonMessageInfo, PunRPC
-// and PhotonTargets.
+// [PunRPC] methods of its GameObject's MonoBehaviours on the targets' clients, the stream of its
+// GameObject's OnPhotonSerializeView methods), PhotonStream, PhotonMessageInfo, PunRPC,
+// PhotonTargets and PhotonHandler (the hidden object whose Update sends the streams).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
@@ -31,6 +33,7 @@ namespace Photon
         public virtual void OnConnectedToMaster() { }
         public virtual void OnFailedToConnectToPhoton(DisconnectCause cause) { }
         public virtual void OnDisconnectedFromPhoton() { }
+        public virtual void OnConnectionFail(DisconnectCause cause) { }
         public virtual void OnJoinedLobby() { }
         public virtual void OnCustomAuthenticationFailed(string debugMessage) { }
         public virtual void OnCustomAuthenticationResponse(Dictionary<string, object> data) { }
@@ -98,6 +101,15 @@ public class PhotonStream
         if (m_Write) { Debug.LogError("Error: you cannot read this stream that you are writing!"); return null; }
         return m_ReadData[m_CurrentItem++];
     }
+
+    internal int Count => m_WriteData.Count;
+    internal object[] ToArray() => m_WriteData.ToArray();
+}
+
+/// <summary>Runs the view streams each frame (a hidden object kept across scenes).</summary>
+public class PhotonHandler : UnityEngine.MonoBehaviour
+{
+    void Update() => PhotonNetwork.networkingPeer.RunViewUpdate();
 }
 
 /// <summary>
@@ -156,16 +168,34 @@ public class PhotonView : Photon.MonoBehaviour
     void OnDestroy() => PhotonNetwork.networkingPeer.LocalCleanPhotonView(this);
 
     /// <summary>
-    /// Calls the [PunRPC] method of that name on the targets' copies of this view. There is no
-    /// connection yet (it comes with the servers' stand-in), so as in PUN's offline mode the
-    /// targets are this client alone: All, AllViaServer and the buffered forms run it here at
-    /// once, MasterClient here if this client is the master, Others on no one.
+    /// Calls the [PunRPC] method of that name on the targets' copies of this view: here at once
+    /// for All and for MasterClient on the master, through the server for the others (and for
+    /// AllViaServer, here too when it comes back). Buffered targets are not kept for later joiners.
     /// </summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
+        NetworkingPeer peer = PhotonNetwork.networkingPeer;
         bool here = target == PhotonTargets.All || target == PhotonTargets.AllBuffered
-            || target == PhotonTargets.AllViaServer || target == PhotonTargets.AllBufferedViaServer
             || target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient;
-        if (here) PhotonNetwork.networkingPeer.ExecuteRpc(this, methodName, parameters, PhotonNetwork.player);
+        bool viaServer = target == PhotonTargets.AllViaServer || target == PhotonTargets.AllBufferedViaServer;
+        if (!PhotonNetwork.inRoom)
+        {
+            // Outside a room, as PUN's offline mode: this client alone.
+            if (here || viaServer) peer.ExecuteRpc(this, methodName, parameters, PhotonNetwork.player);
+            return;
+        }
+        if (here) peer.ExecuteRpc(this, methodName, parameters, PhotonNetwork.player);
+        if (!(target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient))
+            peer.Send("rpc", viewID, methodName, parameters ?? new object[0], (byte)target);
+    }
+
+    // The GameObject's OnPhotonSerializeView methods, in component order, share one stream.
+    internal void Serialize(PhotonStream stream, PhotonMessageInfo info)
+    {
+        foreach (UnityEngine.MonoBehaviour mb in GetComponents<UnityEngine.MonoBehaviour>())
+        {
+            MethodInfo m = mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (m != null && mb.isActiveAndEnabled) m.Invoke(mb, new object[] { stream, info });
+        }
     }
 }

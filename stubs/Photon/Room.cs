@@ -1,8 +1,8 @@
 // Stand-in for PUN 1.x's room and player types: RoomInfo, Room (custom properties merged locally
 // with OnPhotonCustomRoomPropertiesChanged sent at once as PUN does, open, maxPlayers, the
 // properties listed in the lobby, ToStringFull), RoomOptions, TypedLobby and PhotonPlayer. A Room
-// exists only while the client is in one, which takes the connection to the servers' stand-in
-// (a later issue): that connection also sends these changes to the room.
+// exists only while the client is in one; its changes are sent to the server, which hands them to
+// the room's other clients.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -42,8 +42,16 @@ public class Room : RoomInfo
     public bool open
     {
         get => m_Open;
-        set => m_Open = value;
+        set
+        {
+            m_Open = value;
+            SendOptions();
+        }
     }
+
+    internal void SetOptionsLocally(bool open, byte maxPlayers) { m_Open = open; m_MaxPlayers = maxPlayers; }
+
+    void SendOptions() => PhotonNetwork.networkingPeer.Send("roomOpts", m_Open, m_MaxPlayers, m_PropertiesListedInLobby ?? new string[0]);
 
     public int maxPlayers
     {
@@ -55,7 +63,9 @@ public class Room : RoomInfo
                 Debug.LogWarning("Can't set Room.maxPlayers to: " + value + ". Using max value: 255.");
                 value = 255;
             }
+            bool changed = m_MaxPlayers != value;
             m_MaxPlayers = (byte)value;
+            if (changed && PhotonNetwork.room == this) SendOptions();
         }
     }
 
@@ -72,10 +82,22 @@ public class Room : RoomInfo
             if (kv.Key is string) customProps[kv.Key] = kv.Value;
         if (expectedValues != null && expectedValues.Count > 0) return;
         Merge(m_CustomProperties, customProps);
+        PhotonNetwork.networkingPeer.Send("props", customProps);
         NetworkingPeer.SendMonoMessage("OnPhotonCustomRoomPropertiesChanged", customProps);
     }
 
-    public void SetPropertiesListedInLobby(string[] propsListedInLobby) => m_PropertiesListedInLobby = propsListedInLobby;
+    /// <summary>Another client's change, as the server hands it on.</summary>
+    internal void MergeFromServer(Hashtable props)
+    {
+        Merge(m_CustomProperties, props);
+        NetworkingPeer.SendMonoMessage("OnPhotonCustomRoomPropertiesChanged", props);
+    }
+
+    public void SetPropertiesListedInLobby(string[] propsListedInLobby)
+    {
+        m_PropertiesListedInLobby = propsListedInLobby;
+        SendOptions();
+    }
 
     static void Merge(Hashtable target, Hashtable add)
     {
