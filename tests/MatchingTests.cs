@@ -19,8 +19,14 @@ namespace Game.Tests
             server.Players.Locked(() => other.Ladder = secondLadder);
             server.Start(a);
             server.Start(b);
-            a.Send(toMenuA + Mode(button) + "wait 15\nshow\nquit\n");
-            b.Send(toMenuB + Mode(button) + "wait 15\nshow\nquit\n");
+            a.Send(toMenuA + "show\n");
+            b.Send(toMenuB + "show\n");
+            // Both at their main menus, the second picks the mode and race 2 s after the first,
+            // once the first has made its room, and long before its AI timer.
+            a.WaitFor("Button-Game2", 60);
+            b.WaitFor("Button-Game2", 60);
+            a.Send(Mode(button) + "wait 15\nshow\nquit\n");
+            b.Send("wait 2\n" + Mode(button) + "wait 13\nshow\nquit\n");
             return (a.End(), b.End());
         }
 
