@@ -5,8 +5,11 @@
 // - the SMS code service: GetSMSVerificationCode prints the code it would send and answers
 //   "true"; PostSMSVerificationCode accepts only that code for that number ("true"), else 468
 //   (the code is wrong) or 466 (no code given);
-// - billing: Pay answers unpaid (the device's store is not here).
+// - billing: Pay answers unpaid (the device's store is not here). Only a test switches it, for
+//   its own run: a file paid-order.txt that the test writes in the game's data folder names an order
+//   code the servers' stand-in holds as paid (AccountStore.PaidOrder), and Pay answers paid with it.
 using System;
+using System.IO;
 using StandIn;
 using UnityEngine;
 
@@ -36,6 +39,14 @@ namespace StandIn.Android
 
         public void Pay(int payPointId, string receiver)
         {
+            string paid = Path.Combine(Application.persistentDataPath, "paid-order.txt");
+            string order = File.Exists(paid) ? File.ReadAllText(paid).Trim() : "";
+            if (order.Length > 0)
+            {
+                Engine.Note("[billing] pay point " + payPointId + ": paid, order " + order + " (the test's switch)");
+                SendMessage(receiver, "OnAndroidPaySuccess", order);
+                return;
+            }
             Engine.Note("[billing] pay point " + payPointId + ": not paid (no store on this device)");
             SendMessage(receiver, "OnAndroidPayFailed", "not paid");
         }

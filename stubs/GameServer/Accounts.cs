@@ -43,6 +43,8 @@ namespace GameServer
         public Dictionary<int, int> AchievementLevels = new Dictionary<int, int>();
         public int[] PhoneBoundAt;
         public Dictionary<int, int[]> LadderHistory = new Dictionary<int, int[]>();
+        /// <summary>The Android pay points bought at least once (PayApi): the first-purchase flags.</summary>
+        public HashSet<int> PayPointsBought = new HashSet<int>();
     }
 
     public sealed class AccountStore
@@ -78,6 +80,18 @@ namespace GameServer
         }
 
         public static string NewToken() => Guid.NewGuid().ToString("N");
+
+        /// <summary>The paid orders the payment provider has reported (PayApi): order code → the player who
+        /// paid, the pay point, whether it has been credited. Only PaidOrder records one, and nothing in a
+        /// normal start calls it: a test does, standing in for the provider.</summary>
+        public readonly Dictionary<string, (int player, int payPoint, bool credited)> Orders = new Dictionary<string, (int, int, bool)>();
+
+        public string PaidOrder(Account p, int payPoint)
+        {
+            string code = "KF" + Guid.NewGuid().ToString("N").Substring(0, 16);
+            Orders[code] = (p.Id, payPoint, false);
+            return code;
+        }
 
         // ---- the JSON-in-string fields of gamedata/info and gamedata/cards ----
         public static string TreasuresJson(Account p)

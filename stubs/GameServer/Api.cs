@@ -212,7 +212,8 @@ namespace GameServer
                     { "ba", p.IsGuest ? 0 : 1 }, { "ach", AchievementApi.Progress(data, p) }, { "lhr", AchievementApi.LadderHistory(data, p) }, { "frdlmt", 20 }, { "ia", 0 },
                     { "missions", AccountStore.MissionsJson(p) }, { "exphpnt", AccountStore.CountEnergy(p, now) }, { "exphp", p.Energy }, { "timestamp", now },
                     { "gdi", p.Gdi }, { "grdLv", p.Grade }, { "gdps", p.GuideStep },
-                    { "1yg", false }, { "b60d", false }, { "b300d", false }, { "b980d", false }, { "b1980d", false }, { "b3280d", false }, { "b6480d", false },
+                    { "1yg", p.PayPointsBought.Contains(0) }, { "b60d", p.PayPointsBought.Contains(1) }, { "b300d", p.PayPointsBought.Contains(2) }, { "b980d", p.PayPointsBought.Contains(3) },
+                    { "b1980d", p.PayPointsBought.Contains(4) }, { "b3280d", p.PayPointsBought.Contains(5) }, { "b6480d", p.PayPointsBought.Contains(6) },
                     { "photon_c", "UDP" },
                 };
                 return Reply(StatusCode.QUERY_SUCCESS, d);
@@ -233,6 +234,7 @@ namespace GameServer
             AchievementApi.Map(app, s, data, accounts);
             CardsApi.Map(app, s, data, accounts);
             ShopApi.Map(app, s, data, accounts);
+            PayApi.Map(app, s, data, accounts);
         }
 
         /// <summary>"[[id, "name", state, grade], …]" of these accounts, or "" for none.</summary>
