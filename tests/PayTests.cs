@@ -4,6 +4,7 @@ using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
+using BrareRa;
 using GameServer;
 using Xunit;
 using static Game.Tests.Scripts;
@@ -71,6 +72,43 @@ namespace Game.Tests
             Assert.EndsWith("UIRootHttp\n", screens[2].Replace("\r", ""));
             Assert.Contains("Text-Diamond \"13060\"", screens[2]);
             Assert.Equal(13060, server.Players.Locked(() => p.Diamond));
+        }
+
+        // The verification's rules: an unknown order, another player's and one already credited are
+        // refused with nothing changed; the one-yuan box is a medium box and sets 1yg in gamedata/info;
+        // a pack's second purchase gets its smaller extra, not the first purchase's double.
+        [Fact]
+        public void AnOrderIsCreditedOnceToThePlayerWhoPaidIt()
+        {
+            using TestServer server = new TestServer();
+            Account p = server.AddAccount("pilot_one", "abc123", "老玩家"), other = server.AddAccount("pilot_two", "abc123", "新玩家");
+            var (box, pack, pack2, others) = server.Players.Locked(() =>
+            {
+                p.Token = "t1";
+                return (server.Players.PaidOrder(p, 0), server.Players.PaidOrder(p, 1), server.Players.PaidOrder(p, 1), server.Players.PaidOrder(other, 1));
+            });
+            using HttpClient http = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + server.Settings.BoundPort) };
+            http.DefaultRequestHeaders.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("t1:unused")));
+            JsonElement Buy(string code)
+            {
+                string args = JsonSerializer.Serialize(new Dictionary<string, object> { { "code", code }, { "channel", "88095" }, { "price", 1.0 } });
+                string body = JsonSerializer.Serialize(new Dictionary<string, object> { { "dataMode", 2 }, { "data", Utils.Encrypt(args, (int)DataMode.ENCRYPT) } });
+                HttpResponseMessage r = http.PostAsync("/api/player/offer/purchase/android/alipay", new StringContent(body, Encoding.UTF8, "application/json")).Result;
+                return JsonDocument.Parse(r.Content.ReadAsStringAsync().Result).RootElement;
+            }
+
+            Assert.Equal(708, Buy("KF0000").GetProperty("code").GetInt32());
+            Assert.Equal(708, Buy(others).GetProperty("code").GetInt32());
+            JsonElement first = Buy(box);
+            Assert.Equal(704, first.GetProperty("code").GetInt32());
+            Assert.True(first.GetProperty("data").GetProperty("isfp").GetBoolean());
+            Assert.Equal(708, Buy(box).GetProperty("code").GetInt32());
+            Assert.Equal(220, Buy(pack).GetProperty("data").GetProperty("diamond").GetInt32());
+            JsonElement again = Buy(pack2).GetProperty("data");
+            Assert.Equal((286, false), (again.GetProperty("diamond").GetInt32(), again.GetProperty("isfp").GetBoolean()));
+            JsonElement info = JsonDocument.Parse(http.GetStringAsync("/api/player/gamedata/info").Result).RootElement.GetProperty("data");
+            Assert.Equal((true, true, false), (info.GetProperty("1yg").GetBoolean(), info.GetProperty("b60d").GetBoolean(), info.GetProperty("b300d").GetBoolean()));
+            Assert.Equal((2, 286, 100), server.Players.Locked(() => (p.Treasures[2], p.Diamond, other.Diamond)));
         }
     }
 }
