@@ -34,7 +34,7 @@ namespace GameServer
         public int[] DefaultDeck = new int[3];
         public HashSet<int> Friends = new HashSet<int>();
         public HashSet<int> FriendRequests = new HashSet<int>();
-        public bool Online;
+        public bool Online, InMatch;
     }
 
     public sealed class AccountStore

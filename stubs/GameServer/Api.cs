@@ -209,7 +209,7 @@ namespace GameServer
                     { "ts", AccountStore.TreasuresJson(p) }, { "ll", p.Ladder }, { "le", p.LadderExp }, { "lme", 5 },
                     { "lr", p.LadderTopRank }, { "lsml", p.LadderRecord }, { "c", p.Coin }, { "d", p.Diamond },
                     { "cw", p.CareerWin }, { "ct", p.CareerTotal }, { "ev", p.Email.Length > 0 ? 1 : 0 }, { "pb", p.Phone.Length > 0 ? 1 : 0 },
-                    { "ba", p.IsGuest ? 0 : 1 }, { "ach", "" }, { "lhr", "" }, { "frdlmt", 20 }, { "ia", s.RootAccounts.Contains(p.Username) ? 1 : 0 },
+                    { "ba", p.IsGuest ? 0 : 1 }, { "ach", "" }, { "lhr", "" }, { "frdlmt", FriendsApi.Limit }, { "ia", s.RootAccounts.Contains(p.Username) ? 1 : 0 },
                     { "missions", AccountStore.MissionsJson(p) }, { "exphpnt", AccountStore.CountEnergy(p, now) }, { "exphp", p.Energy }, { "timestamp", now },
                     { "gdi", p.Gdi }, { "grdLv", p.Grade }, { "gdps", p.GuideStep },
                     { "1yg", false }, { "b60d", false }, { "b300d", false }, { "b980d", false }, { "b1980d", false }, { "b3280d", false }, { "b6480d", false },
@@ -224,20 +224,12 @@ namespace GameServer
                 for (int race = 1; race <= 3; race++) d["def_sel_deck_" + race + "_index"] = p.DefaultDeck[race - 1];
                 return Reply(StatusCode.QUERY_SUCCESS, d);
             }));
-            app.MapGet("/api/player/friendslist", (HttpContext ctx) => WithPlayer(ctx, accounts, p =>
-                Reply(StatusCode.QUERY_SUCCESS, new Dictionary<string, object> { { "fls", FriendList(accounts, p.Friends) }, { "sls", FriendList(accounts, p.FriendRequests) } })));
             app.MapPost("/api/announcement/check", (HttpContext ctx, int v) => WithPlayer(ctx, accounts, p =>
                 v >= AnnouncementVersion ? Reply(505)
                     : Reply(StatusCode.POST_ANNOUNCEMENT_SUCCESS, new Dictionary<string, object> { { "r", JsonSerializer.Serialize(Announcements) }, { "v", AnnouncementVersion } })));
             ExploreApi.Map(app, s, data, accounts);
             MatchingApi.Map(app, s, data, accounts);
-        }
-
-        /// <summary>"[[id, "name", state, grade], …]" of these accounts, or "" for none.</summary>
-        static string FriendList(AccountStore accounts, IEnumerable<int> ids)
-        {
-            var list = ids.Select(accounts.ById).Where(f => f != null).Select(f => new object[] { f.Id, f.Nickname, f.Online ? 2 : 1, f.Grade }).ToList();
-            return list.Count == 0 ? "" : JsonSerializer.Serialize(list);
+            FriendsApi.Map(app, s, data, accounts);
         }
 
         // ---- the envelope ----
