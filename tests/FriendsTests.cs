@@ -1,0 +1,143 @@
+using System.Text.RegularExpressions;
+using GameServer;
+using Xunit;
+using static Game.Tests.Scripts;
+
+namespace Game.Tests
+{
+    /// <summary>Jobs I1-I7 and E6: friends and challenges between two starts, each with its own data
+    /// folder and account, over the servers' socket.io and Photon stand-ins.</summary>
+    public class FriendsTests
+    {
+        const string OpenFriends = "click Button-Friends\nwait 2\n";
+        const string LevelOneAsked = "Scene 'LevelOne' couldn't be loaded";
+
+        /// <summary>A server with two players past the novice guide, 甲玩家 and 乙玩家, and their two starts.</summary>
+        sealed class Two : System.IDisposable
+        {
+            public readonly TestServer Server = new TestServer();
+            public readonly GameProcess A = new GameProcess(), B = new GameProcess();
+            public readonly Account PA, PB;
+            public readonly string MenuA, MenuB;
+
+            public Two(bool friends)
+            {
+                MenuA = ToMainMenu(Server, out PA, "pilot_one", "甲玩家");
+                MenuB = ToMainMenu(Server, out PB, "pilot_two", "乙玩家");
+                if (friends) Befriend(Server, PA, PB);
+            }
+
+            public void Dispose() { A.Dispose(); B.Dispose(); Server.Dispose(); }
+        }
+
+        static void Befriend(TestServer server, Account x, Account y)
+            => server.Players.Locked(() => { x.Friends.Add(y.Id); return y.Friends.Add(x.Id); });
+
+        /// <summary>Both starts at the main menu, each logged in on socket.io.</summary>
+        static void BothAtMenu(Two t, string thenA = "", string thenB = "")
+        {
+            t.Server.Start(t.A);
+            t.Server.Start(t.B);
+            t.A.Send(t.MenuA + thenA);
+            t.B.Send(t.MenuB + thenB);
+            Online(t.Server, t.PA);
+            Online(t.Server, t.PB);
+        }
+
+        /// <summary>Waits until the player's game has logged in on socket.io.</summary>
+        static void Online(TestServer server, Account p)
+        {
+            for (int i = 0; i < 300 && !server.Players.Locked(() => p.Online); i++) System.Threading.Thread.Sleep(100);
+            Assert.True(server.Players.Locked(() => p.Online), p.Nickname + " is not online");
+        }
+
+        // I1: the list shows who is online ("(online/total)", the row's look) and follows a friend
+        // going offline while it is open.
+        [Fact]
+        public void TheListShowsOnlineFriendsAndFollowsThemWhileOpen()
+        {
+            using Two t = new Two(true);
+            Befriend(t.Server, t.PA, t.Server.AddAccount("pilot_three", "abc123", "丙玩家"));
+            t.Server.Start(t.B);
+            t.B.Send(t.MenuB);
+            Online(t.Server, t.PB);
+            t.Server.Start(t.A);
+            t.A.Send(t.MenuA + OpenFriends + "show\n");
+            t.A.WaitFor("Text-FriendsList \"\\(1/2\\)\"");
+            t.B.Send("quit\n");
+            t.B.End();
+            t.A.Send("wait 3\nshow\nquit\n");
+            var screens = GameProcess.Screens(t.A.End());
+            Assert.Matches("FriendsItemPanel <BgOnline>\\s+grdlvImage <GradeLv1>\\s+Text-Name \"乙玩家\"", screens[0]);
+            Assert.Matches("FriendsItemPanel <BgOffline>\\s+grdlvImage <GradeLv1>\\s+Text-Name \"丙玩家\"", screens[0]);
+            Assert.Contains("Text-FriendsLimit \"好友上限：20\"", screens[0]);
+            Assert.Contains("Text-FriendsList \"(0/2)\"", screens[1]);
+            Assert.DoesNotContain("BgOnline", screens[1]);
+        }
+
+        // I2: adding by nickname: one's own name and an unknown one get their tips; the other's
+        // name sends the request, which appears in his open list.
+        [Fact]
+        public void AddingAFriendByNickname()
+        {
+            using Two t = new Two(false);
+            BothAtMenu(t, OpenFriends, OpenFriends);
+            string add = "click Friends/Button-FriendsAdd\nwait 1\n";
+            foreach (string name in new[] { "甲玩家", "无此人", "乙玩家" })
+                add += "type FriendsAdd/InputField-Name " + name + "\nclick FriendsAdd/Button-Sure\nwait 1\nshow\n";
+            t.A.Send(add + "quit\n");
+            var screens = GameProcess.Screens(t.A.End());
+            t.B.Send("wait 1\nshow\nquit\n");
+            string list = Last(t.B.End());
+            Assert.Contains("Text-Tip \"不能添加自己为好友\"", screens[0]);
+            Assert.Contains("Text-Tip \"未查询到该玩家\"", screens[1]);
+            Assert.Contains("Text-Tip \"好友请求发送成功\"", screens[2]);
+            Assert.Contains("AddSuccess", screens[2]);
+            Assert.Matches("Text-Name \"甲玩家\"(\\s.*\n)*?\\s+Button-Add\\s+Button-Refuse", list);
+            Assert.Contains(t.PA.Id, t.Server.Players.Locked(() => t.PB.FriendRequests));
+        }
+
+        // I3: two requests; accepting one makes friends, refusing the other tells its sender.
+        [Fact]
+        public void AcceptOneRequestRefuseAnother()
+        {
+            using Two t = new Two(false);
+            Account pc = t.Server.AddAccount("pilot_three", "abc123", "丙玩家");
+            t.Server.Players.Locked(() => { t.PB.FriendRequests.Add(pc.Id); return t.PB.FriendRequests.Add(t.PA.Id); });
+            // The rows go by id: 甲玩家 then 丙玩家; a tap goes to the last one that shows the button.
+            BothAtMenu(t, "", OpenFriends + "show\nclick Friends/Button-Add\nwait 2\nshow\nclick Friends/Button-Refuse\nwait 2\nshow\nquit\n");
+            var screens = GameProcess.Screens(t.B.End());
+            t.A.Send("wait 1\nshow\nquit\n");
+            string tip = Last(t.A.End());
+            Assert.Contains("Text-FriendsList \"(0/0)\"", screens[0]);
+            Assert.Contains("Text-FriendsList \"(0/1)\"", screens[1]);
+            Assert.DoesNotContain("甲玩家", screens[2]);
+            Assert.Contains("Text-Tip \"玩家乙玩家拒绝了您的好友邀请\"", tip);
+            Assert.Equal(new[] { pc.Id }, t.Server.Players.Locked(() => t.PB.Friends));
+            Assert.Equal(new[] { t.PB.Id }, t.Server.Players.Locked(() => pc.Friends));
+            Assert.Empty(t.Server.Players.Locked(() => t.PA.Friends));
+            Assert.Empty(t.Server.Players.Locked(() => t.PB.FriendRequests));
+        }
+
+        // I4: a friend's info, then deleting him: both lists lose the other.
+        [Fact]
+        public void AFriendsInfoThenDelete()
+        {
+            using Two t = new Two(true);
+            t.Server.Players.Locked(() => { t.PB.Level = 3; return t.PB.CareerTotal = 7; });
+            BothAtMenu(t, OpenFriends + "click Friends/Button-Info\nwait 2\nshow\nclick FriendPanel/Button-Delete\nwait 1\nshow\nclick FriendDelete/Button-Yes\nwait 2\nshow\nquit\n", OpenFriends);
+            var screens = GameProcess.Screens(t.A.End());
+            t.B.Send("wait 1\nshow\nquit\n");
+            string list = Last(t.B.End());
+            Assert.Contains("Text-Nickname \"乙玩家\"", screens[0]);
+            Assert.Contains("Text-Level \"3\"", screens[0]);
+            Assert.Contains("Text-WinTotal \"7\"", screens[0]);
+            Assert.Contains("Text-Title \"是否删除好友<color=#00ff41ff>乙玩家</color>？\"", screens[1]);
+            Assert.DoesNotContain("FriendPanel", screens[2]);
+            Assert.Contains("Text-FriendsList \"(0/0)\"", screens[2]);
+            Assert.Contains("Text-FriendsList \"(0/0)\"", list);
+            Assert.Empty(t.Server.Players.Locked(() => t.PA.Friends));
+            Assert.Empty(t.Server.Players.Locked(() => t.PB.Friends));
+        }
+    }
+}
