@@ -139,5 +139,74 @@ namespace Game.Tests
             Assert.Empty(t.Server.Players.Locked(() => t.PA.Friends));
             Assert.Empty(t.Server.Players.Locked(() => t.PB.Friends));
         }
+
+        const string Challenge = "click Friends/Button-Invite\nwait 2\nclick RaceReady/Button-Science\nwait 2\n";
+        const string Waiting = "Text-Title \"你正在等待<color=#00ff41ff>乙玩家</color>\\n响应你的挑战\"";
+        const string Invited = "Text-Title \"您的好友<color=#00ff41ff>甲玩家</color>向您发起约战，是否同意？\"";
+        const string Refused = "Text-Title \"您的好友<color=#00ff41ff>乙玩家</color>\\n拒绝了您的约战邀请\"";
+
+        /// <summary>Sends the commands, then a "show", and returns that screen once it is printed.</summary>
+        static string Show(GameProcess game, string commands, string expect)
+        {
+            int before = GameProcess.Screens(game.Output).Count;
+            game.Send(commands + "show\n");
+            for (int i = 0; i < 600 && GameProcess.Screens(game.Output).Count <= before; i++) System.Threading.Thread.Sleep(100);
+            string screen = Last(game.Output);
+            Assert.Contains(expect, screen);
+            return screen;
+        }
+
+        // I5: challenging a friend: the race window leads to the waiting window, the friend gets the
+        // invitation; a cancel withdraws it on his side.
+        [Fact]
+        public void ChallengeAFriendThenCancel()
+        {
+            using Two t = new Two(true);
+            BothAtMenu(t, OpenFriends);
+            Show(t.A, Challenge, Waiting);
+            Show(t.B, "wait 1\n", Invited);
+            t.A.Send("click FriendsFightRequest/Button-Cancle\nwait 1\nshow\nquit\n");
+            Assert.DoesNotContain("FriendsFightRequest", Last(t.A.End()));
+            Show(t.B, "wait 1\n", "Text-Title \"您的好友<color=#00ff41ff>甲玩家</color>取消了挑战\"");
+        }
+
+        // I6: the challenged side refuses, then lets the count-down run out (both tell the challenger
+        // he was refused), then accepts: both go to FriendsMatching.
+        [Fact]
+        public void TheChallengedSideRefusesLetsTheCountDownRunOutAndAccepts()
+        {
+            using Two t = new Two(true);
+            BothAtMenu(t, OpenFriends);
+            Show(t.A, Challenge, Waiting);
+            Show(t.B, "wait 1\n", Invited);
+            Assert.DoesNotContain("FriendsFightInvite", Show(t.B, "click Invite/Button-No\nwait 1\n", "MainInterface"));
+            Show(t.A, "wait 1\n", Refused);
+            Show(t.A, "click FriendsFightRequest/Button-Close\nwait 1\n" + Challenge, Waiting);
+            Show(t.B, "wait 1\n", Invited);
+            Assert.DoesNotContain("FriendsFightInvite", Show(t.B, "wait 10\n", "MainInterface"));
+            Show(t.A, "wait 1\n", Refused);
+            Show(t.A, "click FriendsFightRequest/Button-Close\nwait 1\n" + Challenge, Waiting);
+            Show(t.B, "wait 1\n", Invited);
+            Show(t.B, "click Invite/Button-Yes\nwait 1\n", "FriendsMatching");
+            Show(t.A, "wait 1\n", "FriendsMatching");
+        }
+
+        // I7: an accepted challenge puts both in one Photon room: each sees the other on the VS
+        // screen and both load LevelOne.
+        [Fact]
+        public void AnAcceptedChallengeLeadsBothIntoOneBattle()
+        {
+            using Two t = new Two(true);
+            BothAtMenu(t, OpenFriends);
+            Show(t.A, Challenge, Waiting);
+            Show(t.B, "wait 1\nclick Invite/Button-Yes\nwait 1\n", "FriendsMatching");
+            t.A.Send("wait 8\nshow\nquit\n");
+            t.B.Send("wait 8\nshow\nquit\n");
+            string first = t.A.End(), second = t.B.End();
+            Assert.Contains("Text-Name \"乙玩家\"", Last(first));
+            Assert.Contains("Text-Name \"甲玩家\"", Last(second));
+            Assert.Contains(LevelOneAsked, first);
+            Assert.Contains(LevelOneAsked, second);
+        }
     }
 }
