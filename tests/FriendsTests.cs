@@ -208,5 +208,21 @@ namespace Game.Tests
             Assert.Contains(LevelOneAsked, first);
             Assert.Contains(LevelOneAsked, second);
         }
+
+        // E6: a friend who accepts and never joins the room: the room timer ends the wait and
+        // tells the challenger.
+        [Fact]
+        public void AFriendWhoNeverJoinsEndsTheWaitAfterTheRoomTimer()
+        {
+            using Two t = new Two(true);
+            BothAtMenu(t, OpenFriends);
+            Show(t.A, Challenge, Waiting);
+            Show(t.B, "wait 1\n", Invited);
+            t.B.Send("click Invite/Button-Yes\nquit\n");
+            t.B.End();
+            Show(t.A, "wait 2\n", "FriendsMatching");
+            string screen = Show(t.A, "wait 15\n", "Text-Tip \"您的好友已掉线\"");
+            Assert.DoesNotContain("FriendsMatching", screen);
+        }
     }
 }
