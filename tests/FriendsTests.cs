@@ -1,4 +1,5 @@
-using System.Text.RegularExpressions;
+using System;
+using System.IO;
 using GameServer;
 using Xunit;
 using static Game.Tests.Scripts;
@@ -209,20 +210,42 @@ namespace Game.Tests
             Assert.Contains(LevelOneAsked, second);
         }
 
-        // E6: a friend who accepts and never joins the room: the room timer ends the wait and
-        // tells the challenger.
+        /// <summary>Makes the game an intranet build: the project's views in its own folder, with a
+        /// local build's VersionCode naming this server for HTTP, socket.io and Photon.</summary>
+        static void IntranetBuild(TestServer server, GameProcess game)
+        {
+            DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(root.FullName, "Assets", "Scenes"))) root = root.Parent;
+            string from = Path.Combine(root.FullName, "Assets"), to = Path.Combine(game.DataDir, "build", "Assets");
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            string http = "http://127.0.0.1:" + server.Settings.BoundPort;
+            File.WriteAllText(Path.Combine(to, "Resources", "Config", "VersionCode.txt"), "VersionCode(versionCode=1.2.0; GameId=1; localVersionEnable=true; localHttpAdress="
+                + http + "; localPhotonAdress=" + server.Settings.PhotonHost + "; localSocketAdress=" + http + "/socket.io/)");
+            game.WorkingDirectory = Path.Combine(game.DataDir, "build");
+        }
+
+        // E6: in an intranet build the matching windows have their close button; a friend who
+        // accepts and never joins the room: the room timer ends the wait and tells the challenger.
+        // Matching's close button leaves the search.
         [Fact]
         public void AFriendWhoNeverJoinsEndsTheWaitAfterTheRoomTimer()
         {
             using Two t = new Two(true);
+            IntranetBuild(t.Server, t.A);
             BothAtMenu(t, OpenFriends);
             Show(t.A, Challenge, Waiting);
             Show(t.B, "wait 1\n", Invited);
             t.B.Send("click Invite/Button-Yes\nquit\n");
             t.B.End();
-            Show(t.A, "wait 2\n", "FriendsMatching");
-            string screen = Show(t.A, "wait 15\n", "Text-Tip \"您的好友已掉线\"");
-            Assert.DoesNotContain("FriendsMatching", screen);
+            Assert.Matches("FriendsMatching(\\s.*\n)*\\s+Button-Close", Show(t.A, "wait 2\n", "FriendsMatching"));
+            Assert.DoesNotContain("FriendsMatching", Show(t.A, "wait 15\n", "Text-Tip \"您的好友已掉线\""));
+            Assert.Matches("Matching(\\s.*\n)*\\s+Button-Close", Show(t.A, "click Tip/Button-Sure\nwait 1\nclick Button-Race\nwait 2\nclick RaceReady/Button-Science\nwait 2\n", "Matching"));
+            Assert.DoesNotContain("Matching", Show(t.A, "click Matching/Button-Close\nwait 1\n", "MainInterface"));
         }
     }
 }

@@ -16,6 +16,9 @@ namespace Game.Tests
         Process m_Process;
         readonly StringBuilder m_Output = new StringBuilder();
 
+        /// <summary>Where the game starts; its Assets are the first found from here up (by default the project's).</summary>
+        public string WorkingDirectory { get; set; } = AppContext.BaseDirectory;
+
         public GameProcess(string dataDir = null)
         {
             m_OwnsData = dataDir == null;
@@ -49,7 +52,7 @@ namespace Game.Tests
             ProcessStartInfo psi = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                UseShellExecute = false, WorkingDirectory = AppContext.BaseDirectory,
+                UseShellExecute = false, WorkingDirectory = WorkingDirectory,
                 StandardOutputEncoding = Encoding.UTF8,
             };
             psi.ArgumentList.Add(HostPath);

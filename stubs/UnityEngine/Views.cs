@@ -56,7 +56,7 @@ namespace StandIn
             string first = lines.Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0 && !l.StartsWith("#"));
             if (first == null) return null;
             Match m = Regex.Match(first, @"^([\w.]+)\s*(\((.*)\))?\s*$");
-            if (m.Success && !first.Contains(":"))
+            if (m.Success && !first.Split('(')[0].Contains(":"))
             {
                 Type type = ResolveType(m.Groups[1].Value) ?? throw new Exception(file + ": unknown type " + m.Groups[1].Value);
                 Object asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
