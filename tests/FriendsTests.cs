@@ -106,8 +106,10 @@ namespace Game.Tests
             Account pc = t.Server.AddAccount("pilot_three", "abc123", "丙玩家");
             t.Server.Players.Locked(() => { t.PB.FriendRequests.Add(pc.Id); return t.PB.FriendRequests.Add(t.PA.Id); });
             // The rows go by id: 甲玩家 then 丙玩家; a tap goes to the last one that shows the button.
-            BothAtMenu(t, "", OpenFriends + "show\nclick Friends/Button-Add\nwait 2\nshow\nclick Friends/Button-Refuse\nwait 2\nshow\nquit\n");
+            BothAtMenu(t, "", "show\n" + OpenFriends + "show\nclick Friends/Button-Add\nwait 2\nshow\nclick Friends/Button-Refuse\nwait 2\nshow\nquit\n");
             var screens = GameProcess.Screens(t.B.End());
+            Assert.Contains("Text-FriendsTip \"2\"", screens[0]);
+            screens.RemoveAt(0);
             t.A.Send("wait 1\nshow\nquit\n");
             string tip = Last(t.A.End());
             Assert.Contains("Text-FriendsList \"(0/0)\"", screens[0]);
@@ -139,6 +141,20 @@ namespace Game.Tests
             Assert.Contains("Text-FriendsList \"(0/0)\"", list);
             Assert.Empty(t.Server.Players.Locked(() => t.PA.Friends));
             Assert.Empty(t.Server.Players.Locked(() => t.PB.Friends));
+        }
+
+        // I2's limit: a request to a player whose list is full is not stored, and its sender is told.
+        [Fact]
+        public void ARequestToAFullListTellsTheSender()
+        {
+            using TestServer server = new TestServer();
+            using GameProcess game = new GameProcess();
+            string menu = ToMainMenu(server, out Account p, "pilot_one", "甲玩家");
+            Account full = server.AddAccount("pilot_two", "abc123", "乙玩家");
+            for (int i = 0; i < FriendsApi.Limit; i++) Befriend(server, full, server.AddAccount("pilot_x" + i, "abc123", "玩家" + i));
+            string output = server.Run(game, menu + OpenFriends + "click Friends/Button-FriendsAdd\nwait 1\ntype FriendsAdd/InputField-Name 乙玩家\nclick FriendsAdd/Button-Sure\nwait 2\nshow\nquit\n");
+            Assert.Contains("Text-Tip \"对方好友位已满\"", Last(output));
+            Assert.Empty(server.Players.Locked(() => full.FriendRequests));
         }
 
         const string Challenge = "click Friends/Button-Invite\nwait 2\nclick RaceReady/Button-Science\nwait 2\n";
