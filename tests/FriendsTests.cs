@@ -188,11 +188,17 @@ namespace Game.Tests
         }
 
         // I6: the challenged side refuses, then lets the count-down run out (both tell the challenger
-        // he was refused), then accepts: both go to FriendsMatching.
+        // he was refused), then accepts: both go to FriendsMatching. A race with fewer than six
+        // cards can't be picked.
         [Fact]
         public void TheChallengedSideRefusesLetsTheCountDownRunOutAndAccepts()
         {
             using Two t = new Two(true);
+            t.Server.Players.Locked(() =>
+            {
+                for (int i = 1; i <= 3; i++) t.PB.Decks["deck_2_" + i] = t.PB.Decks["deck_2_" + i].Split(',')[0] + "]";
+                return 0;
+            });
             BothAtMenu(t, OpenFriends);
             Show(t.A, Challenge, Waiting);
             Show(t.B, "wait 1\n", Invited);
@@ -203,7 +209,8 @@ namespace Game.Tests
             Assert.DoesNotContain("FriendsFightInvite", Show(t.B, "wait 10\n", "MainInterface"));
             Show(t.A, "wait 1\n", Refused);
             Show(t.A, "click FriendsFightRequest/Button-Close\nwait 1\n" + Challenge, Waiting);
-            Show(t.B, "wait 1\n", Invited);
+            Show(t.B, "wait 1\nclick raceTwo\nwait 1\n", "Text-Tip \"所选种族未装备满6张卡牌无法进入战斗\"");
+            Show(t.B, "click Tip/Button-Sure\nwait 1\n", Invited);
             Show(t.B, "click Invite/Button-Yes\nwait 1\n", "FriendsMatching");
             Show(t.A, "wait 1\n", "FriendsMatching");
         }
