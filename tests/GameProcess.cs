@@ -12,11 +12,12 @@ namespace Game.Tests
     public sealed class GameProcess : IDisposable
     {
         public string DataDir { get; }
-        /// <summary>Where the start runs: it finds Assets up from here.</summary>
-        public string WorkingDirectory { get; set; } = AppContext.BaseDirectory;
         readonly bool m_OwnsData;
         Process m_Process;
         readonly StringBuilder m_Output = new StringBuilder();
+
+        /// <summary>Where the game starts; its Assets are the first found from here up (by default the project's).</summary>
+        public string WorkingDirectory { get; set; } = AppContext.BaseDirectory;
 
         public GameProcess(string dataDir = null)
         {

@@ -36,7 +36,7 @@ namespace GameServer
         public int[] Deals = new int[0]; public DateTime DealsUntil;
         public HashSet<int> Friends = new HashSet<int>();
         public HashSet<int> FriendRequests = new HashSet<int>();
-        public bool Online;
+        public bool Online, InMatch;
         /// <summary>Achievements and seasons (AchievementApi): the level to claim next per achievement type (1 at
         /// first); the games and wins when the phone binding was first seen; the past seasons' [final ladder,
         /// record, top rank].</summary>
