@@ -233,25 +233,6 @@ namespace Game.Tests
             Assert.Contains(LevelOneAsked, second);
         }
 
-        /// <summary>Makes the game an intranet build: the project's views in its own folder, with a
-        /// local build's VersionCode naming this server for HTTP, socket.io and Photon.</summary>
-        static void IntranetBuild(TestServer server, GameProcess game)
-        {
-            DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(root.FullName, "Assets", "Scenes"))) root = root.Parent;
-            string from = Path.Combine(root.FullName, "Assets"), to = Path.Combine(game.DataDir, "build", "Assets");
-            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                string copy = Path.Combine(to, Path.GetRelativePath(from, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
-            string http = "http://127.0.0.1:" + server.Settings.BoundPort;
-            File.WriteAllText(Path.Combine(to, "Resources", "Config", "VersionCode.txt"), "VersionCode(versionCode=1.2.0; GameId=1; localVersionEnable=true; localHttpAdress="
-                + http + "; localPhotonAdress=" + server.Settings.PhotonHost + "; localSocketAdress=" + http + "/socket.io/)");
-            game.WorkingDirectory = Path.Combine(game.DataDir, "build");
-        }
-
         // E6: in an intranet build the matching windows have their close button; a friend who
         // accepts and never joins the room: the room timer ends the wait and tells the challenger.
         // Matching's close button leaves the search.

@@ -153,25 +153,11 @@ namespace Game.Tests
             using TestServer gateway = new TestServer();
             using TestServer local = new TestServer();
             string toMenu = ToMainMenu(local, out Account p);
-            string dir = Path.Combine(Path.GetTempPath(), "kf-local-" + Guid.NewGuid().ToString("N"));
-            try
-            {
-                string assets = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "Assets"));
-                foreach (string f in Directory.GetFiles(assets, "*", SearchOption.AllDirectories))
-                {
-                    string to = Path.Combine(dir, "Assets", Path.GetRelativePath(assets, f));
-                    Directory.CreateDirectory(Path.GetDirectoryName(to));
-                    File.Copy(f, to);
-                }
-                string url = "http://127.0.0.1:" + local.Settings.BoundPort;
-                File.WriteAllText(Path.Combine(dir, "Assets", "Resources", "Config", "VersionCode.txt"), "VersionCode(versionCode=1.2.0; GameId=1; localVersionEnable=true; "
-                    + "localHttpAdress=" + url + "; localPhotonAdress=127.0.0.1; localSocketAdress=" + url + "/socket.io/)\n");
-                using GameProcess game = new GameProcess { WorkingDirectory = dir };
-                string screen = Last(gateway.Run(game, toMenu + "show\nquit\n"));
-                Assert.Contains("[GUI] 内网版本", screen);
-                Assert.Contains("Text-Nickname \"老玩家\"", screen);
-            }
-            finally { Directory.Delete(dir, true); }
+            using GameProcess game = new GameProcess();
+            IntranetBuild(local, game);
+            string screen = Last(gateway.Run(game, toMenu + "show\nquit\n"));
+            Assert.Contains("[GUI] 内网版本", screen);
+            Assert.Contains("Text-Nickname \"老玩家\"", screen);
         }
 
         // J16: the advice window's web view loads the quiz page from the game's server.

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using GameServer;
 
 namespace Game.Tests
@@ -25,6 +27,25 @@ namespace Game.Tests
             server.Players.Locked(() => p.GuideStep = 7);
             account = p;
             return Boot + Login(username, "abc123") + CloseAnnouncement;
+        }
+
+        /// <summary>Makes the game an intranet build: the project's views in its own folder, with a
+        /// local build's VersionCode naming this server for HTTP, socket.io and Photon.</summary>
+        public static void IntranetBuild(TestServer server, GameProcess game)
+        {
+            DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(root.FullName, "Assets", "Scenes"))) root = root.Parent;
+            string from = Path.Combine(root.FullName, "Assets"), to = Path.Combine(game.DataDir, "build", "Assets");
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            string http = "http://127.0.0.1:" + server.Settings.BoundPort;
+            File.WriteAllText(Path.Combine(to, "Resources", "Config", "VersionCode.txt"), "VersionCode(versionCode=1.2.0; GameId=1; localVersionEnable=true; localHttpAdress="
+                + http + "; localPhotonAdress=" + server.Settings.PhotonHost + "; localSocketAdress=" + http + "/socket.io/)");
+            game.WorkingDirectory = Path.Combine(game.DataDir, "build");
         }
 
         public static string Last(string output) { List<string> s = GameProcess.Screens(output); return s[s.Count - 1]; }
