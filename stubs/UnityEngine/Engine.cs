@@ -342,6 +342,7 @@ namespace StandIn
 
             foreach (MonoBehaviour mb in ActiveBehaviours())
                 if (mb.m_Started && mb.isActiveAndEnabled) Messages.Send(mb, "Update");
+            Animator.PlayClips(Time.deltaTime);
             Coroutines.RunFrame();
             Invokes.Run();
             foreach (MonoBehaviour mb in ActiveBehaviours())

@@ -1,9 +1,10 @@
 // Stand-ins for Unity's rendering components, with no renderer behind them: Camera (one
 // consistent screen/world mapping for ScreenToWorldPoint, WorldToScreenPoint and
 // ScreenPointToRay), Canvas, Renderer/SpriteRenderer/MeshRenderer (sprite, colour, sorting order,
-// bounds), Mesh and MeshFilter, ParticleSystem, Animator with bool parameters.
+// bounds), Mesh and MeshFilter, ParticleSystem, Animator with bool parameters and the clips' animation events.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -202,5 +203,42 @@ namespace UnityEngine
         public void Play(string stateName) { }
         public void Play(string stateName, int layer, float normalizedTime) { }
         internal IEnumerable<KeyValuePair<string, bool>> Bools => m_Bools;
+
+        // The clips' animation events: "state seconds method, ...". While a bool parameter of that
+        // name is true its clip plays, raising each event once a loop at its time (SendMessage to
+        // the Animator's object); the clip loops at its last event and starts over when set again.
+        static readonly List<Animator> s_WithEvents = new List<Animator>();
+        readonly List<(string state, float time, string method)> m_Events = new List<(string, float, string)>();
+        readonly Dictionary<string, float> m_ClipTime = new Dictionary<string, float>();
+        public string events
+        {
+            set
+            {
+                m_Events.Clear();
+                foreach (string e in value.Split(','))
+                {
+                    string[] p = e.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                    if (p.Length == 3) m_Events.Add((p[0], float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), p[2]));
+                }
+                if (!s_WithEvents.Contains(this)) s_WithEvents.Add(this);
+            }
+        }
+
+        internal static void PlayClips(float dt)
+        {
+            s_WithEvents.RemoveAll(a => a == null);
+            foreach (Animator a in s_WithEvents.ToArray())
+            {
+                if (a == null || !a.isActiveAndEnabled) continue;
+                foreach (var group in a.m_Events.GroupBy(e => e.state).ToList())
+                {
+                    if (!a.GetBool(group.Key)) { a.m_ClipTime[group.Key] = 0; continue; }
+                    float from = a.m_ClipTime.TryGetValue(group.Key, out float t) ? t : 0, to = from + dt * a.speed;
+                    a.m_ClipTime[group.Key] = to >= group.Max(e => e.time) ? 0 : to;
+                    foreach (var e in group)
+                        if (e.time >= from && e.time < to && a != null && a.GetBool(group.Key)) a.gameObject.SendMessage(e.method);
+                }
+            }
+        }
     }
 }

@@ -3,7 +3,7 @@
 //   Name [inactive]: Type, Type(field=value; field=value)
 // Values are numbers, true/false, text, vectors and colours as numbers with spaces,
 // "@Root/Path" for an object or component of the same view, "$path" for a resource; a list field
-// takes values separated by commas. An asset file is one line: Type(field=value; ...).
+// takes values separated by commas, a [Serializable] class its fields in order separated by spaces. An asset file is one line: Type(field=value; ...).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -280,6 +280,15 @@ namespace StandIn
                     o.name = v;
                     return o;
                 }
+            }
+            if (type.IsClass && type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                // A [Serializable] class: its public fields in order, separated by spaces.
+                object o = Activator.CreateInstance(type);
+                string[] parts = v.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                FieldInfo[] fs = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
+                for (int i = 0; i < parts.Length && i < fs.Length; i++) fs[i].SetValue(o, Convert(parts[i], fs[i].FieldType, roots));
+                return o;
             }
             throw new Exception("can't read '" + v + "' as " + type.Name);
         }
