@@ -21,6 +21,8 @@ namespace GameServer
         public string Email = "", Phone = "";
         public int Gdi = 1, Grade = 1, GuideStep;
         public int Energy = 5;
+        /// <summary>Cheats the client has reported (detect_cheat).</summary>
+        public int Cheats;
         /// <summary>The unix second from which the next energy point is counted (AccountStore.CountEnergy).</summary>
         public int EnergyTime;
         /// <summary>The explore missions, in the order of their ids "0".."n-1", and the chest they earn.</summary>

@@ -231,6 +231,7 @@ namespace GameServer
                     : Reply(StatusCode.POST_ANNOUNCEMENT_SUCCESS, new Dictionary<string, object> { { "r", JsonSerializer.Serialize(Announcements) }, { "v", AnnouncementVersion } })));
             ExploreApi.Map(app, s, data, accounts);
             MatchingApi.Map(app, s, data, accounts);
+            BattleApi.Map(app, s, data, accounts);
         }
 
         /// <summary>"[[id, "name", state, grade], …]" of these accounts, or "" for none.</summary>
