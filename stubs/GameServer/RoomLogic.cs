@@ -259,7 +259,11 @@ namespace GameServer
             }
             if (m_Mode == 4)
             {
-                if (win) a.Treasures[1]++;
+                if (win)
+                {
+                    a.Treasures[1]++;
+                    if (star >= 0 && star < a.Missions.Count) a.Missions[star]["complete"] = true;
+                }
                 return common.Concat(new object[] { "", win ? "[1]" : "[]", "[]" }).ToArray();
             }
             return common.Append(ddLv).ToArray();
