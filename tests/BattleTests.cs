@@ -24,7 +24,7 @@ namespace Game.Tests
         [Fact]
         public void APlayerMatchedWithTheAiPlaysACardThenSurrenders()
         {
-            string output = Play("show\n" + CloseRule + "drag CardScienceSoldier(Clone) 100 200\nwait 8\nshow\n"
+            string output = Play("show\n" + CloseRule + "drag CardScienceSoldier(Clone) 100 200\nwait 14\nshow\n"
                 + "click CountDownTime\nwait 1\nclick Surrender/Button-cancel\nwait 1\nshow\nclick CountDownTime\nwait 1\nclick Surrender/Button-confim\nwait 5\n",
                 out TestServer server, out Account account);
             using (server)

@@ -51,8 +51,9 @@ namespace Game.Tests
             Assert.True(screens[4].Contains("MatchingPanel") || Regex.IsMatch(afterScience, @"UIMainController\.Push[^\n]*\n[^\n]*RaceReady[^\n]*OnRaceBtnClick"), afterScience);
         }
 
-        // G1: opening the galaxy replaces the stale stars' missions (no AI tree is there yet), shows each
-        // star with its difficulty and the reward line; a completed star can't be attacked, an open one can.
+        // G1: opening the galaxy keeps the stars' missions (their AI trees and maps are there, so none is
+        // stale), shows each star with its difficulty and the reward line; a completed star can't be
+        // attacked, an open one can.
         [Fact]
         public void GalaxyShowsItsStarsAndOnlyAnOpenStarCanBeAttacked()
         {
@@ -65,8 +66,8 @@ namespace Game.Tests
             var screens = GameProcess.Screens(output);
             var missions = server.Players.Locked(() => p.Missions.ToList());
             Assert.Equal(2, missions[1]["name_num"]);
-            Assert.NotEqual(1, missions[0]["name_num"]);
-            Assert.NotEqual(3, missions[2]["name_num"]);
+            Assert.Equal(1, missions[0]["name_num"]);
+            Assert.Equal(3, missions[2]["name_num"]);
             Assert.Contains("Text-Des \"任务完成后可获得(1/3):<color=white>小型战利品</color>\"", screens[0]);
             int pips = (int)missions[0]["difficulty"] + (int)missions[2]["difficulty"];
             Assert.Equal(pips, Regex.Matches(screens[0], "difficulty-star-unselect\\(Clone\\)").Count);

@@ -7,7 +7,7 @@ namespace Game.Tests
     /// <summary>Jobs E1-E5 and J14: matching over Photon against the servers' stand-in, each server with a Photon address of its own.</summary>
     public class MatchingTests
     {
-        const string LevelOneAsked = "Scene 'LevelOne' couldn't be loaded";
+        const string LevelOneAsked = "Scene 'LevelOne' loaded";
 
         static string Mode(string button) => "click Button-Game\nwait 2\nclick GameModeReady/" + button + "\nwait 2\nclick RaceReady/Button-Science\n";
 
@@ -31,7 +31,7 @@ namespace Game.Tests
         }
 
         // E1 and E5: the mode and race windows lead into Matching; a player alone gets the AI
-        // opponent once the room timer has waited, and the game asks for LevelOne.
+        // opponent once the room timer has waited, and the game loads LevelOne.
         [Fact]
         public void APlayerAloneGetsTheAiOpponent()
         {
@@ -41,7 +41,7 @@ namespace Game.Tests
             var screens = GameProcess.Screens(output);
             Assert.Contains("Text-Tip", screens[0]);
             Assert.Contains("Image-FontMatching", screens[0]);
-            Assert.Matches("PlayerEnemy(\\s.*\n)*.*Text-Name \"(星际猎手|暗影指挥官|银河游侠|钢铁守望)\"", screens[1]);
+            Assert.Matches("(Text-Name|rightPlayerName) \"[^\"\n]*(星际猎手|暗影指挥官|银河游侠|钢铁守望)\"", screens[1]);
             Assert.Contains(LevelOneAsked, output);
         }
 
@@ -51,8 +51,8 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer();
             var (first, second) = TwoStarts(server, "Button-Leisure");
-            Assert.Contains("Text-Name \"乙玩家\"", Last(first));
-            Assert.Contains("Text-Name \"甲玩家\"", Last(second));
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", Last(first));
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", Last(second));
             Assert.Contains(LevelOneAsked, first);
             Assert.Contains(LevelOneAsked, second);
         }
@@ -65,8 +65,8 @@ namespace Game.Tests
             using (TestServer server = new TestServer())
             {
                 var (first, second) = TwoStarts(server, "Button-Rank");
-                Assert.Contains("Text-Name \"乙玩家\"", Last(first));
-                Assert.Contains("Text-Name \"甲玩家\"", Last(second));
+                Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", Last(first));
+                Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", Last(second));
             }
             using (TestServer server = new TestServer())
             {
