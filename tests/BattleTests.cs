@@ -11,11 +11,16 @@ namespace Game.Tests
         const string ToBattle = "click Button-Game\nwait 2\nclick GameModeReady/Button-Leisure\nwait 2\nclick RaceReady/Button-Science\nwait 16\n";
         const string CloseRule = "click GameRule/Button-Close\nwait 3\n";
 
-        static string Play(string script, out TestServer server, out Account account)
+        static string Play(string script, out TestServer server, out Account account, System.Action<RoomSettings> room = null)
         {
-            server = new TestServer();
+            // A Normal game on the normal map, so that the card bar and the map are the same each time.
+            server = new TestServer(s => { s.Room.LeisureTypes = new[] { 0 }; s.Room.Maps = new[] { "normal.kfmap" }; room?.Invoke(s.Room); });
+            string script0 = ToMainMenu(server, out account);
+            // Past the guide's table (gdi 9), so that the room's clock counts.
+            Account a = account;
+            server.Players.Locked(() => a.Gdi = 9);
             using GameProcess game = new GameProcess();
-            return server.Run(game, ToMainMenu(server, out account) + ToBattle + script + "quit\n");
+            return server.Run(game, script0 + ToBattle + script + "quit\n");
         }
 
         // F1, F2, F12 and F8: the first battle opens with the rule window and the HUD; a soldier card dropped on the
@@ -70,6 +75,81 @@ namespace Game.Tests
                 Assert.Equal(1, server.Players.Locked(() => account.Cheats));
                 Assert.Contains("MainInterface", screens[1]);
             }
+        }
+
+        // F3: BaseGold with too few crystals sends nothing; with enough the room upgrades the base and names the next price.
+        [Fact]
+        public void TheBaseIsUpgradedOnlyWithEnoughCrystals()
+        {
+            string output = Play(CloseRule + "click BaseGold\nwait 1\nshow\nwait 8\nclick BaseGold\nwait 2\nshow\n", out TestServer server, out Account _,
+                r => { r.StartCrystal = 0; r.CrystalTickSeconds = 1; });
+            using (server)
+            {
+                var screens = GameProcess.Screens(output);
+                Assert.Contains("BaseGoldText \"0\"", screens[0]);
+                Assert.Contains("BaseGoldText \"8\"", screens[1]);
+                Assert.Matches("CurrentGold \"\\d+/12\"", screens[1]);
+            }
+        }
+
+        // F6: the Base button opens the taunts; a taunt goes to the room (showExpression) and shows in the player's bubble.
+        [Fact]
+        public void ATauntShowsInThePlayersBubble()
+        {
+            string output = Play(CloseRule + "click UIRoot/Base\nwait 1\nshow\nclick DialogBroder/dialog2\nwait 2\nshow\n", out TestServer server, out Account _);
+            using (server)
+            {
+                var screens = GameProcess.Screens(output);
+                Assert.Contains("Text \"帝国的力量不可阻挡！\"", screens[0]);
+                Assert.Contains("SelfDialogueText \"帝国的力量不可阻挡！\"", screens[1]);
+            }
+        }
+
+        // F5: when the room's clock ends, the last attack deploys every soldier card of the deck twice for each side.
+        [Fact]
+        public void TheLastAttackDeploysTheDeckWhenTheClockEnds()
+        {
+            string output = Play(CloseRule + "wait 8\nshow\n", out TestServer server, out Account _, r => r.GameSeconds = 5);
+            using (server)
+            {
+                string screen = Last(output);
+                Assert.Contains("LastAttack", screen);
+                Assert.Contains("ImperialGuard(Clone)", screen);
+                Assert.Contains("MedicVehicle(Clone)", screen);
+            }
+        }
+
+        // F14 and J10: at guide step 0 (and 3) the mode window starts the guide battle against the guide's AI (AImanager 18, 19)
+        // on the normal map, with no time limit.
+        [Theory]
+        [InlineData(0, 1)]
+        [InlineData(3, 2)]
+        public void TheGuideBattleRunsAtItsGuideStep(int step, int gdi)
+        {
+            using TestServer server = new TestServer();
+            using GameProcess game = new GameProcess();
+            Account p = server.AddAccount("pilot_new", "abc123", "新兵");
+            server.Players.Locked(() => { p.GuideStep = step; p.Gdi = gdi; return 0; });
+            string output = server.Run(game, Boot + Login("pilot_new", "abc123") + CloseAnnouncement + "click Button-Game\nwait 2\nclick Button-NewGuide\nwait 2\n"
+                + "click Button-Science\nwait 10\nshow\nquit\n");
+            string screen = Last(output);
+            Assert.Contains("rightPlayerName \"列兵  新兵训练师沃里克\"", screen);
+            Assert.Contains("NatureCenter(Clone)", screen);
+            Assert.Contains("Text \"<color=#FFFF00>无限</color>\"", screen);
+        }
+
+        // F13: an explore star's attack leads through the race window and matching into its battle, on the star's map.
+        [Fact]
+        public void AnExploreStarsBattleIsPlayedOnItsMap()
+        {
+            using TestServer server = new TestServer();
+            using GameProcess game = new GameProcess();
+            string output = server.Run(game, ToMainMenu(server, out Account _) + "click Button-Explore\nwait 2\nclick start1/start1/Broder\nwait 1\nclick start1/start1/attack\nwait 2\n"
+                + "click RaceReady/Button-Science\nwait 16\nshow\nquit\n");
+            string screen = Last(output);
+            Assert.Contains("Scene 'LevelOne' loaded", output);
+            Assert.Matches("Biasmap <desert_\\d>", screen);
+            Assert.Contains("ModeNameText", screen);
         }
     }
 }
