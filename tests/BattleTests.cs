@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using GameServer;
 using Xunit;
 using static Game.Tests.Scripts;
@@ -77,12 +78,33 @@ namespace Game.Tests
             }
         }
 
+        // F2: a card dropped outside the spawn area is not played, one on the spawn tiles is, and with too few crystals left
+        // the next is not (3 crystals and no income; Spidermine, the bar's last soldier card, costs 2 and brings 2 units).
+        [Fact]
+        public void ACardIsPlayedOnlyOnTheSpawnTilesAndWithEnoughCrystals()
+        {
+            string output = Play(CloseRule + "drag CardScienceSoldier(Clone) 640 360\nwait 2\nshow\ndrag CardScienceSoldier(Clone) 100 200\nwait 4\nshow\n"
+                + "drag CardScienceSoldier(Clone) 100 260\nwait 2\nshow\n", out TestServer server, out Account _, r => { r.StartCrystal = 3; r.CrystalPerTick = 0; });
+            using (server)
+            {
+                var screens = GameProcess.Screens(output);
+                Assert.DoesNotContain("Spidermine(Clone)", screens[0]);
+                Assert.Contains("CurrentGold \"3/", screens[0]);
+                Assert.Equal(2, Regex.Matches(screens[1], "Spidermine\\(Clone\\)").Count);
+                Assert.Contains("CurrentGold \"1/", screens[1]);
+                Assert.Equal(2, Regex.Matches(screens[2], "Spidermine\\(Clone\\)").Count);
+                Assert.Contains("CurrentGold \"1/", screens[2]);
+            }
+        }
+
         // F3: BaseGold with too few crystals sends nothing; with enough the room upgrades the base and names the next price.
         [Fact]
         public void TheBaseIsUpgradedOnlyWithEnoughCrystals()
         {
-            string output = Play(CloseRule + "click BaseGold\nwait 1\nshow\nwait 8\nclick BaseGold\nwait 2\nshow\n", out TestServer server, out Account _,
-                r => { r.StartCrystal = 0; r.CrystalTickSeconds = 1; });
+            // 3 crystals every 8 s: fewer than the first price (6) for the first 16 s of the game, enough after; the HUD
+            // shows the next price with the next crystals.
+            string output = Play(CloseRule + "click BaseGold\nwait 1\nshow\nwait 16\nclick BaseGold\nwait 9\nshow\n", out TestServer server, out Account _,
+                r => { r.StartCrystal = 0; r.CrystalPerTick = 3; r.CrystalTickSeconds = 8; });
             using (server)
             {
                 var screens = GameProcess.Screens(output);
