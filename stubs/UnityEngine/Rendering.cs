@@ -207,30 +207,30 @@ namespace UnityEngine
         // The clips' animation events: "state seconds method, ...". While a bool parameter of that
         // name is true its clip plays, raising each event once a loop at its time (SendMessage to
         // the Animator's object); the clip loops at its last event and starts over when set again.
-        static readonly List<Animator> s_WithEvents = new List<Animator>();
-        readonly List<(string state, float time, string method)> m_Events = new List<(string, float, string)>();
+        [SerializeField] string m_EventSpec;
+        List<(string state, float time, string method)> m_Events;
         readonly Dictionary<string, float> m_ClipTime = new Dictionary<string, float>();
-        public string events
+        public string events { set { m_EventSpec = value; m_Events = null; } }
+
+        List<(string state, float time, string method)> Events()
         {
-            set
+            if (m_Events != null) return m_Events;
+            m_Events = new List<(string, float, string)>();
+            foreach (string e in m_EventSpec.Split(','))
             {
-                m_Events.Clear();
-                foreach (string e in value.Split(','))
-                {
-                    string[] p = e.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                    if (p.Length == 3) m_Events.Add((p[0], float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), p[2]));
-                }
-                if (!s_WithEvents.Contains(this)) s_WithEvents.Add(this);
+                string[] p = e.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (p.Length == 3) m_Events.Add((p[0], float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), p[2]));
             }
+            return m_Events;
         }
 
         internal static void PlayClips(float dt)
         {
-            s_WithEvents.RemoveAll(a => a == null);
-            foreach (Animator a in s_WithEvents.ToArray())
+            foreach (Object o in FindObjectsOfType(typeof(Animator)))
             {
-                if (a == null || !a.isActiveAndEnabled) continue;
-                foreach (var group in a.m_Events.GroupBy(e => e.state).ToList())
+                Animator a = (Animator)o;
+                if (string.IsNullOrEmpty(a.m_EventSpec) || !a.isActiveAndEnabled) continue;
+                foreach (var group in a.Events().GroupBy(e => e.state).ToList())
                 {
                     if (!a.GetBool(group.Key)) { a.m_ClipTime[group.Key] = 0; continue; }
                     float from = a.m_ClipTime.TryGetValue(group.Key, out float t) ? t : 0, to = from + dt * a.speed;
