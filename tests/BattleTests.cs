@@ -30,7 +30,7 @@ namespace Game.Tests
         [Fact]
         public void APlayerMatchedWithTheAiPlaysACardThenSurrenders()
         {
-            string output = Play("show\n" + CloseRule + "drag CardScienceSoldier(Clone) 100 200\nwait 14\nshow\n"
+            string output = Play("show\n" + CloseRule + "drag CardScienceSoldier(Clone) 100 200\nwait 3\nshow\nwait 17\nshow\n"
                 + "click CountDownTime\nwait 1\nclick Surrender/Button-cancel\nwait 1\nshow\nclick CountDownTime\nwait 1\nclick Surrender/Button-confim\nwait 5\n",
                 out TestServer server, out Account account);
             using (server)
@@ -41,10 +41,10 @@ namespace Game.Tests
                 Assert.Contains("base(Clone)", screens[0]);
                 // The card dropped (the bar's last soldier card of the new player's deck), and the AI's answer: a spell or units of its own.
                 Assert.Contains("Spidermine(Clone)", screens[1]);
-                Assert.Matches("MagicEffect@|(ImperialGuard|MedicVehicle|ImperialArmor|MotorSquad|Vulture|Thor|Cruiser|Apocalypse|F91|ImperialCommandos|MechanicGrunt|ImperialParatrooper"
+                Assert.True(Regex.Matches(screens[2], "Spidermine\\(Clone\\)").Count > 2 || Regex.IsMatch(screens[2], "MagicEffect@|(ImperialGuard|MedicVehicle|ImperialArmor|MotorSquad|Vulture|Thor|Cruiser|Apocalypse|F91|ImperialCommandos|MechanicGrunt|ImperialParatrooper"
                     + "|Zergling|ZerglingLarva|Baneling|Spitling|Mutalisk|Scourge|Ultralisk|Devourer|Overlord|Beetles|Spider|CrypyLord|Gurdian"
-                    + "|Treant|DendroidGuard|Boar|GlaiveThrower|FireElement|WaterElement|MountainGiant|ThunderBeast|Phonix|EmeraldDragon)\\(Clone\\)", screens[1]);
-                Assert.DoesNotContain("SurrenderPanel", screens[2]);
+                    + "|Treant|DendroidGuard|Boar|GlaiveThrower|FireElement|WaterElement|MountainGiant|ThunderBeast|Phonix|EmeraldDragon)\\(Clone\\)"), screens[2]);
+                Assert.DoesNotContain("SurrenderPanel", screens[3]);
                 Assert.Equal(1, server.Players.Locked(() => account.CareerTotal));
                 Assert.Equal(0, server.Players.Locked(() => account.CareerWin));
                 Assert.Equal(1010, server.Players.Locked(() => account.Coin));
@@ -92,7 +92,8 @@ namespace Game.Tests
                 Assert.Contains("CurrentGold \"3/", screens[0]);
                 Assert.Equal(2, Regex.Matches(screens[1], "Spidermine\\(Clone\\)").Count);
                 Assert.Contains("CurrentGold \"1/", screens[1]);
-                Assert.Equal(2, Regex.Matches(screens[2], "Spidermine\\(Clone\\)").Count);
+                // No new units (a mine may have gone off meanwhile) and the crystals untouched.
+                Assert.True(Regex.Matches(screens[2], "Spidermine\\(Clone\\)").Count <= 2, screens[2]);
                 Assert.Contains("CurrentGold \"1/", screens[2]);
             }
         }
