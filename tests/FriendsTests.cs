@@ -11,7 +11,7 @@ namespace Game.Tests
     public class FriendsTests
     {
         const string OpenFriends = "click Button-Friends\nwait 2\n";
-        const string LevelOneAsked = "Scene 'LevelOne' couldn't be loaded";
+        const string LevelOneLoaded = "Scene 'LevelOne' loaded";
 
         /// <summary>A server with two players past the novice guide, 甲玩家 and 乙玩家, and their two starts.</summary>
         sealed class Two : System.IDisposable
@@ -227,10 +227,10 @@ namespace Game.Tests
             t.A.Send("wait 8\nshow\nquit\n");
             t.B.Send("wait 8\nshow\nquit\n");
             string first = t.A.End(), second = t.B.End();
-            Assert.Contains("Text-Name \"乙玩家\"", Last(first));
-            Assert.Contains("Text-Name \"甲玩家\"", Last(second));
-            Assert.Contains(LevelOneAsked, first);
-            Assert.Contains(LevelOneAsked, second);
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", Last(first));
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", Last(second));
+            Assert.Contains(LevelOneLoaded, first);
+            Assert.Contains(LevelOneLoaded, second);
         }
 
         // E6: in an intranet build the matching windows have their close button; a friend who

@@ -235,6 +235,7 @@ namespace GameServer
             MatchingApi.Map(app, s, data, accounts);
             PayApi.Map(app, s, data, accounts);
             FriendsApi.Map(app, s, data, accounts);
+            BattleApi.Map(app, s, data, accounts);
         }
 
         // ---- the envelope ----
