@@ -42,6 +42,7 @@ namespace Game.Tests
         public void Dispose()
         {
             m_App.StopAsync().Wait();
+            m_App.DisposeAsync().AsTask().Wait();
             try { Directory.Delete(Settings.WorkDir, true); } catch (IOException) { }
         }
     }

@@ -73,7 +73,8 @@ namespace GameServer
         public static WebApplication Start(ServerOptions settings)
         {
             GameData data = new GameData(settings.DataDir, settings.WorkDir);
-            WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
+            // No watch on the settings files: a test process starts many servers, and each watch holds one of the system's few inotify instances.
+            WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory, Args = new[] { "--hostBuilder:reloadConfigOnChange=false" } });
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls("http://127.0.0.1:" + settings.Port, "http://" + settings.PhotonHost + ":" + PhotonUdpPort, "http://" + settings.PhotonHost + ":" + PhotonTcpPort);
             builder.Services.AddSingleton(settings);
