@@ -30,11 +30,26 @@ public class UIGameController : MonoBehaviour
 
         uiRootFrontMain = GameObject.Find("UIRootBack/UIRootMain").GetComponent<UIRoot>();
         uiRootFrontHttp = GameObject.Find("UIRootBack/UIRootHttp").GetComponent<UIRoot>();
+        EventDispatcher.GetInstance().MainEventManager.AddEventListener("event_settlement_data", OnSettlementArrive);
+        EventDispatcher.GetInstance().MainEventManager.AddEventListener("event_settlement_result", OnSettlementArrive);
     }
 
     private void OnDestroy()
     {
         ist = null;
+        EventDispatcher.GetInstance().MainEventManager.RemoveEventListener("event_settlement_data", OnSettlementArrive);
+        EventDispatcher.GetInstance().MainEventManager.RemoveEventListener("event_settlement_result", OnSettlementArrive);
+    }
+
+    /// <summary>
+    /// The settlement opens once both the server's rewards and the game's end have arrived, in
+    /// either order.
+    /// </summary>
+    private int settlementArrived;
+    private void OnSettlementArrive()
+    {
+        if (++settlementArrived == 2)
+            Push(UIType.Settlement);
     }
     /// <summary>
     /// The root and windowStack must change together; Pop on an empty stack throws.

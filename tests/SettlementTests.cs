@@ -1,0 +1,79 @@
+using GameServer;
+using Xunit;
+using static Game.Tests.Scripts;
+
+namespace Game.Tests
+{
+    /// <summary>Jobs F9-F11, F15 and E3 played out: the Settlement window and what follows a match.</summary>
+    public class SettlementTests
+    {
+        /// <summary>From the main menu to LevelOne against the AI (Leisure, Science), the first-time rule window closed.</summary>
+        const string ToBattle = "click Button-Game\nwait 2\nclick GameModeReady/Button-Leisure\nwait 2\nclick RaceReady/Button-Science\nwait 16\nclick GameRule/Button-Close\nwait 2\n";
+        const string Surrender = "click CountDownTime\nwait 1\nclick Surrender/Button-confim\n";
+        const string CloseSettlement = "click Settlement/Button-Close\nwait 8\nshow\nquit\n";
+
+        /// <summary>Two starts at their main menus; the second picks Ladder and its race 2 s after the first, which makes the room (the master).</summary>
+        static (GameProcess a, GameProcess b) TwoStarts(TestServer server, out Account first, out Account second)
+        {
+            GameProcess a = new GameProcess(), b = new GameProcess();
+            string toMenuA = ToMainMenu(server, out first, "pilot_one", "甲玩家"), toMenuB = ToMainMenu(server, out second, "pilot_two", "乙玩家");
+            server.Start(a);
+            server.Start(b);
+            a.Send(toMenuA + "show\n");
+            b.Send(toMenuB + "show\n");
+            a.WaitFor("Button-Game2", 60);
+            b.WaitFor("Button-Game2", 60);
+            const string ladder = "click Button-Game\nwait 2\nclick GameModeReady/Button-Rank\nwait 2\nclick RaceReady/Button-Science\n";
+            a.Send(ladder);
+            b.Send("wait 2\n" + ladder);
+            return (a, b);
+        }
+
+        // F10 after a loss: the Settlement window shows the server's rewards (coins, the level bar
+        // filled past the level), and its Close leads back to the main menu with the new coins and level.
+        [Fact]
+        public void ALossAgainstTheAiEndsInTheSettlementAndBackAtTheMainMenu()
+        {
+            using TestServer server = new TestServer();
+            using GameProcess game = new GameProcess();
+            string menu = ToMainMenu(server, out Account account);
+            server.Players.Locked(() => account.Exp = 90);
+            string output = server.Run(game, menu + ToBattle + Surrender + "wait 9\nshow\nclick Settlement/Button-Close\nwait 8\nshow\nquit\n");
+            var screens = GameProcess.Screens(output);
+            Assert.Contains("Image-Title <SettlementLoseTitle>", screens[0]);
+            Assert.Contains("Text-AddCoin \"+10\"", screens[0]);
+            Assert.Matches("LevelSlider\\s+Text-Level \"2\"\\s+Text-LevelExp \"5/200\"\\s+Text-AddExp \"\\+15\"", screens[0]);
+            Assert.Contains("Text-FriendAdd \"本轮对手：", screens[0]);
+            Assert.Contains("MainInterface", screens[1]);
+            Assert.Contains("Text-Level \"2级\"", screens[1]);
+            Assert.Contains("Text-Coin \"1010\"", screens[1]);
+        }
+    
+        // E3 played out: two starts matched in Ladder play one battle; the master's card brings units
+        // the other start mirrors, the master surrenders, both see the base fall and the same result
+        // in the Settlement window with the ladder card, and Button-FriendAdd for the human opponent.
+        [Fact]
+        public void TwoPlayersPlayOneBattleToTheSameSettlement()
+        {
+            using TestServer server = new TestServer();
+            var (a, b) = TwoStarts(server, out Account first, out Account second);
+            using (a)
+            using (b)
+            {
+                a.Send("wait 14\nclick GameRule/Button-Close\nwait 1\ndrag CardScienceSoldier(Clone) 100 200\nwait 8\nshow\n" + Surrender + "wait 9\nshow\n" + CloseSettlement);
+                b.Send("wait 12\nclick GameRule/Button-Close\nwait 9\nshow\nwait 11\nshow\nclick Settlement/Button-FriendAdd\nwait 1\n" + CloseSettlement);
+                var (sa, sb) = (GameProcess.Screens(a.End()), GameProcess.Screens(b.End()));
+                Assert.Contains("Spidermine(Clone)", sa[1]);
+                Assert.Contains("Spidermine(Clone)", sb[1]);
+                Assert.Contains("Image-Title <SettlementLoseTitle>", sa[2]);
+                Assert.Contains("Image-Title <SettlementWinTitle>", sb[2]);
+                Assert.Contains("Text-FriendAdd \"本轮对手：乙玩家\"", sa[2]);
+                Assert.Contains("Text-FriendAdd \"本轮对手：甲玩家\"", sb[2]);
+                Assert.Contains("Button-FriendAdd", sb[2]);
+                Assert.Contains("MainInterface", sa[3]);
+                Assert.Contains("MainInterface", sb[3]);
+                Assert.Equal((1, 0, 1, 1), server.Players.Locked(() => (first.CareerTotal, first.CareerWin, second.CareerTotal, second.CareerWin)));
+            }
+        }
+    }
+}
