@@ -34,9 +34,19 @@ namespace GameServer
         /// <summary>deck_&lt;race&gt;_&lt;1..3&gt; → "[ids]".</summary>
         public Dictionary<string, string> Decks = new Dictionary<string, string>();
         public int[] DefaultDeck = new int[3];
+        /// <summary>The shop's daily card deals and when they are picked again.</summary>
+        public int[] Deals = new int[0]; public DateTime DealsUntil;
         public HashSet<int> Friends = new HashSet<int>();
         public HashSet<int> FriendRequests = new HashSet<int>();
-        public bool Online;
+        public bool Online, InMatch;
+        /// <summary>Achievements and seasons (AchievementApi): the level to claim next per achievement type (1 at
+        /// first); the games and wins when the phone binding was first seen; the past seasons' [final ladder,
+        /// record, top rank].</summary>
+        public Dictionary<int, int> AchievementLevels = new Dictionary<int, int>();
+        public int[] PhoneBoundAt;
+        public Dictionary<int, int[]> LadderHistory = new Dictionary<int, int[]>();
+        /// <summary>The Android pay points bought at least once (PayApi): the first-purchase flags.</summary>
+        public HashSet<int> PayPointsBought = new HashSet<int>();
     }
 
     public sealed class AccountStore
@@ -72,6 +82,18 @@ namespace GameServer
         }
 
         public static string NewToken() => Guid.NewGuid().ToString("N");
+
+        /// <summary>The paid orders the payment provider has reported (PayApi): order code → the player who
+        /// paid, the pay point, whether it has been credited. Only PaidOrder records one, and nothing in a
+        /// normal start calls it: a test does, standing in for the provider.</summary>
+        public readonly Dictionary<string, (int player, int payPoint, bool credited)> Orders = new Dictionary<string, (int, int, bool)>();
+
+        public string PaidOrder(Account p, int payPoint)
+        {
+            string code = "KF" + Guid.NewGuid().ToString("N").Substring(0, 16);
+            Orders[code] = (p.Id, payPoint, false);
+            return code;
+        }
 
         // ---- the JSON-in-string fields of gamedata/info and gamedata/cards ----
         public static string TreasuresJson(Account p)
