@@ -164,12 +164,19 @@ public class Settlement : UIBaseWindow
         if (data.result == GameResult.Lose && GamePlayData.GetInstance().GetNoviceGuideId() >= 10)
         {
             if (GameResultData.countFaildPopShop()) {
+                ShopCard shopCard = GameUtility.FindDeepChild<ShopCard>(gameObject, "ShopCard");
+                shopCard.Init(data);
+                cardList1.Add(shopCard);
             }
             GameResultData.faildCount++;
         }
        
         foreach (KeyValuePair<SupplyType, int> keyValue in data.normalSupplyDic)
         {
+            SettleSupplyCard supplyCard = Instantiate(UIResourceManager.GetInstance().GetSettleSupplyCardPrefab()).GetComponent<SettleSupplyCard>();
+            supplyCard.transform.SetParent(cardParent, false);
+            supplyCard.Init(keyValue.Key, keyValue.Value, data.result);
+            cardList1.Add(supplyCard);
         }
 
         title.DoAnimation(() => {

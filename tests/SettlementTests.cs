@@ -49,6 +49,29 @@ namespace Game.Tests
             Assert.Contains("Text-Coin \"1010\"", screens[1]);
         }
     
+        // F11's shop: after a loss (past the guide) the Settlement lists the shop card, which opens StrShop; with too
+        // few diamonds the server refuses the box and the shop offers diamonds for money (billing unpaid); with
+        // enough, the server sells it at its discount price.
+        [Fact]
+        public void TheShopCardSellsABoxAtTheServersDiscount()
+        {
+            using TestServer server = new TestServer();
+            using GameProcess game = new GameProcess();
+            string menu = ToMainMenu(server, out Account account);
+            server.Players.Locked(() => account.GuideStep = 10);
+            const string buy = "click StrShopItem(Clone)/Button-Buy\nwait 2\nshow\n";
+            server.Start(game);
+            game.Send(menu + ToBattle + Surrender + "wait 9\nclick ShopCard/Image-Button\nwait 2\nshow\n" + buy + "click Tip/Button-Sure\nwait 1\n");
+            game.WaitFor("Text-Tip \"花费¥\\S+购买\\d+钻石\"", 90);
+            server.Players.Locked(() => account.Diamond = 400);
+            game.Send(buy + "quit\n");
+            var screens = GameProcess.Screens(game.End());
+            Assert.Contains("StrShop", screens[0]);
+            Assert.Contains("Text-Tip \"购买成功\"", screens[2]);
+            // The shop's last box is the large one (120 diamonds) or the super one (450, 360 at its discount).
+            Assert.Contains(server.Players.Locked(() => (account.Diamond, account.Treasures[3] + account.Treasures[4])), new[] { (280, 1), (40, 1) });
+        }
+
         // E3 played out: two starts matched in Ladder play one battle; the master's card brings units
         // the other start mirrors, the master surrenders, both see the base fall and the same result
         // in the Settlement window with the ladder card, and Button-FriendAdd for the human opponent.
