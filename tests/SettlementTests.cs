@@ -98,5 +98,23 @@ namespace Game.Tests
                 Assert.Equal((1, 0, 1, 1), server.Players.Locked(() => (first.CareerTotal, first.CareerWin, second.CareerTotal, second.CareerWin)));
             }
         }
+    
+        // The handshake rule: an opponent that leaves before its battle is ready (here as soon as it has joined the
+        // room) hands the master the win after 10 s.
+        [Fact]
+        public void AnOpponentNotReadyIn10SecondsHandsTheWin()
+        {
+            using TestServer server = new TestServer();
+            var (a, b) = TwoStarts(server, out Account first, out Account second);
+            using (a)
+            using (b)
+            {
+                b.Send("wait 1\nquit\n");
+                a.Send("wait 30\nshow\nquit\n");
+                b.End();
+                Assert.Contains("Image-Title <SettlementWinTitle>", Last(a.End()));
+                Assert.Equal((1, 1, 0), server.Players.Locked(() => (first.CareerTotal, first.CareerWin, second.CareerTotal)));
+            }
+        }
     }
 }
