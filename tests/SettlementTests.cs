@@ -49,6 +49,20 @@ namespace Game.Tests
             Assert.Contains("Text-Coin \"1010\"", screens[1]);
         }
     
+        // The unsettled AI match: a start that quits mid-match against the AI has that match settled as a loss by
+        // the server when it starts its next AI match, which goes on to its own result.
+        [Fact]
+        public void AnAiMatchLeftMidwayIsSettledAsALossAtTheNextOne()
+        {
+            using TestServer server = new TestServer();
+            using GameProcess game = new GameProcess();
+            server.Run(game, ToMainMenu(server, out Account account) + ToBattle + "quit\n");
+            Assert.Equal(0, server.Players.Locked(() => account.CareerTotal));
+            string output = server.Run(game, Boot + "click LoginAuto/Button-Login\nwait 3\n" + CloseAnnouncement + ToBattle + Surrender + "wait 9\nshow\nquit\n");
+            Assert.Contains("Image-Title <SettlementLoseTitle>", Last(output));
+            Assert.Equal((2, 0, 1020), server.Players.Locked(() => (account.CareerTotal, account.CareerWin, account.Coin)));
+        }
+
         // F11's shop: after a loss (past the guide) the Settlement lists the shop card, which opens StrShop; with too
         // few diamonds the server refuses the box and the shop offers diamonds for money (billing unpaid); with
         // enough, the server sells it at its discount price.

@@ -221,6 +221,12 @@ namespace GameServer
         /// <summary>7: { winner, draw, seconds, surrender, cheat, compensate, explore star }; each player's rewards in 105.</summary>
         void Result(object[] c)
         {
+            // A compensation settles the player's earlier AI match, left unfinished, as a loss; this match goes on.
+            if ((bool)c[5])
+            {
+                foreach (Seat s in m_Seats.Where(s => s.Account != null)) m_Accounts.Locked(() => Reward(s.Account, false, -1));
+                return;
+            }
             if (m_Over) return;
             m_Over = true;
             Stop();
