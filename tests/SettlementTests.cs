@@ -63,6 +63,21 @@ namespace Game.Tests
             Assert.Equal((2, 0, 1020), server.Players.Locked(() => (account.CareerTotal, account.CareerWin, account.Coin)));
         }
 
+        // F9: pings answered 300 ms late show the lag marker; the room lost mid-match shows ReConnect, and 30 s later
+        // LagDialog, whose Sure leads back to the lobby.
+        [Fact]
+        public void ALaggingThenLostRoomLeadsBackToTheLobby()
+        {
+            using TestServer server = new TestServer(s => { s.Room.PingDelay = 300; s.Room.DropAfterSeconds = 12; });
+            using GameProcess game = new GameProcess();
+            string output = server.Run(game, ToMainMenu(server, out Account _) + ToBattle + "show\nwait 6\nshow\nwait 30\nshow\nclick LagDialog/Button-Sure\nwait 8\nshow\nquit\n");
+            var screens = GameProcess.Screens(output);
+            Assert.Contains("Image-Lag <Lag>", screens[0]);
+            Assert.Contains("ReConnect", screens[1]);
+            Assert.Contains("LagDialog", screens[2]);
+            Assert.Contains("MainInterface", screens[3]);
+        }
+
         // F11's shop: after a loss (past the guide) the Settlement lists the shop card, which opens StrShop; with too
         // few diamonds the server refuses the box and the shop offers diamonds for money (billing unpaid); with
         // enough, the server sells it at its discount price.

@@ -47,6 +47,9 @@ namespace GameServer
         public void SendEvent(byte code, object payload) => Send("event", code, new Dictionary<byte, object> { { 1, payload } }, 0);
 
         public void Close() => m_Out.Writer.TryComplete();
+
+        /// <summary>The connection lost: the socket broken off at once.</summary>
+        public void Drop() => m_Socket.Abort();
     }
 
     public sealed class PhotonRoom
@@ -73,7 +76,9 @@ namespace GameServer
         readonly Func<PhotonRoom, RoomLogic> m_NewLogic;
         int m_Peers;
 
-        public PhotonServer(Func<PhotonRoom, RoomLogic> newLogic) { m_NewLogic = newLogic; }
+        readonly RoomSettings m_Settings;
+
+        public PhotonServer(Func<PhotonRoom, RoomLogic> newLogic, RoomSettings settings) { m_NewLogic = newLogic; m_Settings = settings; }
 
         /// <summary>The server's clock in milliseconds, which PhotonNetwork.time follows.</summary>
         public int Time => (int)m_Clock.ElapsedMilliseconds;
@@ -112,7 +117,10 @@ namespace GameServer
             PhotonRoom room = peer.Room;
             switch ((string)m[0])
             {
-                case "ping": peer.Send("pong", m[1], Time, m_Peers, InRooms); break;
+                case "ping":
+                    if (m_Settings.PingDelay > 0) Task.Delay(m_Settings.PingDelay).ContinueWith(_ => { lock (Lock) peer.Send("pong", m[1], Time, m_Peers, InRooms); });
+                    else peer.Send("pong", m[1], Time, m_Peers, InRooms);
+                    break;
                 case "joinRandom": JoinRandom(peer, (Hashtable)m[1], (byte)m[2], (int)m[3], (string)m[4], (byte)m[5], (string)m[6]); break;
                 case "create":
                     {

@@ -82,7 +82,7 @@ namespace GameServer
             AccountStore accounts = app.Services.GetRequiredService<AccountStore>();
             GameTables tables = new GameTables(data.DbFile);
             PhotonServer photon = null;
-            photon = new PhotonServer(room => new RoomLogic(room, photon, accounts, settings.Room, tables));
+            photon = new PhotonServer(room => new RoomLogic(room, photon, accounts, settings.Room, tables), settings.Room);
             app.UseWebSockets();
             app.Use(async (ctx, next) =>
             {

@@ -36,6 +36,8 @@ namespace GameServer
         public string[] AiNames = { "星际猎手", "暗影指挥官", "银河游侠", "钢铁守望" };
         public int WinCoins = 30, LoseCoins = 10, WinExp = 40, LoseExp = 15, LevelUpDiamonds = 10, LadderWinDiamonds = 0, WinDiamonds = 0;
         public int LadderExpFull = 5;
+        /// <summary>Network trouble (F9): each ping answered this many ms late, and the room's players dropped once its clock has run this many seconds (0: never).</summary>
+        public int PingDelay, DropAfterSeconds;
     }
 
     public sealed class RoomLogic
@@ -172,6 +174,7 @@ namespace GameServer
         {
             if (m_Timer == null) return;
             m_Second = (m_Server.Time - m_StartTime + 500) / 1000;
+            if (m_S.DropAfterSeconds > 0 && m_Second == m_S.DropAfterSeconds) foreach (Seat s in m_Seats) s.Peer.Drop();
             int left = m_S.GameSeconds - m_Second;
             if (left >= 0) foreach (Seat s in m_Seats) s.Peer.SendEvent(108, left);
             if (m_Second % m_S.CrystalTickSeconds == 0)
