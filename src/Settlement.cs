@@ -160,6 +160,12 @@ public class Settlement : UIBaseWindow
             cardList1.Add(diamondLadderCard);
         }
         cardList1.Add(coinCard);
+        if (data.mode != GameMode.Friend)
+        {
+            GradeCard gradeCard = GameUtility.FindDeepChild<GradeCard>(gameObject, "GradeCard");
+            gradeCard.Init(data);
+            cardList1.Add(gradeCard);
+        }
 
         if (data.result == GameResult.Lose && GamePlayData.GetInstance().GetNoviceGuideId() >= 10)
         {

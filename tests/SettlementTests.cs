@@ -13,10 +13,12 @@ namespace Game.Tests
         const string CloseSettlement = "click Settlement/Button-Close\nwait 8\nshow\nquit\n";
 
         /// <summary>Two starts at their main menus; the second picks Ladder and its race 2 s after the first, which makes the room (the master).</summary>
-        static (GameProcess a, GameProcess b) TwoStarts(TestServer server, out Account first, out Account second)
+        static (GameProcess a, GameProcess b) TwoStarts(TestServer server, out Account first, out Account second, int firstWins = 0)
         {
             GameProcess a = new GameProcess(), b = new GameProcess();
             string toMenuA = ToMainMenu(server, out first, "pilot_one", "甲玩家"), toMenuB = ToMainMenu(server, out second, "pilot_two", "乙玩家");
+            Account p = first;
+            server.Players.Locked(() => p.CareerWin = firstWins);
             server.Start(a);
             server.Start(b);
             a.Send(toMenuA + "show\n");
@@ -141,21 +143,24 @@ namespace Game.Tests
             }
         }
     
-        // The handshake rule: an opponent that leaves before its battle is ready (here as soon as it has joined the
+        // The handshake rule, and a rank promotion: an opponent that leaves before its battle is ready (here as soon as it has joined the
         // room) hands the master the win after 10 s.
         [Fact]
         public void AnOpponentNotReadyIn10SecondsHandsTheWin()
         {
             using TestServer server = new TestServer();
-            var (a, b) = TwoStarts(server, out Account first, out Account second);
+            var (a, b) = TwoStarts(server, out Account first, out Account second, 2);
             using (a)
             using (b)
             {
                 b.Send("wait 1\nquit\n");
                 a.Send("wait 30\nshow\nquit\n");
                 b.End();
-                Assert.Contains("Image-Title <SettlementWinTitle>", Last(a.End()));
-                Assert.Equal((1, 1, 0), server.Players.Locked(() => (first.CareerTotal, first.CareerWin, second.CareerTotal)));
+                string screen = Last(a.End());
+                Assert.Contains("Image-Title <SettlementWinTitle>", screen);
+                // The third win promotes the rank (grade 1 needs 3): the Settlement's rank card shows the new one.
+                Assert.Contains("gradeDescText \"当前军阶：上等兵\"", screen);
+                Assert.Equal((1, 3, 0), server.Players.Locked(() => (first.CareerTotal, first.CareerWin, second.CareerTotal)));
             }
         }
     }

@@ -268,12 +268,14 @@ namespace GameServer
             }
             if (m_Mode == 4)
             {
+                // A win brings a small box, and the galaxy's treasure box as the explore's extra bonus.
                 if (win)
                 {
                     a.Treasures[1]++;
+                    a.Treasures[a.MissionTreasure]++;
                     if (star >= 0 && star < a.Missions.Count) a.Missions[star]["complete"] = true;
                 }
-                return common.Concat(new object[] { "", win ? "[1]" : "[]", "[]" }).ToArray();
+                return common.Concat(new object[] { "", win ? "[1]" : "[]", win ? "[" + a.MissionTreasure + "]" : "[]" }).ToArray();
             }
             return common.Append(ddLv).ToArray();
         }
