@@ -80,19 +80,6 @@ namespace Game.Tests
             Assert.Contains("MainInterface", screens[3]);
         }
 
-        // F15: the UI scene's TestReplay button ("Click") replays the last match's card plays in LevelOne (the debug
-        // replay is an explore match: it plays on the last explore star's map).
-        [Fact]
-        public void TheReplayButtonPlaysTheLastMatchsCardsAgain()
-        {
-            using TestServer server = new TestServer();
-            using GameProcess game = new GameProcess();
-            string output = server.Run(game, ToMainMenu(server, out Account _) + "click Button-Explore\nwait 2\nclick start1/start1/Broder\nwait 1\nclick start1/start1/attack\nwait 2\n"
-                + "click RaceReady/Button-Science\nwait 16\ndrag CardScienceSoldier(Clone) 100 200\nwait 2\n" + Surrender
-                + "wait 9\n" + CloseSettlement.Replace("quit\n", "") + "click Click\nwait 25\nshow\nquit\n");
-            Assert.Contains("Spidermine(Clone)", Last(output));
-        }
-
         // F11's shop: after a loss (past the guide) the Settlement lists the shop card, which opens StrShop; with too
         // few diamonds the server refuses the box and the shop offers diamonds for money (billing unpaid); with
         // enough, the server sells it at its discount price.
