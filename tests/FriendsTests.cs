@@ -11,7 +11,7 @@ namespace Game.Tests
     public class FriendsTests
     {
         const string OpenFriends = "click Button-Friends\nwait 2\n";
-        const string LevelOneAsked = "Scene 'LevelOne' couldn't be loaded";
+        const string LevelOneAsked = "Scene 'LevelOne' loaded";
 
         /// <summary>A server with two players past the novice guide, 甲玩家 and 乙玩家, and their two starts.</summary>
         sealed class Two : System.IDisposable
@@ -215,8 +215,8 @@ namespace Game.Tests
             Show(t.A, "wait 1\n", "FriendsMatching");
         }
 
-        // I7: an accepted challenge puts both in one Photon room: each sees the other on the VS
-        // screen and both load LevelOne.
+        // I7: an accepted challenge puts both in one Photon room: each sees the other (on the VS
+        // screen, then the battle's HUD) and both load LevelOne.
         [Fact]
         public void AnAcceptedChallengeLeadsBothIntoOneBattle()
         {
@@ -227,8 +227,8 @@ namespace Game.Tests
             t.A.Send("wait 8\nshow\nquit\n");
             t.B.Send("wait 8\nshow\nquit\n");
             string first = t.A.End(), second = t.B.End();
-            Assert.Contains("Text-Name \"乙玩家\"", Last(first));
-            Assert.Contains("Text-Name \"甲玩家\"", Last(second));
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", Last(first));
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", Last(second));
             Assert.Contains(LevelOneAsked, first);
             Assert.Contains(LevelOneAsked, second);
         }
