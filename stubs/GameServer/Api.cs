@@ -233,9 +233,9 @@ namespace GameServer
             CardsApi.Map(app, s, data, accounts);
             ShopApi.Map(app, s, data, accounts);
             MatchingApi.Map(app, s, data, accounts);
-            BattleApi.Map(app, s, data, accounts);
             PayApi.Map(app, s, data, accounts);
             FriendsApi.Map(app, s, data, accounts);
+            BattleApi.Map(app, s, data, accounts);
         }
 
         // ---- the envelope ----
