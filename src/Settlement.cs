@@ -160,16 +160,29 @@ public class Settlement : UIBaseWindow
             cardList1.Add(diamondLadderCard);
         }
         cardList1.Add(coinCard);
+        if (data.mode != GameMode.Friend)
+        {
+            GradeCard gradeCard = GameUtility.FindDeepChild<GradeCard>(gameObject, "GradeCard");
+            gradeCard.Init(data);
+            cardList1.Add(gradeCard);
+        }
 
         if (data.result == GameResult.Lose && GamePlayData.GetInstance().GetNoviceGuideId() >= 10)
         {
             if (GameResultData.countFaildPopShop()) {
+                ShopCard shopCard = GameUtility.FindDeepChild<ShopCard>(gameObject, "ShopCard");
+                shopCard.Init(data);
+                cardList1.Add(shopCard);
             }
             GameResultData.faildCount++;
         }
        
         foreach (KeyValuePair<SupplyType, int> keyValue in data.normalSupplyDic)
         {
+            SettleSupplyCard supplyCard = Instantiate(UIResourceManager.GetInstance().GetSettleSupplyCardPrefab()).GetComponent<SettleSupplyCard>();
+            supplyCard.transform.SetParent(cardParent, false);
+            supplyCard.Init(keyValue.Key, keyValue.Value, data.result);
+            cardList1.Add(supplyCard);
         }
 
         title.DoAnimation(() => {
