@@ -8,7 +8,6 @@ using System.Text.Json;
 using BrareRa;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
-using Microsoft.Data.Sqlite;
 using static GameServer.Api;
 
 namespace GameServer
@@ -58,7 +57,7 @@ namespace GameServer
         public static string LadderHistory(GameData data, Account p)
         {
             var seasons = p.LadderHistory.ToDictionary(kv => kv.Key.ToString(), kv => kv.Value);
-            int current = Query(data, "SELECT MAX(season_num) FROM legend_ranks", r => r.IsDBNull(0) ? 0 : r.GetInt32(0)).First();
+            int current = data.Query("SELECT MAX(season_num) FROM legend_ranks", r => r.IsDBNull(0) ? 0 : r.GetInt32(0)).First();
             if (current > 0) seasons[current.ToString()] = new[] { p.Ladder, p.LadderRecord, p.LadderTopRank };
             return seasons.Count == 0 ? "" : JsonSerializer.Serialize(seasons);
         }
@@ -87,18 +86,6 @@ namespace GameServer
         }
 
         static List<(int type, int level, int target, int reward)> Rows(GameData data)
-            => Query(data, "SELECT type, level, target, reward_diamond FROM achievements", r => (r.GetInt32(0), r.GetInt32(1), r.GetInt32(2), r.GetInt32(3)));
-
-        static List<T> Query<T>(GameData data, string sql, Func<SqliteDataReader, T> row)
-        {
-            using SqliteConnection c = new SqliteConnection("Data Source=" + data.DbFile + ";Mode=ReadOnly;Pooling=False");
-            c.Open();
-            using SqliteCommand cmd = c.CreateCommand();
-            cmd.CommandText = sql;
-            using SqliteDataReader r = cmd.ExecuteReader();
-            List<T> list = new List<T>();
-            while (r.Read()) list.Add(row(r));
-            return list;
-        }
+            => data.Query("SELECT type, level, target, reward_diamond FROM achievements", r => (r.GetInt32(0), r.GetInt32(1), r.GetInt32(2), r.GetInt32(3)));
     }
 }

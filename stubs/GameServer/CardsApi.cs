@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using BrareRa;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
-using Microsoft.Data.Sqlite;
 
 namespace GameServer
 {
@@ -84,15 +83,9 @@ namespace GameServer
         /// <summary>The cards and coins that take a card from this level to the next, or null at its top level.</summary>
         static (int cards, int coin)? UpgradeCost(GameData data, int card, int level)
         {
-            using SqliteConnection c = new SqliteConnection("Data Source=" + data.DbFile + ";Mode=ReadOnly;Pooling=False");
-            c.Open();
-            using SqliteCommand cmd = c.CreateCommand();
-            cmd.CommandText = "SELECT upg_next_cost_card, upg_next_cost_coin FROM cards_upgrade WHERE card_num = $card AND card_level = $level"
-                + " AND EXISTS (SELECT 1 FROM cards_upgrade WHERE card_num = $card AND card_level = $level + 1)";
-            cmd.Parameters.AddWithValue("$card", card);
-            cmd.Parameters.AddWithValue("$level", level);
-            using SqliteDataReader r = cmd.ExecuteReader();
-            return r.Read() ? (r.GetInt32(0), r.GetInt32(1)) : null;
+            return data.Query("SELECT upg_next_cost_card, upg_next_cost_coin FROM cards_upgrade WHERE card_num = $card AND card_level = $level"
+                + " AND EXISTS (SELECT 1 FROM cards_upgrade WHERE card_num = $card AND card_level = $level + 1)",
+                r => ((int cards, int coin)?)(r.GetInt32(0), r.GetInt32(1)), ("$card", card), ("$level", level)).FirstOrDefault();
         }
     }
 }

@@ -11,7 +11,6 @@ using System.Text.Json;
 using BrareRa;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
-using Microsoft.Data.Sqlite;
 using static GameServer.Api;
 
 namespace GameServer
@@ -28,26 +27,11 @@ namespace GameServer
 
         public static void Map(WebApplication app, ServerOptions s, GameData data, AccountStore accounts)
         {
-            List<Ai> ais = new List<Ai>();
-            List<int> planets = new List<int>();
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + data.DbFile + ";Mode=ReadOnly;Pooling=False"))
-            {
-                c.Open();
-                using (SqliteCommand cmd = c.CreateCommand())
-                {
-                    cmd.CommandText = "SELECT BehaviorTree, Race, Difficulty, Deck, GameMode FROM AImanager ORDER BY Num";
-                    using (SqliteDataReader r = cmd.ExecuteReader())
-                        while (r.Read())
-                            if (JsonSerializer.Deserialize<int[]>(r.GetString(4)).Contains(4))
-                                ais.Add(new Ai { Tree = r.GetString(0), Race = r.GetInt32(1), Difficulty = r.GetInt32(2), Deck = JsonSerializer.Deserialize<int[]>(r.GetString(3)) });
-                }
-                using (SqliteCommand cmd = c.CreateCommand())
-                {
-                    cmd.CommandText = "SELECT num FROM planet_info WHERE \"desc\" <> '' ORDER BY num";
-                    using (SqliteDataReader r = cmd.ExecuteReader())
-                        while (r.Read()) planets.Add(r.GetInt32(0));
-                }
-            }
+            List<Ai> ais = data.Query("SELECT BehaviorTree, Race, Difficulty, Deck, GameMode FROM AImanager ORDER BY Num",
+                    r => JsonSerializer.Deserialize<int[]>(r.GetString(4)).Contains(4)
+                        ? new Ai { Tree = r.GetString(0), Race = r.GetInt32(1), Difficulty = r.GetInt32(2), Deck = JsonSerializer.Deserialize<int[]>(r.GetString(3)) } : null)
+                .Where(ai => ai != null).ToList();
+            List<int> planets = data.Query("SELECT num FROM planet_info WHERE \"desc\" <> '' ORDER BY num", r => r.GetInt32(0));
             List<string> maps = Directory.GetFiles(Path.Combine(s.DataDir, "maps"), "*.kfmap").Select(Path.GetFileName).OrderBy(m => m, StringComparer.Ordinal).ToList();
 
             // A mission against one of the explore AIs, on a planet no other star of the galaxy shows.

@@ -18,6 +18,8 @@ namespace GameServer
         public string MapMd5 { get; }
         /// <summary>Every card: id → (race, function type, unlock grade).</summary>
         public List<(int id, int race, int func, int grade)> Cards { get; } = new List<(int, int, int, int)>();
+        /// <summary>What the room logic and the ladder's AI read: the AIs and the cards' crystal costs.</summary>
+        public GameTables Tables { get; }
 
         public GameData(string dataDir, string workDir)
         {
@@ -28,6 +30,21 @@ namespace GameServer
             BuildMapZip(Path.Combine(dataDir, "maps"));
             DbMd5 = Md5(DbFile);
             MapMd5 = Md5(MapZipFile);
+            Tables = new GameTables(this);
+        }
+
+        /// <summary>The rows of a read-only query on KF.db, each made by row; args are the query's parameters.</summary>
+        public List<T> Query<T>(string sql, Func<SqliteDataReader, T> row, params (string name, object value)[] args)
+        {
+            using SqliteConnection c = new SqliteConnection("Data Source=" + DbFile + ";Mode=ReadOnly;Pooling=False");
+            c.Open();
+            using SqliteCommand cmd = c.CreateCommand();
+            cmd.CommandText = sql;
+            foreach (var (name, value) in args) cmd.Parameters.AddWithValue(name, value);
+            using SqliteDataReader r = cmd.ExecuteReader();
+            List<T> list = new List<T>();
+            while (r.Read()) list.Add(row(r));
+            return list;
         }
 
         void BuildDb(string script)

@@ -15,7 +15,7 @@ namespace GameServer
     {
         public static void Map(WebApplication app, ServerOptions s, GameData data, AccountStore accounts)
         {
-            GameTables tables = new GameTables(data.DbFile);
+            GameTables tables = data.Tables;
             Random random = new Random();
             app.MapGet("/api/player/ladder_ai_data", (HttpContext ctx) => WithPlayer(ctx, accounts, p =>
             {

@@ -81,7 +81,7 @@ namespace GameServer
             builder.Services.AddSingleton(new AccountStore(data));
             WebApplication app = builder.Build();
             AccountStore accounts = app.Services.GetRequiredService<AccountStore>();
-            GameTables tables = new GameTables(data.DbFile);
+            GameTables tables = data.Tables;
             PhotonServer photon = null;
             photon = new PhotonServer(room => new RoomLogic(room, photon, accounts, settings.Room, tables), settings.Room);
             app.UseWebSockets();

@@ -13,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Microsoft.Data.Sqlite;
 
 namespace GameServer
 {
@@ -287,22 +286,11 @@ namespace GameServer
         readonly List<(int num, string tree, int race, int[] deck, int[] modes)> m_Ais = new List<(int, string, int, int[], int[])>();
         readonly Dictionary<int, long> m_Costs = new Dictionary<int, long>();
 
-        public GameTables(string dbFile)
+        public GameTables(GameData data)
         {
-            using SqliteConnection c = new SqliteConnection("Data Source=" + dbFile + ";Mode=ReadOnly;Pooling=False");
-            c.Open();
-            using (SqliteCommand cmd = c.CreateCommand())
-            {
-                cmd.CommandText = "SELECT Num, BehaviorTree, Race, Deck, GameMode FROM AImanager ORDER BY Num";
-                using SqliteDataReader r = cmd.ExecuteReader();
-                while (r.Read()) m_Ais.Add((r.GetInt32(0), r.GetString(1), r.GetInt32(2), Ints(r.GetString(3)), Ints(r.GetString(4))));
-            }
-            using (SqliteCommand cmd = c.CreateCommand())
-            {
-                cmd.CommandText = "SELECT card_num, use_cost_crystal FROM cards";
-                using SqliteDataReader r = cmd.ExecuteReader();
-                while (r.Read()) m_Costs[r.GetInt32(0)] = r.GetInt64(1);
-            }
+            m_Ais.AddRange(data.Query("SELECT Num, BehaviorTree, Race, Deck, GameMode FROM AImanager ORDER BY Num",
+                r => (r.GetInt32(0), r.GetString(1), r.GetInt32(2), Ints(r.GetString(3)), Ints(r.GetString(4)))));
+            foreach (var (card, cost) in data.Query("SELECT card_num, use_cost_crystal FROM cards", r => (r.GetInt32(0), r.GetInt64(1)))) m_Costs[card] = cost;
         }
 
         static int[] Ints(string json) => System.Text.Json.JsonSerializer.Deserialize<int[]>(json);

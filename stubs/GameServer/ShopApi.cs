@@ -20,7 +20,6 @@ using System.Linq;
 using BrareRa;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
-using Microsoft.Data.Sqlite;
 using static GameServer.Api;
 
 namespace GameServer
@@ -43,8 +42,8 @@ namespace GameServer
             {
                 if (!BoxContents.TryGetValue(type, out var box)) return Reply(StatusCode.PARAMETER_ERROR, null, "no such box");
                 if (p.Treasures[type] <= 0) return Reply(StatusCode.QUERY_FAILED, null, "没有该战利品");
-                List<(int id, int quality)> pool = Query(data, "SELECT card_num, card_quality_type FROM cards WHERE unlock_grade_level <= $grade",
-                    ("$grade", p.Grade)).Select(r => (Convert.ToInt32(r[0]), Convert.ToInt32(r[1]))).OrderBy(c => Random.Shared.Next()).ToList();
+                List<(int id, int quality)> pool = data.Query("SELECT card_num, card_quality_type FROM cards WHERE unlock_grade_level <= $grade",
+                    r => (r.GetInt32(0), r.GetInt32(1)), ("$grade", p.Grade)).OrderBy(c => Random.Shared.Next()).ToList();
                 var nor = pool.Take(box.nor).ToDictionary(c => c.id.ToString(), c => (object)box.norCopies);
                 var ext = pool.Skip(box.nor).OrderByDescending(c => c.quality).Take(box.ext).ToDictionary(c => c.id.ToString(), c => (object)box.extCopies);
                 p.Treasures[type]--;
@@ -56,11 +55,11 @@ namespace GameServer
             }));
             app.MapGet("/api/player/buy_treasure", (HttpContext ctx, int type, int? discount) => WithPlayer(ctx, accounts, p =>
             {
-                object[] row = Query(data, "SELECT currency_type_num, price, discount_price FROM treasures WHERE treasure_type = $type ORDER BY rowid LIMIT 1",
-                    ("$type", type)).FirstOrDefault();
+                var row = data.Query("SELECT currency_type_num, price, discount_price FROM treasures WHERE treasure_type = $type ORDER BY rowid LIMIT 1",
+                    r => ((int currency, int price, int discounted)?)(r.GetInt32(0), r.GetInt32(1), r.GetInt32(2)), ("$type", type)).FirstOrDefault();
                 if (row == null || !p.Treasures.ContainsKey(type)) return Reply(StatusCode.PARAMETER_ERROR, null, "no such box");
-                int price = Convert.ToInt32(discount == 1 ? row[2] : row[1]);
-                IResult failed = Pay(p, Convert.ToInt32(row[0]), price);
+                int price = discount == 1 ? row.Value.discounted : row.Value.price;
+                IResult failed = Pay(p, row.Value.currency, price);
                 if (failed != null) return failed;
                 p.Treasures[type]++;
                 return Reply(StatusCode.BUY_TREASURE_SUCCESS, new Dictionary<string, object>
@@ -81,8 +80,8 @@ namespace GameServer
                 DateTime now = DateTime.UtcNow;
                 if (now >= p.DealsUntil)
                 {
-                    p.Deals = Query(data, "SELECT card_num FROM cards WHERE unlock_grade_level <= $grade", ("$grade", p.Grade))
-                        .Select(r => Convert.ToInt32(r[0])).OrderBy(id => Random.Shared.Next()).Take(DealCount).OrderBy(id => id).ToArray();
+                    p.Deals = data.Query("SELECT card_num FROM cards WHERE unlock_grade_level <= $grade", r => r.GetInt32(0), ("$grade", p.Grade))
+                        .OrderBy(id => Random.Shared.Next()).Take(DealCount).OrderBy(id => id).ToArray();
                     p.DealsUntil = now.Date.AddDays(1);
                 }
                 if (GuideCards.TryGetValue(p.GuideStep, out int guideCard) && !p.Deals.Contains(guideCard))
@@ -94,9 +93,10 @@ namespace GameServer
             }));
             app.MapGet("/api/player/buy_cards", (HttpContext ctx, int cid, int count) => WithPlayer(ctx, accounts, p =>
             {
-                object[] row = Query(data, "SELECT currency_type_num, discount_price FROM cards WHERE card_num = $id", ("$id", cid)).FirstOrDefault();
+                var row = data.Query("SELECT currency_type_num, discount_price FROM cards WHERE card_num = $id",
+                    r => ((int currency, int price)?)(r.GetInt32(0), r.GetInt32(1)), ("$id", cid)).FirstOrDefault();
                 if (row == null || count < 1) return Reply(StatusCode.PARAMETER_ERROR, null, "no such card");
-                IResult failed = Pay(p, Convert.ToInt32(row[0]), count * Convert.ToInt32(row[1]));
+                IResult failed = Pay(p, row.Value.currency, count * row.Value.price);
                 if (failed != null) return failed;
                 AddCards(p, cid, count);
                 return Reply(StatusCode.PURCHASE_SUCCESS);
@@ -123,27 +123,5 @@ namespace GameServer
 
         static void AddCards(Account p, int id, int count)
             => p.Cards[id] = p.Cards.TryGetValue(id, out var c) ? (c.num + count, c.level, c.bought) : (count, 1, 0);
-
-        static List<object[]> Query(GameData data, string sql, params (string name, object value)[] args)
-        {
-            var rows = new List<object[]>();
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + data.DbFile + ";Mode=ReadOnly;Pooling=False"))
-            {
-                c.Open();
-                using (SqliteCommand cmd = c.CreateCommand())
-                {
-                    cmd.CommandText = sql;
-                    foreach (var (name, value) in args) cmd.Parameters.AddWithValue(name, value);
-                    using (SqliteDataReader r = cmd.ExecuteReader())
-                        while (r.Read())
-                        {
-                            object[] row = new object[r.FieldCount];
-                            r.GetValues(row);
-                            rows.Add(row);
-                        }
-                }
-            }
-            return rows;
-        }
     }
 }
