@@ -102,10 +102,10 @@ namespace Game.Tests
         [Fact]
         public void TheBaseIsUpgradedOnlyWithEnoughCrystals()
         {
-            // 3 crystals every 8 s: fewer than the first price (6) for the first 16 s of the game, enough after; the HUD
+            // 6 crystals every 10 s: fewer than the first price (6) for the first 10 s of the game, enough after; the HUD
             // shows the next price with the next crystals.
-            string output = Play(CloseRule + "click BaseGold\nwait 1\nshow\nwait 16\nclick BaseGold\nwait 9\nshow\n", out TestServer server, out Account _,
-                r => { r.StartCrystal = 0; r.CrystalPerTick = 3; r.CrystalTickSeconds = 8; });
+            string output = Play(CloseRule + "click BaseGold\nwait 1\nshow\nwait 13\nclick BaseGold\nwait 12\nshow\n", out TestServer server, out Account _,
+                r => { r.StartCrystal = 0; r.CrystalPerTick = 6; r.CrystalTickSeconds = 10; });
             using (server)
             {
                 var screens = GameProcess.Screens(output);
