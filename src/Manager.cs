@@ -1097,15 +1097,18 @@ public class Manager : MonoBehaviour {
                 {
                     // Take the header byte's position, then step past it so the Deserialize calls
                     // start at the first field. For example, header 0x3 means position (three
-                    // floats) then health, with no status, target, buff or shield bytes.
+                    // shorts) then health, with no status, target, buff or shield bytes.
                     int index = offset++;// 记录当前位置,递增偏移量,保证解析的兰辑正确性
 
                     SoldierBase tempSoldierBase = new SoldierBase();
+                    // Positions, buff and shield are written as shorts (SoldierSyncPhotonViewObserver.SerializeSoldier).
+                    short s0, s1, s2;
                     if ((dataTemp[index] & 0x1) > 0)
                     {
-                        Protocol.Deserialize(out tempSoldierBase.currentPos.x, dataTemp, ref offset);
-                        Protocol.Deserialize(out tempSoldierBase.currentPos.y, dataTemp, ref offset);
-                        Protocol.Deserialize(out tempSoldierBase.currentPos.z, dataTemp, ref offset);
+                        Protocol.Deserialize(out s0, dataTemp, ref offset);
+                        Protocol.Deserialize(out s1, dataTemp, ref offset);
+                        Protocol.Deserialize(out s2, dataTemp, ref offset);
+                        tempSoldierBase.currentPos = new Vector3(s0, s1, s2);
                     }
                     else
                     {
@@ -1129,9 +1132,10 @@ public class Manager : MonoBehaviour {
                     }
                     if ((dataTemp[index] & 0x8) > 0)
                     {
-                        Protocol.Deserialize(out tempSoldierBase.targetPos.x, dataTemp, ref offset);
-                        Protocol.Deserialize(out tempSoldierBase.targetPos.y, dataTemp, ref offset);
-                        Protocol.Deserialize(out tempSoldierBase.targetPos.z, dataTemp, ref offset);
+                        Protocol.Deserialize(out s0, dataTemp, ref offset);
+                        Protocol.Deserialize(out s1, dataTemp, ref offset);
+                        Protocol.Deserialize(out s2, dataTemp, ref offset);
+                        tempSoldierBase.targetPos = new Vector3(s0, s1, s2);
                     }
                     else
                     {
@@ -1139,15 +1143,18 @@ public class Manager : MonoBehaviour {
                     }
                     if ((dataTemp[index] & 0x10) > 0)
                     {
-                        Protocol.Deserialize(out tempSoldierBase.currentBuffStatus, dataTemp, ref offset);
+                        Protocol.Deserialize(out s0, dataTemp, ref offset);
+                        tempSoldierBase.currentBuffStatus = s0;
                     }
                     if ((dataTemp[index] & 0x20) > 0)
                     {
-                        Protocol.Deserialize(out tempSoldierBase.shieldNum, dataTemp, ref offset);
+                        Protocol.Deserialize(out s0, dataTemp, ref offset);
+                        tempSoldierBase.shieldNum = s0;
                     }
                     if ((dataTemp[index] & 0x40) > 0)
                     {
-                        Protocol.Deserialize(out tempSoldierBase.shieldNumMax, dataTemp, ref offset);
+                        Protocol.Deserialize(out s0, dataTemp, ref offset);
+                        tempSoldierBase.shieldNumMax = s0;
                     }
                     tempList.Add(tempSoldierBase);
                 }  

@@ -98,21 +98,27 @@ namespace Game.Tests
             }
         }
 
-        // F3: BaseGold with too few crystals sends nothing; with enough the room upgrades the base and names the next price.
+        // F3: the HUD shows the first price; BaseGold with too few crystals sends nothing; with enough the room upgrades the base
+        // and names the next price.
         [Fact]
         public void TheBaseIsUpgradedOnlyWithEnoughCrystals()
         {
-            // 6 crystals every 10 s: fewer than the first price (6) for the first 10 s of the game, enough after; the HUD
-            // shows the next price with the next crystals.
-            string output = Play(CloseRule + "click BaseGold\nwait 1\nshow\nwait 13\nclick BaseGold\nwait 12\nshow\n", out TestServer server, out Account _,
-                r => { r.StartCrystal = 0; r.CrystalPerTick = 6; r.CrystalTickSeconds = 10; });
-            using (server)
-            {
-                var screens = GameProcess.Screens(output);
-                Assert.Contains("BaseGoldText \"0\"", screens[0]);
-                Assert.Contains("BaseGoldText \"8\"", screens[1]);
-                Assert.Matches("CurrentGold \"\\d+/12\"", screens[1]);
-            }
+            // No crystals and no income until the first click has been refused; then 6 a second.
+            using TestServer server = new TestServer(s => { s.Room.LeisureTypes = new[] { 0 }; s.Room.StartCrystal = 0; s.Room.CrystalPerTick = 0; s.Room.CrystalTickSeconds = 1; });
+            string menu = ToMainMenu(server, out Account account);
+            server.Players.Locked(() => account.Gdi = 9);
+            using GameProcess game = new GameProcess();
+            server.Start(game);
+            game.Send(menu + ToBattle + CloseRule + "click BaseGold\nwait 1\nshow\n");
+            game.WaitFor("BaseGoldText", 90);
+            server.Settings.Room.CrystalPerTick = 6;
+            game.Send("wait 3\nclick BaseGold\nwait 3\nshow\nquit\n");
+            var screens = GameProcess.Screens(game.End());
+            // The first price and the crystal maximum, as the room sent them before the battle.
+            Assert.Contains("BaseGoldText \"6\"", screens[0]);
+            Assert.Contains("CurrentGold \"0/10\"", screens[0]);
+            Assert.Contains("BaseGoldText \"8\"", screens[1]);
+            Assert.Matches("CurrentGold \"\\d+/12\"", screens[1]);
         }
 
         // F6: the Base button opens the taunts; a taunt goes to the room (showExpression) and shows in the player's bubble.

@@ -47,7 +47,7 @@ namespace Game.Tests
             Assert.Contains("TitleBg <jylmTitleBg>", screens[1]);
             Assert.Contains("TitleBg <tqtbTitleBg>", screens[2]);
             Assert.Contains("Price \"现价<color=red><size=45>68</size></color>元\"", screens[2]);
-            Assert.EndsWith("UIRootHttp\n", screens[3].Replace("\r", ""));
+            Assert.Matches("UIRootHttp\n(\\[GUI\\].*\n)*$", screens[3].Replace("\r", ""));
             Assert.Contains("Text-Coin \"1000\"", screens[3]);
             Assert.Contains("Text-Tip \"购买成功\"", screens[4]);
             Assert.Contains("Text-Coin \"9000\"", screens[4]);
@@ -65,11 +65,11 @@ namespace Game.Tests
             string start = ToMainMenu(server, out Account p);
             string buy = "click ShopItem(Clone)/Button-Buy\nwait 2\nshow\n";
             var screens = UnpaidThenPaid(server, p, 6, start + "click Button-AddDiamond\nwait 2\n" + buy, buy + buy);
-            Assert.EndsWith("UIRootHttp\n", screens[0].Replace("\r", ""));
+            Assert.Matches("UIRootHttp\n(\\[GUI\\].*\n)*$", screens[0].Replace("\r", ""));
             Assert.Contains("Text-Diamond \"100\"", screens[0]);
             Assert.Contains("Text-Diamond \"13060\"", screens[1]);
             Assert.Contains("Text-DiamondNum \"1288\"", screens[1]);
-            Assert.EndsWith("UIRootHttp\n", screens[2].Replace("\r", ""));
+            Assert.Matches("UIRootHttp\n(\\[GUI\\].*\n)*$", screens[2].Replace("\r", ""));
             Assert.Contains("Text-Diamond \"13060\"", screens[2]);
             Assert.Equal(13060, server.Players.Locked(() => p.Diamond));
         }

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using GameServer;
 using Xunit;
 using static Game.Tests.Scripts;
@@ -63,6 +64,24 @@ namespace Game.Tests
             string output = server.Run(game, Boot + "click LoginAuto/Button-Login\nwait 3\n" + CloseAnnouncement + ToBattle + Surrender + "wait 9\nshow\nquit\n");
             Assert.Contains("Image-Title <SettlementLoseTitle>", Last(output));
             Assert.Equal((2, 0, 1020), server.Players.Locked(() => (account.CareerTotal, account.CareerWin, account.Coin)));
+        }
+
+        // F15: after an explore star's match (a card dropped, then surrendered), the lobby's TestReplay button plays that
+        // match again in LevelOne on the star's map: the recorded card brings its units again.
+        [Fact]
+        public void TheReplayButtonPlaysTheLastExploreMatchAgain()
+        {
+            using TestServer server = new TestServer();
+            using GameProcess game = new GameProcess();
+            string output = game.Run(ToMainMenu(server, out Account _) + "click Button-Explore\nwait 2\nclick start1/start1/Broder\nwait 1\nclick start1/start1/attack\nwait 2\n"
+                + "click RaceReady/Button-Science\nwait 16\nclick GameRule/Button-Close\nwait 2\ndrag CardScienceSoldier(Clone) 100 200\nwait 2\n" + Surrender
+                + "wait 9\nclick Settlement/Button-Close\nwait 8\nshow\nclick Click\nwait 20\nshow\nquit\n", server.Environment, 180);
+            var screens = GameProcess.Screens(output);
+            Assert.Contains("MainInterface", screens[0]);
+            Assert.Contains("[GUI] [Click]", screens[0]);
+            Assert.Equal(2, Regex.Matches(output, "Scene 'LevelOne' loaded").Count);
+            Assert.Matches("Biasmap <desert_\\d>", screens[1]);
+            Assert.Contains("Spidermine(Clone)", screens[1]);
         }
 
         // F9: pings answered 300 ms late show the lag marker; the room lost mid-match shows ReConnect, and 30 s later

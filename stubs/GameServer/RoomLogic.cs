@@ -22,6 +22,8 @@ namespace GameServer
         public int GameSeconds = 180;
         public long StartCrystal = 5, CrystalMax = 10, CrystalPerTick = 1;
         public int CrystalTickSeconds = 2;
+        /// <summary>The AI opponent's crystals each tick (-1: CrystalPerTick, as a player's).</summary>
+        public long AiCrystalPerTick = -1;
         /// <summary>The price of each base upgrade in turn, and what each adds to the crystal maximum.</summary>
         public long[] BasePrices = { 6, 8, 10 };
         public long BaseMaxStep = 2;
@@ -108,6 +110,7 @@ namespace GameServer
             {
                 s.Peer.SendEvent(107, new object[] { new object[] { left.Actor }, new object[] { right.Actor } });
                 s.Peer.SendEvent(109, new object[] { m_GameType, MapName });
+                s.Peer.SendEvent(101, BaseInfo(s, s.Actor));
                 s.Peer.SendEvent(104, Info(s == left ? right : left));
             }
         }
@@ -146,9 +149,15 @@ namespace GameServer
             info[1] = m_S.AiNames[m_Random.Next(m_S.AiNames.Length)];
             info[7] = human.Account?.Ladder ?? 1; info[8] = race; info[9] = -1; info[10] = human.Account?.Level ?? 1;
             info[11] = human.Account?.LadderTopRank ?? 0; info[12] = human.Account?.Grade ?? 1;
+            peer.SendEvent(101, BaseInfo(human, human.Actor));
+            peer.SendEvent(11, BaseInfo(m_Ai));
             peer.SendEvent(104, info);
             peer.SendEvent(107, new object[] { new object[] { human.Actor } });
         }
+
+        /// <summary>The base before the battle, in 101's layout (11's without the player): crystals, maximum, first upgrade's
+        /// price; the game keeps them for the players it makes when LevelOne loads.</summary>
+        object[] BaseInfo(Seat s, params object[] player) => new object[] { s.Crystal, s.CrystalMax, m_S.BasePrices[0] }.Concat(player).ToArray();
 
         /// <summary>104's layout: [1] nickname, [7] ladder, [8] race, [9] account id, [10] level, [11] top rank, [12] grade.</summary>
         static object[] Info(Seat s)
@@ -178,7 +187,7 @@ namespace GameServer
             if (left >= 0) foreach (Seat s in m_Seats) s.Peer.SendEvent(108, left);
             if (m_Second % m_S.CrystalTickSeconds == 0)
             {
-                foreach (Seat s in Players) s.Crystal = Math.Min(s.CrystalMax, s.Crystal + m_S.CrystalPerTick);
+                foreach (Seat s in Players) s.Crystal = Math.Min(s.CrystalMax, s.Crystal + (s == m_Ai && m_S.AiCrystalPerTick >= 0 ? m_S.AiCrystalPerTick : m_S.CrystalPerTick));
                 foreach (Seat s in m_Seats)
                 {
                     s.Peer.SendEvent(100, s.Crystal);
@@ -254,7 +263,8 @@ namespace GameServer
             a.Diamond += ddLv;
             a.Gdi++;
             a.CareerTotal++;
-            if (win) a.CareerWin++;
+            // The rank rises when the career wins reach its target, as the client's CheckUpDateGrade counts it.
+            if (win && ++a.CareerWin == m_Tables.GradeWins(a.Grade) && a.Grade < 15) a.Grade++;
             object[] common = { coins, levelBefore, a.Level, expBefore, a.Exp, fullBefore, 100 * a.Level };
             if (m_Mode == 1)
             {
@@ -280,18 +290,23 @@ namespace GameServer
         }
     }
 
-    /// <summary>What the room logic reads from the game's data: the AIs (AImanager) and the cards' crystal costs.</summary>
+    /// <summary>What the room logic reads from the game's data: the AIs (AImanager), the cards' crystal costs and the ranks' win targets.</summary>
     public sealed class GameTables
     {
         readonly List<(int num, string tree, int race, int[] deck, int[] modes)> m_Ais = new List<(int, string, int, int[], int[])>();
         readonly Dictionary<int, long> m_Costs = new Dictionary<int, long>();
+        readonly Dictionary<int, int> m_GradeWins = new Dictionary<int, int>();
 
         public GameTables(GameData data)
         {
             m_Ais.AddRange(data.Query("SELECT Num, BehaviorTree, Race, Deck, GameMode FROM AImanager ORDER BY Num",
                 r => (r.GetInt32(0), r.GetString(1), r.GetInt32(2), Ints(r.GetString(3)), Ints(r.GetString(4)))));
             foreach (var (card, cost) in data.Query("SELECT card_num, use_cost_crystal FROM cards", r => (r.GetInt32(0), r.GetInt64(1)))) m_Costs[card] = cost;
+            foreach (var (grade, wins) in data.Query("SELECT GradeLevel, WinTime FROM Grade", r => (r.GetInt32(0), r.GetInt32(1)))) m_GradeWins[grade] = wins;
         }
+
+        /// <summary>The career wins that promote a rank (Grade.WinTime).</summary>
+        public int GradeWins(int grade) => m_GradeWins.TryGetValue(grade, out int wins) ? wins : int.MaxValue;
 
         static int[] Ints(string json) => System.Text.Json.JsonSerializer.Deserialize<int[]>(json);
 
