@@ -78,23 +78,26 @@ namespace Game.Tests
             }
         }
 
-        // F2: a card dropped outside the spawn area is not played, one on the spawn tiles is, and with too few crystals left
-        // the next is not (3 crystals and no income; Spidermine, the bar's last soldier card, costs 2 and brings 2 units).
+        // F2: a card dropped outside the spawn area is not played, one on the spawn tiles is, a magic card (EnergyShield, 3) is
+        // played where it is dropped, and with too few crystals left the next card is not played (5 crystals and no
+        // income; Spidermine, the bar's last soldier card, costs 2 and brings 2 units).
         [Fact]
         public void ACardIsPlayedOnlyOnTheSpawnTilesAndWithEnoughCrystals()
         {
-            string output = Play(CloseRule + "drag CardScienceSoldier(Clone) 640 360\nwait 2\nshow\ndrag CardScienceSoldier(Clone) 100 200\nwait 4\nshow\n"
-                + "drag CardScienceSoldier(Clone) 100 260\nwait 2\nshow\n", out TestServer server, out Account _, r => { r.StartCrystal = 3; r.CrystalPerTick = 0; });
+            string output = Play(CloseRule + "drag CardScienceSoldier(Clone) 640 360\nwait 2\nshow\ndrag CardScienceSoldier(Clone) 100 200\nwait 1\n"
+                + "drag CardScienceMagic(Clone) 100 200\nwait 3\nshow\ndrag CardScienceSoldier(Clone) 100 260\nwait 2\nshow\n", out TestServer server, out Account _,
+                r => { r.StartCrystal = 5; r.CrystalPerTick = 0; });
             using (server)
             {
                 var screens = GameProcess.Screens(output);
                 Assert.DoesNotContain("Spidermine(Clone)", screens[0]);
-                Assert.Contains("CurrentGold \"3/", screens[0]);
+                Assert.Contains("CurrentGold \"5/", screens[0]);
                 Assert.Equal(2, Regex.Matches(screens[1], "Spidermine\\(Clone\\)").Count);
-                Assert.Contains("CurrentGold \"1/", screens[1]);
+                Assert.Contains("MagicEffect@EnergyShield(Clone)", screens[1]);
+                Assert.Contains("CurrentGold \"0/", screens[1]);
                 // No new units (a mine may have gone off meanwhile) and the crystals untouched.
                 Assert.True(Regex.Matches(screens[2], "Spidermine\\(Clone\\)").Count <= 2, screens[2]);
-                Assert.Contains("CurrentGold \"1/", screens[2]);
+                Assert.Contains("CurrentGold \"0/", screens[2]);
             }
         }
 
