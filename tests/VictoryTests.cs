@@ -11,7 +11,7 @@ namespace Game.Tests
     {
         /// <summary>Five of the deck's last card (Thor, level 6) dropped 6 s apart on the player's spawn tiles.</summary>
         const string Attack = "drag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\nwait 6\n"
-            + "drag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\nwait 40\nshow\n";
+            + "drag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\nwait 55\nshow\n";
 
         /// <summary>A server whose room gives the player 10 crystals a second and the AI none after its first 5, and
         /// an account at its main menu with a Science deck of level-6 cards, Thor the last.</summary>
