@@ -165,10 +165,7 @@ namespace Game.Tests
         /// <summary>Sends the commands, then a "show", and returns that screen once it is printed.</summary>
         static string Show(GameProcess game, string commands, string expect)
         {
-            int before = GameProcess.Screens(game.Output).Count;
-            game.Send(commands + "show\n");
-            for (int i = 0; i < 600 && GameProcess.Screens(game.Output).Count <= before; i++) System.Threading.Thread.Sleep(100);
-            string screen = Last(game.Output);
+            string screen = game.Show(commands);
             Assert.Contains(expect, screen);
             return screen;
         }

@@ -88,6 +88,23 @@ namespace Game.Tests
             throw new TimeoutException("no output matching " + pattern + ":\n" + Output);
         }
 
+        /// <summary>Sends the commands and a "show", and returns that screen once it is printed whole (the next
+        /// command's echo ends it).</summary>
+        public string Show(string commands, int timeoutSeconds = 60)
+        {
+            int from = Output.Length;
+            Send(commands + "show\nwait 0\n");
+            Stopwatch clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < timeoutSeconds)
+            {
+                string output = Output.Substring(from);
+                int show = output.LastIndexOf("> show\n"), end = show < 0 ? -1 : output.IndexOf("> wait 0\n", show);
+                if (end > 0) return Screens(output.Substring(show, end - show))[0];
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("no screen after " + commands + ":\n" + Output);
+        }
+
         public string Output { get { lock (m_Output) return m_Output.ToString(); } }
 
         /// <summary>Closes the game's input, waits for it to end and returns everything printed.</summary>

@@ -11,7 +11,15 @@ namespace Game.Tests
     {
         /// <summary>Five of the deck's last card (Thor, level 6) dropped 6 s apart on the player's spawn tiles.</summary>
         const string Attack = "drag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\nwait 6\n"
-            + "drag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\nwait 55\nshow\n";
+            + "drag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\n";
+
+        /// <summary>The screen every 5 s until the Settlement's win title is on it (at most 2 minutes), then once its cards
+        /// have come in.</summary>
+        static string UntilWon(GameProcess game)
+        {
+            for (int i = 0; i < 24 && !game.Show("wait 5\n", 150).Contains("Image-Title <SettlementWinTitle>"); i++) { }
+            return game.Show("wait 9\n");
+        }
 
         /// <summary>A server whose room gives the player 10 crystals a second and the AI none after its first 5, and
         /// an account at its main menu with a Science deck of level-6 cards, Thor the last.</summary>
@@ -45,16 +53,20 @@ namespace Game.Tests
                 // Past the guide's table (gdi 9), so that the room's clock counts.
                 server.Players.Locked(() => account.Gdi = 9);
                 using GameProcess game = new GameProcess();
-                string output = game.Run(menu + "click Button-Game\nwait 2\nclick GameModeReady/Button-Leisure\nwait 2\nclick RaceReady/Button-Science\nwait 16\n"
-                    + "click GameRule/Button-Close\nwait 2\nshow\n" + Attack + "click Settlement/Button-Close\nwait 8\nshow\nquit\n", server.Environment, 240);
-                var screens = GameProcess.Screens(output);
+                server.Start(game);
+                string start = game.Show(menu + "click Button-Game\nwait 2\nclick GameModeReady/Button-Leisure\nwait 2\nclick RaceReady/Button-Science\nwait 16\n"
+                    + "click GameRule/Button-Close\nwait 2\n", 120);
+                game.Send(Attack);
+                string won = UntilWon(game), back = game.Show("click Settlement/Button-Close\nwait 8\n");
+                game.Send("quit\n");
+                game.End();
                 const string towers = @"(?m)^    (Soldier|Fear|Nature)\(Clone\)\s*$";
-                Assert.Equal(4, Regex.Matches(screens[0], towers).Count);
-                Assert.True(Regex.Matches(screens[1], towers).Count < 4, screens[1]);
-                Assert.Contains("Image-Title <SettlementWinTitle>", screens[1]);
-                Assert.Contains("Text-AddCoin \"+30\"", screens[1]);
-                Assert.Contains("MainInterface", screens[2]);
-                Assert.Contains("Text-Coin \"1030\"", screens[2]);
+                Assert.Equal(4, Regex.Matches(start, towers).Count);
+                Assert.True(Regex.Matches(won, towers).Count < 4, won);
+                Assert.Contains("Image-Title <SettlementWinTitle>", won);
+                Assert.Contains("Text-AddCoin \"+30\"", won);
+                Assert.Contains("MainInterface", back);
+                Assert.Contains("Text-Coin \"1030\"", back);
                 Assert.Equal((1, 1), server.Players.Locked(() => (account.CareerTotal, account.CareerWin)));
             }
         }
@@ -70,16 +82,19 @@ namespace Game.Tests
                 server.Players.Locked(() => account.CareerWin = 2);
                 int boxes = server.Players.Locked(() => account.Treasures.Values.Sum());
                 using GameProcess game = new GameProcess();
-                string output = game.Run(menu + "click Button-Explore\nwait 2\nclick start1/start1/Broder\nwait 1\nclick start1/start1/attack\nwait 2\n"
-                    + "click RaceReady/Button-Science\nwait 16\nclick GameRule/Button-Close\nwait 2\n" + Attack
-                    + "click Settlement/Button-Close\nwait 2\nshow\nclick Button-ExtSure\nwait 2\nshow\nclick btnClose\nwait 8\nshow\nquit\n", server.Environment, 240);
-                var screens = GameProcess.Screens(output);
-                Assert.Contains("Image-Title <SettlementWinTitle>", screens[0]);
-                Assert.Contains("GameEndExtraBonus", screens[1]);
-                Assert.Matches("Text-Title \"<color=#\\w+>\\w+战利品</color>\"", screens[1]);
-                Assert.Contains("PlayerGradeUp", screens[2]);
-                Assert.Contains("upGradLVDis", screens[2]);
-                Assert.Contains("MainInterface", screens[3]);
+                server.Start(game);
+                game.Send(menu + "click Button-Explore\nwait 2\nclick start1/start1/Broder\nwait 1\nclick start1/start1/attack\nwait 2\n"
+                    + "click RaceReady/Button-Science\nwait 16\nclick GameRule/Button-Close\nwait 2\n" + Attack);
+                string won = UntilWon(game);
+                string bonus = game.Show("click Settlement/Button-Close\nwait 2\n"), gradeUp = game.Show("click Button-ExtSure\nwait 2\n"), back = game.Show("click btnClose\nwait 8\n");
+                game.Send("quit\n");
+                game.End();
+                Assert.Contains("Image-Title <SettlementWinTitle>", won);
+                Assert.Contains("GameEndExtraBonus", bonus);
+                Assert.Matches("Text-Title \"<color=#\\w+>\\w+战利品</color>\"", bonus);
+                Assert.Contains("PlayerGradeUp", gradeUp);
+                Assert.Contains("upGradLVDis", gradeUp);
+                Assert.Contains("MainInterface", back);
                 Assert.Equal((1, 3, 2), server.Players.Locked(() => (account.CareerTotal, account.CareerWin, account.Grade)));
                 // The win's small box and the galaxy's treasure box.
                 Assert.Equal(boxes + 2, server.Players.Locked(() => account.Treasures.Values.Sum()));
