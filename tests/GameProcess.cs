@@ -105,6 +105,14 @@ namespace Game.Tests
             throw new TimeoutException("no screen after " + commands + ":\n" + Output);
         }
 
+        /// <summary>The screen every few seconds until it holds the text, or the last one once the seconds given have passed.</summary>
+        public string ShowUntil(string expect, int seconds, int every = 2)
+        {
+            string screen = "";
+            for (int waited = 0; waited < seconds && !screen.Contains(expect); waited += every) screen = Show("wait " + every + "\n", 150);
+            return screen;
+        }
+
         public string Output { get { lock (m_Output) return m_Output.ToString(); } }
 
         /// <summary>Closes the game's input, waits for it to end and returns everything printed.</summary>

@@ -91,12 +91,13 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer(s => { s.Room.PingDelay = 300; s.Room.DropAfterSeconds = 12; });
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, ToMainMenu(server, out Account _) + ToBattle + "show\nwait 6\nshow\nwait 30\nshow\nclick LagDialog/Button-Sure\nwait 8\nshow\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("Image-Lag <Lag>", screens[0]);
-            Assert.Contains("ReConnect", screens[1]);
-            Assert.Contains("LagDialog", screens[2]);
-            Assert.Contains("MainInterface", screens[3]);
+            server.Start(game);
+            Assert.Contains("Image-Lag <Lag>", game.Show(ToMainMenu(server, out Account _) + ToBattle, 120));
+            Assert.Contains("ReConnect", game.ShowUntil("ReConnect", 30));
+            Assert.Contains("LagDialog", game.ShowUntil("LagDialog", 40));
+            Assert.Contains("MainInterface", game.Show("click LagDialog/Button-Sure\nwait 8\n"));
+            game.Send("quit\n");
+            game.End();
         }
 
         // F11's shop: after a loss (past the guide) the Settlement lists the shop card, which opens StrShop; with too

@@ -17,7 +17,7 @@ namespace Game.Tests
         /// have come in.</summary>
         static string UntilWon(GameProcess game)
         {
-            for (int i = 0; i < 24 && !game.Show("wait 5\n", 150).Contains("Image-Title <SettlementWinTitle>"); i++) { }
+            game.ShowUntil("Image-Title <SettlementWinTitle>", 120, 5);
             return game.Show("wait 9\n");
         }
 

@@ -116,6 +116,7 @@ namespace GameServer
         }
 
         string MapName;
+        bool m_Dropped;
 
         void SetGameType(string map)
         {
@@ -182,7 +183,8 @@ namespace GameServer
         {
             if (m_Timer == null) return;
             m_Second = (m_Server.Time - m_StartTime + 500) / 1000;
-            if (m_S.DropAfterSeconds > 0 && m_Second == m_S.DropAfterSeconds) foreach (Seat s in m_Seats) s.Peer.Drop();
+            // Once, at the first tick that far in (a late tick may skip a second).
+            if (m_S.DropAfterSeconds > 0 && m_Second >= m_S.DropAfterSeconds && !m_Dropped) { m_Dropped = true; foreach (Seat s in m_Seats) s.Peer.Drop(); }
             int left = m_S.GameSeconds - m_Second;
             if (left >= 0) foreach (Seat s in m_Seats) s.Peer.SendEvent(108, left);
             if (m_Second % m_S.CrystalTickSeconds == 0)
