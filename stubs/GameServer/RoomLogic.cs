@@ -156,9 +156,10 @@ namespace GameServer
             peer.SendEvent(107, new object[] { new object[] { human.Actor } });
         }
 
-        /// <summary>The base before the battle, in 101's layout (11's without the player): crystals, maximum, first upgrade's
-        /// price; the game keeps them for the players it makes when LevelOne loads.</summary>
-        object[] BaseInfo(Seat s, params object[] player) => new object[] { s.Crystal, s.CrystalMax, m_S.BasePrices[0] }.Concat(player).ToArray();
+        /// <summary>A seat's base in 101's layout (11's without the player): crystals, maximum, next upgrade's price (0 at the
+        /// top). Sent before the battle too: the game keeps it for the players it makes when LevelOne loads.</summary>
+        object[] BaseInfo(Seat s, params object[] player)
+            => new object[] { s.Crystal, s.CrystalMax, s.BaseLevel < m_S.BasePrices.Length ? m_S.BasePrices[s.BaseLevel] : 0 }.Concat(player).ToArray();
 
         /// <summary>104's layout: [1] nickname, [7] ladder, [8] race, [9] account id, [10] level, [11] top rank, [12] grade.</summary>
         static object[] Info(Seat s)
@@ -223,11 +224,10 @@ namespace GameServer
             seat.Crystal -= price;
             seat.BaseLevel++;
             seat.CrystalMax += m_S.BaseMaxStep;
-            long next = seat.BaseLevel < m_S.BasePrices.Length ? m_S.BasePrices[seat.BaseLevel] : 0;
             foreach (Seat s in m_Seats)
             {
-                if (actor == -1) s.Peer.SendEvent(11, new object[] { seat.Crystal, seat.CrystalMax, next });
-                else s.Peer.SendEvent(101, new object[] { seat.Crystal, seat.CrystalMax, next, actor });
+                if (actor == -1) s.Peer.SendEvent(11, BaseInfo(seat));
+                else s.Peer.SendEvent(101, BaseInfo(seat, actor));
             }
         }
 
