@@ -243,7 +243,7 @@ namespace Game.Tests
             Show(t.B, "wait 1\n", Invited);
             t.B.Send("click Invite/Button-Yes\nquit\n");
             t.B.End();
-            Assert.Matches("FriendsMatching(\\s.*\n)*\\s+Button-Close", Show(t.A, "wait 2\n", "FriendsMatching"));
+            Assert.Matches("FriendsMatching(\\s.*\n)*\\s+Button-Close", t.A.ShowUntil("FriendsMatching", 12));
             Assert.DoesNotContain("FriendsMatching", Show(t.A, "wait 15\n", "Text-Tip \"您的好友已掉线\""));
             Assert.Matches("Matching(\\s.*\n)*\\s+Button-Close", Show(t.A, "click Tip/Button-Sure\nwait 1\nclick Button-Race\nwait 2\nclick RaceReady/Button-Science\nwait 2\n", "Matching"));
             Assert.DoesNotContain("Matching", Show(t.A, "click Matching/Button-Close\nwait 1\n", "MainInterface"));
