@@ -106,12 +106,21 @@ namespace Game.Tests
         }
 
         /// <summary>The screen every few seconds until it holds the text, or the last one once the seconds given have passed.</summary>
-        public string ShowUntil(string expect, int seconds, int every = 2)
+        public string ShowUntil(string expect, int seconds, double every = 1) => ShowUntil(s => s.Contains(expect), seconds, every);
+
+        /// <summary>The screen every few seconds until done holds for it, or the last one once the seconds given have passed.</summary>
+        public string ShowUntil(Func<string, bool> done, int seconds, double every = 1)
         {
             string screen = "";
-            for (int waited = 0; waited < seconds && !screen.Contains(expect); waited += every) screen = Show("wait " + every + "\n", 150);
+            for (Stopwatch clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds && !done(screen);) screen = Show("wait " + every.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n", 150);
             return screen;
         }
+
+        /// <summary>Sends the commands, then returns the screen once it holds the text (at most the seconds given).</summary>
+        public string Until(string commands, string expect, int seconds = 60) { Send(commands); return ShowUntil(expect, seconds); }
+
+        /// <summary>Sends the commands, then returns the screen once done holds for it (at most the seconds given).</summary>
+        public string Until(string commands, Func<string, bool> done, int seconds = 60) { Send(commands); return ShowUntil(done, seconds); }
 
         public string Output { get { lock (m_Output) return m_Output.ToString(); } }
 

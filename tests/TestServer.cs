@@ -10,17 +10,21 @@ namespace Game.Tests
     public sealed class TestServer : IDisposable
     {
         readonly WebApplication m_App;
-        public ServerOptions Settings { get; }
+        public ServerOptions Settings { get; private set; }
 
-        static int s_Count;
+        static readonly Random s_Random = new Random();
 
         public TestServer(Action<ServerOptions> configure = null)
         {
-            // The game's Photon ports are fixed: each server gets a loopback address of its own.
-            int n = System.Threading.Interlocked.Increment(ref s_Count);
-            Settings = new ServerOptions { Port = 0, PhotonHost = "127." + (System.Environment.ProcessId % 200 + 20) + "." + (n / 250) + "." + (n % 250 + 2) };
-            configure?.Invoke(Settings);
-            m_App = Program.Start(Settings);
+            // The game's Photon ports are fixed: each server gets a loopback address of its own, another one where that is
+            // taken (by a test run beside this one).
+            for (int attempt = 1; ; attempt++)
+            {
+                lock (s_Random) Settings = new ServerOptions { Port = 0, PhotonHost = "127." + s_Random.Next(20, 250) + "." + s_Random.Next(256) + "." + s_Random.Next(2, 255) };
+                configure?.Invoke(Settings);
+                try { m_App = Program.Start(Settings); return; }
+                catch (IOException) when (attempt < 5) { try { Directory.Delete(Settings.WorkDir, true); } catch (IOException) { } }
+            }
         }
 
         /// <summary>The game's fixed hosts reach the server through the proxy setting; 127.0.0.1 directly.</summary>
