@@ -1,6 +1,6 @@
 // The start: plays Unity's part for the game. It loads the first scene (Splash), runs frames in
 // real time at the target frame rate, and reads commands from standard input, one a line:
-//   click NAME|PATH          a tap on the active object (pointer down, up and click)
+//   click NAME|PATH          a tap on the active object (pointer down, up and click); NAME#N: the Nth of that name
 //   type NAME|PATH TEXT      sets an InputField's text as typing does
 //   drag NAME|PATH X Y       presses on the object, drags to screen point X Y and releases
 //   key escape               the Android back key
@@ -10,6 +10,7 @@
 // Usage: Host [--data DIR]   (DIR: persistentDataPath; default ./data)
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -131,14 +132,17 @@ namespace Host
         }
 
         /// <summary>The active object a name names, or a path "A/B": an object B under an object A (not only a
-        /// direct child); the topmost of several.</summary>
+        /// direct child); the topmost of several, or with "#N" after it the Nth in the order "show" prints them.</summary>
         public static GameObject FindTarget(string spec)
         {
-            GameObject found = null;
+            List<GameObject> found = new List<GameObject>();
+            int hash = spec.LastIndexOf('#'), nth = 0;
+            if (hash > 0 && int.TryParse(spec.Substring(hash + 1), out nth)) spec = spec.Substring(0, hash);
             string[] parts = spec.Trim('/').Split('/');
             foreach (GameObject root in Engine.Roots)
-                Visit(root, go => { if (go.name == parts[parts.Length - 1] && Under(go.transform.parent, parts, parts.Length - 2)) found = go; });
-            return found;
+                Visit(root, go => { if (go.name == parts[parts.Length - 1] && Under(go.transform.parent, parts, parts.Length - 2)) found.Add(go); });
+            if (nth > 0) return nth <= found.Count ? found[nth - 1] : null;
+            return found.Count > 0 ? found[found.Count - 1] : null;
         }
         static bool Under(Transform t, string[] parts, int i)
         {
