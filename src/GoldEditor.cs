@@ -16,15 +16,9 @@ public class GoldEditor : MonoBehaviour
     public int baseUpdataCostsNum = 4;
 
     /// <summary>
-    /// Income and upgrade price per base level; a player starts with entry 0.
+    /// Income and upgrade price per base level, set on the scene object; a player starts with entry 0.
     /// </summary>
-    public BaseUpdataCost[] baseUpdataCosts = new BaseUpdataCost[]
-    {
-        new BaseUpdataCost(1, 50),
-        new BaseUpdataCost(2, 100),
-        new BaseUpdataCost(3, 150),
-        new BaseUpdataCost(4, 0)
-    };
+    public BaseUpdataCost[] baseUpdataCosts;
 }
 
 /// <summary>
@@ -35,14 +29,4 @@ public class BaseUpdataCost
 {
     public long gps;
     public long cost;
-
-    public BaseUpdataCost()
-    {
-    }
-
-    public BaseUpdataCost(long gps, long cost)
-    {
-        this.gps = gps;
-        this.cost = cost;
-    }
 }

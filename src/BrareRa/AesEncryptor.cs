@@ -5,7 +5,8 @@ using System.Text;
 namespace BrareRa
 {
     /// <summary>
-    /// AES (CBC, PKCS7) with the game's key and IV; the cipher text is Base64.
+    /// AES (CBC, PKCS7); the cipher text is Base64. The key and IV were made up for this build (the
+    /// game's own are not known here), and the servers' stand-in shares them.
     /// </summary>
     public static class AesEncryptor
     {
