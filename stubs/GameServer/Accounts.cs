@@ -1,5 +1,5 @@
 // The servers' stand-in: the players' accounts, kept in memory while the server runs, with what a new
-// player starts with (level 1, coins, diamonds, a chest of each kind, the grade-1 cards of every
+// player starts with (level 1, the lowest ladder tier, coins, diamonds, a chest of each kind, the grade-1 cards of every
 // race and three decks per race built from them, the novice guide at its first step, full energy
 // and three explore missions). Energy comes back a point an hour up to 5.
 using System;
@@ -17,7 +17,7 @@ namespace GameServer
         public string Nickname = "";
         public string Token;
         public int Level = 1, Exp, Coin = 1000, Diamond = 100;
-        public int Ladder = 1, LadderExp, LadderTopRank, LadderRecord, CareerWin, CareerTotal;
+        public int Ladder = AccountStore.LowestLadder, LadderExp, LadderTopRank, LadderRecord, CareerWin, CareerTotal;
         public string Email = "", Phone = "";
         public int Gdi = 1, Grade = 1, GuideStep;
         public int Energy = 5;
@@ -38,7 +38,10 @@ namespace GameServer
         public int[] Deals = new int[0]; public DateTime DealsUntil;
         public HashSet<int> Friends = new HashSet<int>();
         public HashSet<int> FriendRequests = new HashSet<int>();
+        /// <summary>Online on socket.io; in a battle of a Photon room (RoomLogic).</summary>
         public bool Online, InMatch;
+        /// <summary>An AI match the player left without a result, which the player's next compensation (event 7) settles as a loss.</summary>
+        public bool UnsettledAiMatch;
         /// <summary>Achievements and seasons (AchievementApi): the level to claim next per achievement type (1 at
         /// first); the games and wins when the phone binding was first seen; the past seasons' [final ladder,
         /// record, top rank].</summary>
@@ -80,6 +83,9 @@ namespace GameServer
             m_Players.Add(p);
             return p;
         }
+
+        /// <summary>The ladder's tiers run from 15, where a new player starts, up to 1, then legend (0).</summary>
+        public const int LowestLadder = 15;
 
         public static string NewToken() => Guid.NewGuid().ToString("N");
 

@@ -65,14 +65,14 @@ namespace GameServer
         static int Level(Account p, int type) => p.AchievementLevels.TryGetValue(type, out int l) ? l : 1;
 
         /// <summary>A type's progress, the one number the client compares with each level's target, as the table's
-        /// descriptions define it: the player's level, ladder level, the legend rank limits met, wins, the phone
+        /// descriptions define it: the player's level, the ladder tier counted from the lowest (1) up, the legend rank limits met, wins, the phone
         /// bound and then a game and a win played since, games.</summary>
         static int Count(Account p, int type)
         {
             switch (type)
             {
                 case 1: return p.Level;
-                case 2: return p.Ladder;
+                case 2: return AccountStore.LowestLadder + 1 - p.Ladder;
                 case 3: return RankLimits.Count(limit => p.LadderTopRank > 0 && p.LadderTopRank <= limit);
                 case 4: return p.CareerWin;
                 case 5:

@@ -206,7 +206,7 @@ namespace GameServer
                 var d = new Dictionary<string, object>
                 {
                     { "id", p.Id }, { "nn", p.Nickname }, { "pl", p.Level }, { "pe", p.Exp }, { "pme", 100 * p.Level },
-                    { "ts", AccountStore.TreasuresJson(p) }, { "ll", p.Ladder }, { "le", p.LadderExp }, { "lme", 5 },
+                    { "ts", AccountStore.TreasuresJson(p) }, { "ll", p.Ladder }, { "le", p.LadderExp }, { "lme", s.Room.LadderExpFull },
                     { "lr", p.LadderTopRank }, { "lsml", p.LadderRecord }, { "c", p.Coin }, { "d", p.Diamond },
                     { "cw", p.CareerWin }, { "ct", p.CareerTotal }, { "ev", p.Email.Length > 0 ? 1 : 0 }, { "pb", p.Phone.Length > 0 ? 1 : 0 },
                     { "ba", p.IsGuest ? 0 : 1 }, { "ach", AchievementApi.Progress(data, p) }, { "lhr", AchievementApi.LadderHistory(data, p) }, { "frdlmt", FriendsApi.Limit }, { "ia", s.RootAccounts.Contains(p.Username) ? 1 : 0 },

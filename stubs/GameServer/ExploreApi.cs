@@ -23,28 +23,23 @@ namespace GameServer
         const int TreasureTypes = 3;
         static readonly Random s_Random = new Random();
 
-        sealed class Ai { public string Tree; public int Race, Difficulty; public int[] Deck; }
-
         public static void Map(WebApplication app, ServerOptions s, GameData data, AccountStore accounts)
         {
-            List<Ai> ais = data.Query("SELECT BehaviorTree, Race, Difficulty, Deck, GameMode FROM AImanager ORDER BY Num",
-                    r => JsonSerializer.Deserialize<int[]>(r.GetString(4)).Contains(4)
-                        ? new Ai { Tree = r.GetString(0), Race = r.GetInt32(1), Difficulty = r.GetInt32(2), Deck = JsonSerializer.Deserialize<int[]>(r.GetString(3)) } : null)
-                .Where(ai => ai != null).ToList();
+            var ais = data.Tables.Ais(4);
             List<int> planets = data.Query("SELECT num FROM planet_info WHERE \"desc\" <> '' ORDER BY num", r => r.GetInt32(0));
             List<string> maps = Directory.GetFiles(Path.Combine(s.DataDir, "maps"), "*.kfmap").Select(Path.GetFileName).OrderBy(m => m, StringComparer.Ordinal).ToList();
 
             // A mission against one of the explore AIs, on a planet no other star of the galaxy shows.
             Dictionary<string, object> NewMission(List<Dictionary<string, object>> galaxy)
             {
-                Ai ai = ais[s_Random.Next(ais.Count)];
+                var ai = ais[s_Random.Next(ais.Count)];
                 List<int> free = planets.Except(galaxy.Select(m => (int)m["name_num"])).ToList();
                 int planet = free.Count > 0 ? free[s_Random.Next(free.Count)] : planets[s_Random.Next(planets.Count)];
                 return new Dictionary<string, object>
                 {
-                    { "name_num", planet }, { "desc_num", planet }, { "difficulty", ai.Difficulty }, { "complete", false },
-                    { "aitree", ai.Tree }, { "aideck", ai.Deck }, { "map", maps[s_Random.Next(maps.Count)] }, { "airace", ai.Race },
-                    { "aicardlv", Enumerable.Repeat(ai.Difficulty, ai.Deck.Length).ToArray() },
+                    { "name_num", planet }, { "desc_num", planet }, { "difficulty", ai.difficulty }, { "complete", false },
+                    { "aitree", ai.tree }, { "aideck", ai.deck }, { "map", maps[s_Random.Next(maps.Count)] }, { "airace", ai.race },
+                    { "aicardlv", Enumerable.Repeat(ai.difficulty, ai.deck.Length).ToArray() },
                 };
             }
 

@@ -41,13 +41,11 @@ namespace GameServer
             io.Map(app);
             io.OnlineChanged += (id, online) =>
             {
-                // A login comes after gamedata/info, also after a match: the player is out of it.
                 List<int> friends = accounts.Locked(() =>
                 {
                     Account p = accounts.ById(id);
                     if (p == null) return new List<int>();
                     p.Online = online;
-                    p.InMatch = false;
                     return p.Friends.ToList();
                 });
                 foreach (int f in friends) io.Push(f, "refresh friends list");
@@ -120,9 +118,7 @@ namespace GameServer
                 List<int> friends = accounts.Locked(() =>
                 {
                     Account p = accounts.ById(from), f = accounts.ById(to);
-                    if (p == null || f == null) return new List<int>();
-                    p.InMatch = f.InMatch = true;
-                    return p.Friends.Union(f.Friends).ToList();
+                    return p == null || f == null ? new List<int>() : p.Friends.Union(f.Friends).ToList();
                 });
                 io.Push(to, "battle created", D(Str(a, 0)));
                 foreach (int f in friends) io.Push(f, "refresh friends list");

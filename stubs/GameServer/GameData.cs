@@ -18,7 +18,7 @@ namespace GameServer
         public string MapMd5 { get; }
         /// <summary>Every card: id → (race, function type, unlock grade).</summary>
         public List<(int id, int race, int func, int grade)> Cards { get; } = new List<(int, int, int, int)>();
-        /// <summary>What the room logic and the ladder's AI read: the AIs, the cards' crystal costs and the ranks' win targets.</summary>
+        /// <summary>What the room logic, the ladder's AI and the explore missions read: the AIs, the cards' crystal costs and the ranks' win targets.</summary>
         public GameTables Tables { get; }
 
         public GameData(string dataDir, string workDir)

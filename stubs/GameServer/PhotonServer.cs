@@ -183,7 +183,7 @@ namespace GameServer
 
         void JoinRandom(PhotonPeerConnection peer, Hashtable expected, byte maxPlayers, int matchmakingMode, string lobbyName, byte lobbyType, string sqlFilter)
         {
-            List<PhotonRoom> fits = m_Rooms.Where(r => r.Open && r.Actors.Count > 0 && r.Actors.Count < r.MaxPlayers
+            List<PhotonRoom> fits = m_Rooms.Where(r => r.Open && !r.Logic.Matched && r.Actors.Count > 0 && r.Actors.Count < r.MaxPlayers
                 && (maxPlayers == 0 || r.MaxPlayers == maxPlayers) && r.LobbyName == lobbyName && r.LobbyType == lobbyType
                 && ((Dictionary<object, object>)expected).All(kv => Equals(r.Props[kv.Key], kv.Value))
                 && (string.IsNullOrEmpty(sqlFilter) || SqlFilter.Matches(sqlFilter, r.Props))).ToList();

@@ -8,7 +8,9 @@
 // 10 for the AI) and base upgrades (2) are checked against the crystals and answered with 102 to
 // the client that asked, 101 (11 for the AI) to the room. 7 (the result, from the master) gives
 // each player the mode's rewards, stored on the account and sent back in 105. Rates, prices and
-// rewards are the plain values of RoomSettings.
+// rewards are the plain values of RoomSettings. A player is in a match (Account.InMatch) from 3 until
+// the result or until leaving the room; one who leaves an AI match before its result has it recorded,
+// and the compensation the client sends at its next AI match (7 with compensate) settles it as a loss.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -85,11 +87,22 @@ namespace GameServer
                 case 1: UseCard(peer, SeatOf(peer.ActorNr), c, (int)c[5], (int)c[6]); break;
                 case 10: UseCard(peer, m_Ai, c, (int)c[5], (int)c[6]); break;
                 case 2: UpgradeBase((int)c[0]); break;
-                case 7: Result(c); break;
+                case 7: Result(peer, c); break;
             }
         }
 
-        public void OnLeave(PhotonPeerConnection peer) => m_Seats.RemoveAll(s => s.Peer == peer);
+        public void OnLeave(PhotonPeerConnection peer)
+        {
+            Seat seat = m_Seats.Find(s => s.Peer == peer);
+            if (seat == null) return;
+            m_Seats.Remove(seat);
+            if (seat.Account != null) m_Accounts.Locked(() =>
+            {
+                seat.Account.InMatch = false;
+                if (m_Ai != null && !m_Over) seat.Account.UnsettledAiMatch = true;
+                return 0;
+            });
+        }
 
         public void Stop() { m_Timer?.Dispose(); m_Timer = null; }
 
@@ -177,6 +190,7 @@ namespace GameServer
             if (m_Timer != null || m_Over) return;
             m_StartTime = m_Server.Time;
             m_Second = 0;
+            SetInMatch(true);
             m_Timer = new Timer(_ => { lock (m_Server.Lock) Tick(); }, null, 1000, 1000);
         }
 
@@ -231,18 +245,27 @@ namespace GameServer
             }
         }
 
+        void SetInMatch(bool inMatch) => m_Accounts.Locked(() => { foreach (Seat s in m_Seats.Where(s => s.Account != null)) s.Account.InMatch = inMatch; return 0; });
+
         /// <summary>7: { winner, draw, seconds, surrender, cheat, compensate, explore star }; each player's rewards in 105.</summary>
-        void Result(object[] c)
+        void Result(PhotonPeerConnection peer, object[] c)
         {
-            // A compensation settles the player's earlier AI match, left unfinished, as a loss; this match goes on.
+            // A compensation settles the sender's earlier AI match, left without a result, as a loss; this match goes on.
             if ((bool)c[5])
             {
-                foreach (Seat s in m_Seats.Where(s => s.Account != null)) m_Accounts.Locked(() => Reward(s.Account, false, -1));
+                Account a = SeatOf(peer.ActorNr)?.Account;
+                if (a != null) m_Accounts.Locked(() =>
+                {
+                    if (!a.UnsettledAiMatch) return null;
+                    a.UnsettledAiMatch = false;
+                    return Reward(a, false, -1);
+                });
                 return;
             }
             if (m_Over) return;
             m_Over = true;
             Stop();
+            SetInMatch(false);
             int winner = (int)c[0];
             bool draw = (bool)c[1];
             foreach (Seat s in m_Seats)
@@ -295,14 +318,14 @@ namespace GameServer
     /// <summary>What the room logic reads from the game's data: the AIs (AImanager), the cards' crystal costs and the ranks' win targets.</summary>
     public sealed class GameTables
     {
-        readonly List<(int num, string tree, int race, int[] deck, int[] modes)> m_Ais = new List<(int, string, int, int[], int[])>();
+        readonly List<(string tree, int race, int difficulty, int[] deck, int[] modes)> m_Ais = new List<(string, int, int, int[], int[])>();
         readonly Dictionary<int, long> m_Costs = new Dictionary<int, long>();
         readonly Dictionary<int, int> m_GradeWins = new Dictionary<int, int>();
 
         public GameTables(GameData data)
         {
-            m_Ais.AddRange(data.Query("SELECT Num, BehaviorTree, Race, Deck, GameMode FROM AImanager ORDER BY Num",
-                r => (r.GetInt32(0), r.GetString(1), r.GetInt32(2), Ints(r.GetString(3)), Ints(r.GetString(4)))));
+            m_Ais.AddRange(data.Query("SELECT BehaviorTree, Race, Difficulty, Deck, GameMode FROM AImanager ORDER BY Num",
+                r => (r.GetString(0), r.GetInt32(1), r.GetInt32(2), Ints(r.GetString(3)), Ints(r.GetString(4)))));
             foreach (var (card, cost) in data.Query("SELECT card_num, use_cost_crystal FROM cards", r => (r.GetInt32(0), r.GetInt64(1)))) m_Costs[card] = cost;
             foreach (var (grade, wins) in data.Query("SELECT GradeLevel, WinTime FROM Grade", r => (r.GetInt32(0), r.GetInt32(1)))) m_GradeWins[grade] = wins;
         }
@@ -314,9 +337,12 @@ namespace GameServer
 
         public long CardCost(int card) => m_Costs.TryGetValue(card, out long cost) ? cost : 0;
 
+        /// <summary>The AIs that play this game mode.</summary>
+        public List<(string tree, int race, int difficulty, int[] deck, int[] modes)> Ais(int mode) => m_Ais.Where(a => a.modes.Contains(mode)).ToList();
+
         public (string tree, int race, int[] deck) PickAi(int mode, Random random)
         {
-            var fits = m_Ais.Where(a => a.modes.Contains(mode)).ToList();
+            var fits = Ais(mode);
             if (fits.Count == 0) fits = m_Ais;
             var ai = fits[random.Next(fits.Count)];
             return (ai.tree, ai.race, ai.deck);

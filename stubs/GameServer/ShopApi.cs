@@ -13,7 +13,9 @@
 // currency_type_num (1 coin, 2 diamond; 3 is not sold); a card costs cards.discount_price each in
 // its currency_type_num, as the client deducts; coins cost diamonds at the client's coin packs.
 // The daily deals are four cards of the player's unlocked grades, kept until the next midnight
-// (UTC); while the guide is at its store steps (1, 4) they also hold the card it points at.
+// (UTC); while the guide is at its store steps (1, 4) they also hold the card it points at. A box opened
+// at guide step 9 (the special guide's box, which the client starts at the fourth career win) takes the
+// guide to step 10.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +37,8 @@ namespace GameServer
         const int DealCount = 4;
         /// <summary>The card the guide has the player buy at its store steps (ShopItem.GuideControl).</summary>
         static readonly Dictionary<int, int> GuideCards = new Dictionary<int, int> { { 1, 15 }, { 4, 1 } };
+        /// <summary>The guide step of the special guide's box (MainInterface.IsNeedGuide).</summary>
+        const int SpecialGuideStep = 9;
 
         public static void Map(WebApplication app, ServerOptions s, GameData data, AccountStore accounts)
         {
@@ -47,6 +51,7 @@ namespace GameServer
                 var nor = pool.Take(box.nor).ToDictionary(c => c.id.ToString(), c => (object)box.norCopies);
                 var ext = pool.Skip(box.nor).OrderByDescending(c => c.quality).Take(box.ext).ToDictionary(c => c.id.ToString(), c => (object)box.extCopies);
                 p.Treasures[type]--;
+                if (p.GuideStep == SpecialGuideStep) p.GuideStep++;
                 foreach (var card in nor.Concat(ext)) AddCards(p, int.Parse(card.Key), (int)card.Value);
                 return Reply(StatusCode.OPEN_TREASURE_SUCCESS, new Dictionary<string, object>
                 {
