@@ -111,8 +111,10 @@ namespace Game.Tests
         /// <summary>The screen every few seconds until done holds for it, or the last one once the seconds given have passed.</summary>
         public string ShowUntil(Func<string, bool> done, int seconds, double every = 1)
         {
-            string screen = "";
-            for (Stopwatch clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds && !done(screen);) screen = Show("wait " + every.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n", 150);
+            string screen;
+            Stopwatch clock = Stopwatch.StartNew();
+            do screen = Show("wait " + every.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n", 150);
+            while (clock.Elapsed.TotalSeconds < seconds && !done(screen));
             return screen;
         }
 
