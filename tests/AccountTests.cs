@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using GameServer;
@@ -9,17 +10,6 @@ namespace Game.Tests
     /// <summary>Jobs B1-B12 and C1: accounts and the main menu, from the start against the servers' stand-in.</summary>
     public class AccountTests
     {
-        // B4: a new player signs up and is asked for a name he can't skip.
-        [Fact]
-        public void SignUpLeadsToTheNicknameWindow()
-        {
-            using TestServer server = new TestServer();
-            using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + SignUp("pilot_one", "abc123") + "show\nquit\n");
-            Assert.Contains("NickName", Last(output));
-            Assert.NotNull(server.Players.Locked(() => server.Players.ByUsername("pilot_one")));
-        }
-
         // B4's checks: a short username, a weak password and a mismatched repeat are caught on the
         // client; a taken username by the server.
         [Fact]
@@ -28,30 +18,33 @@ namespace Game.Tests
             using TestServer server = new TestServer();
             server.AddAccount("taken_name", "abc123", "先来者");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + SignUp("abc", "abc123") + "show\n" + "click Signup/Button-Close\nwait 1\n"
-                + SignUp("pilot_two", "abcdef") + "show\nclick Signup/Button-Close\nwait 1\n"
-                + SignUp("pilot_two", "abc123", "abc124") + "show\nclick Signup/Button-Close\nwait 1\n"
-                + SignUp("taken_name", "abc123") + "show\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("Text-Tip \"用户名格式错误（6-16位数字、字母、下划线组合）\"", screens[0]);
-            Assert.Contains("Text-Tip \"密码格式错误（6~16位数字、字母、字符至少包含两种）\"", screens[1]);
-            Assert.Contains("Text-Tip \"密码输入不一致\"", screens[2]);
-            Assert.Contains("Text-Tip \"该用户名已被注册\"", screens[3]);
+            server.Start(game);
+            Booted(game);
+            Shows(game, SignUp("abc", "abc123"), "Text-Tip \"用户名格式错误（6-16位数字、字母、下划线组合）\"");
+            game.Until("click Signup/Button-Close\n", "LoginManualPanel");
+            Shows(game, SignUp("pilot_two", "abcdef"), "Text-Tip \"密码格式错误（6~16位数字、字母、字符至少包含两种）\"");
+            game.Until("click Signup/Button-Close\n", "LoginManualPanel");
+            Shows(game, SignUp("pilot_two", "abc123", "abc124"), "Text-Tip \"密码输入不一致\"");
+            game.Until("click Signup/Button-Close\n", "LoginManualPanel");
+            Shows(game, SignUp("taken_name", "abc123"), "Text-Tip \"该用户名已被注册\"");
         }
 
-        // B5 and C1: naming oneself the first time is free; the main menu then shows the name, the
+        // B4, B5 and C1: a new player signs up (the server stores the account) and is asked for a name
+        // he can't skip; naming oneself the first time is free; the main menu then shows the name, the
         // coins and the diamonds, with the announcement on top.
         [Fact]
         public void NamingLeadsToTheMainMenuWithTheNameCoinsAndDiamonds()
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + SignUp("pilot_one", "abc123") + Name("星际玩家") + "show\nquit\n");
-            string screen = Last(output);
+            server.Start(game);
+            Booted(game);
+            Shows(game, SignUp("pilot_one", "abc123"), "NickNamePanel");
+            Assert.NotNull(server.Players.Locked(() => server.Players.ByUsername("pilot_one")));
+            string screen = game.Until(Name("星际玩家"), "AnnouncementPanel");
             Assert.Contains("Text-Nickname \"星际玩家\"", screen);
             Assert.Contains("Text-Coin \"1000\"", screen);
             Assert.Contains("Text-Diamond \"100\"", screen);
-            Assert.Contains("Announcement", screen);
             Assert.Equal("星际玩家", server.Players.Locked(() => server.Players.ByUsername("pilot_one").Nickname));
         }
 
@@ -63,12 +56,16 @@ namespace Game.Tests
             using TestServer server = new TestServer();
             server.AddAccount("other_one", "abc123", "已被占用");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + SignUp("pilot_one", "abc123") + Name("a!b") + "show\n" + Name("已被占用") + "show\n"
-                + Name("新名字") + CloseAnnouncement + "click Button-Player\nwait 2\nclick PlayerPanel/Button-Nickname\nwait 1\n" + Name("改个名字") + "show\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("Text-Tip \"昵称格式错误\"", screens[0]);
-            Assert.Contains("Text-Tip \"昵称已存在\"", screens[1]);
-            Assert.Contains("你是否花费98元购买\\n980钻石？", screens[2]);
+            server.Start(game);
+            Booted(game);
+            game.Until(SignUp("pilot_one", "abc123"), "NickNamePanel");
+            Shows(game, Name("a!b"), "Text-Tip \"昵称格式错误\"");
+            Shows(game, Name("已被占用"), "Text-Tip \"昵称已存在\"");
+            game.Until(Name("新名字"), "AnnouncementPanel");
+            CloseAnnouncement(game);
+            game.Until("click Button-Player\n", "PlayerPanelPanel");
+            game.Until("click PlayerPanel/Button-Nickname\n", "NickNamePanel");
+            Shows(game, Name("改个名字"), "你是否花费98元购买\\n980钻石？");
             Assert.Equal("新名字", server.Players.Locked(() => server.Players.ByUsername("pilot_one").Nickname));
         }
 
@@ -79,8 +76,9 @@ namespace Game.Tests
             using TestServer server = new TestServer();
             server.AddAccount("pilot_one", "abc123", "老玩家");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + Login("pilot_one", "abc123") + "show\nquit\n");
-            Assert.Contains("Text-Nickname \"老玩家\"", Last(output));
+            server.Start(game);
+            Booted(game);
+            Assert.Contains("Text-Nickname \"老玩家\"", LogIn(game, "pilot_one", "abc123"));
         }
 
         // B2's checks: an empty username is caught on the client; a wrong password and an unknown
@@ -91,12 +89,11 @@ namespace Game.Tests
             using TestServer server = new TestServer();
             server.AddAccount("pilot_one", "abc123", "老玩家");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + "click LoginManual/Button-Login\nwait 1\nshow\n"
-                + Login("pilot_one", "wrong1") + "show\n" + Login("nobody_here", "abc123") + "show\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("Text-Tip \"请输入用户名\"", screens[0]);
-            Assert.Contains("Text-Tip \"密码错误\"", screens[1]);
-            Assert.Contains("Text-Tip \"用户不存在\"", screens[2]);
+            server.Start(game);
+            Booted(game);
+            Shows(game, "click LoginManual/Button-Login\n", "Text-Tip \"请输入用户名\"");
+            Shows(game, Login("pilot_one", "wrong1"), "Text-Tip \"密码错误\"");
+            Shows(game, Login("nobody_here", "abc123"), "Text-Tip \"用户不存在\"");
         }
 
         // B1: a saved account reopens on the auto-login window at the next start and logs in.
@@ -106,11 +103,14 @@ namespace Game.Tests
             using TestServer server = new TestServer();
             server.AddAccount("pilot_one", "abc123", "老玩家");
             using GameProcess game = new GameProcess();
-            server.Run(game, Boot + Login("pilot_one", "abc123") + "quit\n");
-            string output = server.Run(game, Boot + "show\nclick LoginAuto/Button-Login\nwait 3\nshow\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("Dropdown-UserList [pilot_one v]", screens[0]);
-            Assert.Contains("Text-Nickname \"老玩家\"", screens[1]);
+            server.Start(game);
+            Booted(game);
+            LogIn(game, "pilot_one", "abc123");
+            game.Send("quit\n");
+            game.End();
+            server.Start(game);
+            Assert.Contains("Dropdown-UserList [pilot_one v]", Booted(game));
+            Assert.Contains("Text-Nickname \"老玩家\"", game.Until("click LoginAuto/Button-Login\n", "AnnouncementPanel"));
         }
 
         // B3: a guest logs in with the device's id, names himself and reaches the main menu.
@@ -119,10 +119,10 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + "click LoginManual/Button-Tourist\nwait 3\nshow\n" + Name("游客一号") + "show\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("NickName", screens[0]);
-            Assert.Contains("Text-Nickname \"游客一号\"", screens[1]);
+            server.Start(game);
+            Booted(game);
+            Shows(game, "click LoginManual/Button-Tourist\n", "NickNamePanel");
+            Shows(game, Name("游客一号"), "Text-Nickname \"游客一号\"");
             string device = File.ReadAllText(Path.Combine(game.DataDir, "device-id"));
             Assert.True(server.Players.Locked(() => server.Players.ByUuid(device) != null));
         }
@@ -133,14 +133,18 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + "click LoginManual/Button-Tourist\nwait 3\n" + Name("游客一号") + CloseAnnouncement
-                + "click Button-Player\nwait 2\nclick PlayerPanel/Button-BindingAccount\nwait 1\n"
-                + "type BindingAccount/InputField-Username bad\nclick BindingAccount/Button-Sure\nwait 1\nshow\n"
-                + "type BindingAccount/InputField-Username guest_bound\ntype BindingAccount/InputField-Password pass123\nclick BindingAccount/Button-Sure\nwait 2\nshow\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("Text-Tip \"用户名格式错误（6-16位数字、字母、下划线组合）\"", screens[0]);
-            Assert.DoesNotContain("Button-BindingAccount", screens[1]);
-            Assert.Contains("Button-BindingPhone", screens[1]);
+            server.Start(game);
+            Booted(game);
+            game.Until("click LoginManual/Button-Tourist\n", "NickNamePanel");
+            game.Until(Name("游客一号"), "AnnouncementPanel");
+            CloseAnnouncement(game);
+            game.Until("click Button-Player\n", "PlayerPanelPanel");
+            game.Until("click PlayerPanel/Button-BindingAccount\n", "BindingAccountPanel");
+            Shows(game, "type BindingAccount/InputField-Username bad\nclick BindingAccount/Button-Sure\n", "Text-Tip \"用户名格式错误（6-16位数字、字母、下划线组合）\"");
+            string screen = game.Until("type BindingAccount/InputField-Username guest_bound\ntype BindingAccount/InputField-Password pass123\nclick BindingAccount/Button-Sure\n",
+                Without("BindingAccountPanel"));
+            Assert.DoesNotContain("Button-BindingAccount", screen);
+            Assert.Contains("Button-BindingPhone", screen);
             Assert.Equal("pass123", server.Players.Locked(() => server.Players.ByUsername("guest_bound").Password));
         }
 
@@ -150,28 +154,26 @@ namespace Game.Tests
         public void APhoneIsBoundWithTheSmsCodeAndResetsThePassword()
         {
             using TestServer server = new TestServer();
-            server.AddAccount("pilot_one", "abc123", "老玩家");
             using GameProcess game = new GameProcess();
-            server.Start(game);
-            game.Send(Boot + Login("pilot_one", "abc123") + CloseAnnouncement + "click Button-Player\nwait 2\nclick PlayerPanel/Button-BindingPhone\nwait 1\n"
-                + "type BindingPhone/InputField-PhoneNum 13812345678\nclick BindingPhone/Button-GetCode\n");
+            ToMainMenu(server, game);
+            game.Until("click Button-Player\n", "PlayerPanelPanel");
+            game.Until("click PlayerPanel/Button-BindingPhone\n", "BindingPhonePanel");
+            game.Send("type BindingPhone/InputField-PhoneNum 13812345678\nclick BindingPhone/Button-GetCode\n");
             string code = game.WaitFor(@"verification code for 13812345678: (\d+)", 60).Groups[1].Value;
             string wrong = code == "1000" ? "1001" : "1000";
-            game.Send("wait 1\ntype BindingPhone/InputField-VertificationCode " + wrong + "\nclick BindingPhone/Button-Binding\nwait 2\nshow\n"
-                + "type BindingPhone/InputField-VertificationCode " + code + "\nclick BindingPhone/Button-Binding\nwait 2\nshow\nquit\n");
-            var screens = GameProcess.Screens(game.End());
-            Assert.Contains("Text-Tip \"提交的验证码错误\"", screens[0]);
-            Assert.Contains("Text-SuccessTip \"你已成功绑定手机13812345678，您可以通过手机找回你的密码。\"", screens[1]);
+            Shows(game, "type BindingPhone/InputField-VertificationCode " + wrong + "\nclick BindingPhone/Button-Binding\n", "Text-Tip \"提交的验证码错误\"");
+            Shows(game, "type BindingPhone/InputField-VertificationCode " + code + "\nclick BindingPhone/Button-Binding\n",
+                "Text-SuccessTip \"你已成功绑定手机13812345678，您可以通过手机找回你的密码。\"");
 
             using GameProcess other = new GameProcess();
             server.Start(other);
-            other.Send(Boot + "click LoginManual/Button-Forget\nwait 1\ntype PasswordReset/InputField-PhoneNum 13812345678\nclick PasswordReset/Button-GetCode\n");
+            Booted(other);
+            other.Until("click LoginManual/Button-Forget\n", "PasswordResetPanel");
+            other.Send("type PasswordReset/InputField-PhoneNum 13812345678\nclick PasswordReset/Button-GetCode\n");
             code = other.WaitFor(@"verification code for 13812345678: (\d+)", 60).Groups[1].Value;
-            other.Send("wait 1\ntype PasswordReset/InputField-VertificationCode " + code + "\ntype PasswordReset/InputField-NewPassword xyz789\nclick PasswordReset/Button-Reset\nwait 2\nshow\n"
-                + "click PasswordReset/Button-Sure\nwait 1\n" + Login("pilot_one", "xyz789") + "show\nquit\n");
-            screens = GameProcess.Screens(other.End());
-            Assert.Contains("ResetSuccess", screens[0]);
-            Assert.Contains("Text-Nickname \"老玩家\"", screens[1]);
+            Shows(other, "type PasswordReset/InputField-VertificationCode " + code + "\ntype PasswordReset/InputField-NewPassword xyz789\nclick PasswordReset/Button-Reset\n", "ResetSuccess");
+            other.Until("click PasswordReset/Button-Sure\n", "LoginManualPanel");
+            Assert.Contains("Text-Nickname \"老玩家\"", LogIn(other, "pilot_one", "xyz789"));
         }
 
         // B9: from the phone window a player binds an e-mail address; a bad one is refused.
@@ -179,15 +181,13 @@ namespace Game.Tests
         public void AnEmailAddressIsBound()
         {
             using TestServer server = new TestServer();
-            server.AddAccount("pilot_one", "abc123", "老玩家");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + Login("pilot_one", "abc123") + CloseAnnouncement
-                + "click Button-Player\nwait 2\nclick PlayerPanel/Button-BindingPhone\nwait 1\nclick BindingPhone/Button-Change\nwait 1\n"
-                + "type BindingEmail/InputField-Email not-an-address\nclick BindingEmail/Button-Sure\nwait 1\nshow\n"
-                + "type BindingEmail/InputField-Email pilot@example.com\nclick BindingEmail/Button-Sure\nwait 3\nshow\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("Text-Tip \"邮箱格式非法\"", screens[0]);
-            Assert.DoesNotContain("BindingEmail", screens[1]);
+            ToMainMenu(server, game);
+            game.Until("click Button-Player\n", "PlayerPanelPanel");
+            game.Until("click PlayerPanel/Button-BindingPhone\n", "BindingPhonePanel");
+            game.Until("click BindingPhone/Button-Change\n", "BindingEmailPanel");
+            Shows(game, "type BindingEmail/InputField-Email not-an-address\nclick BindingEmail/Button-Sure\n", "Text-Tip \"邮箱格式非法\"");
+            Assert.DoesNotContain("BindingEmail", game.Until("type BindingEmail/InputField-Email pilot@example.com\nclick BindingEmail/Button-Sure\n", Without("BindingEmailPanel")));
             Assert.Equal("pilot@example.com", server.Players.Locked(() => server.Players.ByUsername("pilot_one").Email));
         }
 
@@ -196,26 +196,24 @@ namespace Game.Tests
         public void SwitchingAccountReturnsToTheLoginScreen()
         {
             using TestServer server = new TestServer();
-            server.AddAccount("pilot_one", "abc123", "老玩家");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + Login("pilot_one", "abc123") + CloseAnnouncement
-                + "click Button-Set\nwait 1\nclick Set/Button-Change\nwait 6\nshow\nquit\n");
-            Assert.Equal(2, Regex.Matches(output, "Scene 'Loading' loaded").Count);
-            Assert.Contains("LoginAuto", Last(output));
+            ToMainMenu(server, game);
+            game.Until("click Button-Set\n", "SetPanel");
+            Shows(game, "click Set/Button-Change\n", "LoginAutoPanel", 120);
+            Assert.Equal(2, Regex.Matches(game.Output, "Scene 'Loading' loaded").Count);
         }
 
-        // B11: quitting from the settings ends the program.
+        // B11: quitting from the settings ends the program: nothing runs after the tap.
         [Fact]
         public void QuitEndsTheProgram()
         {
             using TestServer server = new TestServer();
-            server.AddAccount("pilot_one", "abc123", "老玩家");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, Boot + Login("pilot_one", "abc123") + CloseAnnouncement
-                + "click Button-Set\nwait 1\nshow\nclick Set/Button-Quit\nwait 2\nshow\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Single(screens);
-            Assert.Contains("Set", screens[0]);
+            ToMainMenu(server, game);
+            Shows(game, "click Button-Set\n", "SetPanel");
+            game.Send("click Set/Button-Quit\nshow\n");
+            string output = game.End();
+            Assert.DoesNotContain("> show", output.Substring(output.LastIndexOf("> click Set/Button-Quit")));
         }
 
         // B12: the profile opens only once the server confirms the session; for a session the
@@ -224,17 +222,21 @@ namespace Game.Tests
         public void TheProfileOpensOnlyForAValidSession()
         {
             using TestServer server = new TestServer();
-            Account account = server.AddAccount("pilot_one", "abc123", "老玩家");
             using GameProcess game = new GameProcess();
-            server.Start(game);
-            game.Send(Boot + Login("pilot_one", "abc123") + CloseAnnouncement + "click Button-Player\nwait 2\nshow\nclick PlayerPanel/Button-Close\nwait 1\n");
-            game.WaitFor(@"> click PlayerPanel/Button-Close", 60);
+            Account account = ToMainMenu(server, game);
+            Shows(game, "click Button-Player\n", "PlayerPanelPanel");
+            game.Until("click PlayerPanel/Button-Close\n", Without("PlayerPanelPanel"));
             server.Players.Locked(() => account.Token = null);
-            game.Send("click Button-Player\nwait 2\nshow\nquit\n");
-            var screens = GameProcess.Screens(game.End());
-            Assert.Contains("PlayerPanel", screens[0]);
-            Assert.DoesNotContain("PlayerPanel", screens[1]);
-            Assert.Contains("MainInterface", screens[1]);
+            // The tap's request holds up the HTTP shield (HttpPanel) until its reply has been handled.
+            string screen = game.Until("click Button-Player\n", Without("HttpPanel"));
+            Assert.DoesNotContain("PlayerPanel", screen);
+            Assert.Contains("MainInterface", screen);
         }
+
+        /// <summary>Sends the commands and checks that the screen comes to show the text.</summary>
+        static void Shows(GameProcess game, string commands, string expect, int seconds = 60) => Assert.Contains(expect, game.Until(commands, expect, seconds));
+
+        /// <summary>A printed screen (not an empty one) without the window.</summary>
+        static Func<string, bool> Without(string window) => s => s.Length > 0 && !s.Contains(window);
     }
 }

@@ -1,22 +1,24 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
     public class LoadingTests
     {
         // A2: the gateway reports maintenance: the ServerClose window shows its text, and its
-        // close button ends the program.
+        // close button ends the program: nothing runs after the tap.
         [Fact]
         public void MaintenanceShowsTheServerCloseWindowWithItsText()
         {
             using TestServer server = new TestServer(s => s.Maintenance = "服务器维护中，预计18:00开服");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, "wait 7\nshow\nclick Button-Close\nwait 2\nshow\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("ServerClose", screens[0]);
-            Assert.Contains("\"服务器维护中，预计18:00开服\"", screens[0]);
-            Assert.Single(screens);
+            server.Start(game);
+            Assert.Contains("\"服务器维护中，预计18:00开服\"", game.ShowUntil("ServerClosePanel", 120));
+            game.Send("click Button-Close\nshow\n");
+            string output = game.End();
+            Assert.DoesNotContain("> show", output.Substring(output.LastIndexOf("> click Button-Close")));
         }
 
         // A3: a client older than the version the server expects gets the VersionLoad window,
@@ -26,10 +28,11 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer(s => s.ClientVersion = "1.3.0");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, "wait 7\nshow\nclick Button-Sure\nwait 0.5\nquit\n");
-            Assert.Contains("VersionLoad", GameProcess.Screens(output)[0]);
-            Assert.Contains("Application.OpenURL: " + server.Settings.UpdateUrl, output);
-            Assert.DoesNotContain("md5_check", output);
+            server.Start(game);
+            Assert.Contains("VersionLoadPanel", game.ShowUntil("VersionLoadPanel", 120));
+            game.Send("click Button-Sure\n");
+            game.WaitFor("Application.OpenURL: " + Regex.Escape(server.Settings.UpdateUrl));
+            Assert.DoesNotContain("md5_check", game.Output);
         }
 
         [Fact]
@@ -37,10 +40,8 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer(s => s.Closed = "本服已关闭，请前往新服");
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, "wait 7\nshow\nquit\n");
-            string screen = GameProcess.Screens(output)[0];
-            Assert.Contains("ServerClose", screen);
-            Assert.Contains("\"本服已关闭，请前往新服\"", screen);
+            server.Start(game);
+            Assert.Contains("\"本服已关闭，请前往新服\"", game.ShowUntil("ServerClosePanel", 120));
         }
 
         // A4: the first start downloads KF.db and Map.zip and unzips the maps; the second finds
@@ -50,16 +51,20 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            server.Run(game, "wait 8\nquit\n");
+            server.Start(game);
+            Booted(game);
+            game.Send("quit\n");
+            game.End();
             string db = Path.Combine(game.DataDir, "KF.db"), zip = Path.Combine(game.DataDir, "Map.zip");
             Assert.Equal(File.ReadAllBytes(Path.Combine(server.Settings.WorkDir, "KF.db")), File.ReadAllBytes(db));
             Assert.Equal(File.ReadAllBytes(Path.Combine(server.Settings.WorkDir, "Map.zip")), File.ReadAllBytes(zip));
             Assert.True(File.Exists(Path.Combine(game.DataDir, "MapDic", "normal.kfmap")));
             var written = (File.GetLastWriteTimeUtc(db), File.GetLastWriteTimeUtc(zip));
 
-            string second = server.Run(game, "wait 8\nquit\n");
-            Assert.Contains("/api/gameplay/md5_check?gameplaymd5=", second);
-            Assert.Contains("Scene 'UI' loaded", second);
+            server.Start(game);
+            Booted(game);
+            Assert.Contains("/api/gameplay/md5_check?gameplaymd5=", game.Output);
+            Assert.Contains("Scene 'UI' loaded", game.Output);
             Assert.Equal(written, (File.GetLastWriteTimeUtc(db), File.GetLastWriteTimeUtc(zip)));
         }
 
@@ -69,12 +74,12 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, "wait 9\nshow\nquit\n");
-            string screen = GameProcess.Screens(output)[0];
-            Assert.Contains("Scene 'UI' loaded", output);
+            server.Start(game);
+            string screen = Booted(game);
+            Assert.Contains("Scene 'UI' loaded", game.Output);
             Assert.Contains("LoginManual", screen);
             Assert.Contains("InputField-Username [input: ]", screen);
-            Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("Exception", game.Output);
         }
     }
 }

@@ -11,16 +11,17 @@ namespace Game.Tests
         public void SplashFadesTheLogoInThenSwitchesToLoading()
         {
             using GameProcess game = new GameProcess();
-            string output = game.Run("wait 0.1\nshow\nwait 2.5\nshow\nwait 2.5\nshow\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("Image-Fenmebex <splash_fenmebex> alpha 0\n", screens[0].Replace("\r", ""));
-            Assert.Matches(new Regex(@"Image-Fenmebex <splash_fenmebex>\r?\n"), screens[1]);
-            Assert.Matches(new Regex(@"Image-Fly <splash_fly_[1-5]>"), screens[1]);
-            string before = output.Substring(0, output.IndexOf("> wait", output.IndexOf("> show", output.IndexOf("> show") + 1)));
-            Assert.DoesNotContain("Scene 'Loading' loaded", before);
-            Assert.Contains("Scene 'Loading' loaded", output);
-            Assert.Contains("Text-Version \"1.2.0 \"", screens[2]);
-            Assert.DoesNotContain("Image-Fenmebex", screens[2]);
+            game.Start();
+            Assert.Contains("Image-Fenmebex <splash_fenmebex> alpha 0\n", game.Show("").Replace("\r", ""));
+            string shown = game.ShowUntil(s => Regex.IsMatch(s, @"Image-Fenmebex <splash_fenmebex>\r?\n") && Regex.IsMatch(s, @"Image-Fly <splash_fly_[1-5]>"), 30, 0.3);
+            Assert.Matches(new Regex(@"Image-Fenmebex <splash_fenmebex>\r?\n"), shown);
+            Assert.Matches(new Regex(@"Image-Fly <splash_fly_[1-5]>"), shown);
+            string before = game.Output;
+            Assert.DoesNotContain("Scene 'Loading' loaded", before.Substring(0, before.LastIndexOf("> wait 0")));
+            string loading = game.ShowUntil("Text-Version", 120);
+            Assert.Contains("Scene 'Loading' loaded", game.Output);
+            Assert.Contains("Text-Version \"1.2.0 \"", loading);
+            Assert.DoesNotContain("Image-Fenmebex", loading);
         }
     }
 }
