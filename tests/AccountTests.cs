@@ -235,8 +235,5 @@ namespace Game.Tests
 
         /// <summary>Sends the commands and checks that the screen comes to show the text.</summary>
         static void Shows(GameProcess game, string commands, string expect, int seconds = 60) => Assert.Contains(expect, game.Until(commands, expect, seconds));
-
-        /// <summary>A printed screen (not an empty one) without the window.</summary>
-        static Func<string, bool> Without(string window) => s => s.Length > 0 && !s.Contains(window);
     }
 }

@@ -84,8 +84,5 @@ namespace Game.Tests
             Assert.DoesNotContain("TipPanel", game.Until("click Tip/Button-Sure\n", "Text-Diamond \"80\""));
             Assert.Equal((0, 80), server.Players.Locked(() => (p.Energy, p.Diamond)));
         }
-
-        /// <summary>A printed screen (not an empty one) without the window.</summary>
-        static Func<string, bool> Without(string window) => s => s.Length > 0 && !s.Contains(window);
     }
 }

@@ -129,7 +129,7 @@ namespace Game.Tests
             gateway.Start(game);
             Booted(game);
             LogIn(game, "pilot_one", "abc123");
-            string screen = game.Until("click Announcement/Button-Close\n", Without("AnnouncementPanel"));
+            string screen = CloseAnnouncement(game);
             Assert.Contains("[GUI] 内网版本", screen);
             Assert.Contains("Text-Nickname \"老玩家\"", screen);
         }
@@ -162,8 +162,5 @@ namespace Game.Tests
             string output = game.End();
             Assert.DoesNotContain("> show", output.Substring(output.LastIndexOf("> click QuitGame/Button-confim")));
         }
-
-        /// <summary>A printed screen (not an empty one) without the window.</summary>
-        static Func<string, bool> Without(string window) => s => s.Length > 0 && !s.Contains(window);
     }
 }

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using GameServer;
 using Xunit;
 using static Game.Tests.Scripts;
@@ -7,28 +8,8 @@ namespace Game.Tests
     /// <summary>Jobs E1-E5 and J14: matching over Photon against the servers' stand-in, each server with a Photon address of its own.</summary>
     public class MatchingTests
     {
-        const string LevelOneAsked = "Scene 'LevelOne' loaded";
-
-        static string Mode(string button) => "click Button-Game\nwait 2\nclick GameModeReady/" + button + "\nwait 2\nclick RaceReady/Button-Science\n";
-
-        /// <summary>Two starts, each with its own data folder and account, pick the same mode at the same time; the screens each shows.</summary>
-        static (string first, string second) TwoStarts(TestServer server, string button, int secondLadder = 1)
-        {
-            using GameProcess a = new GameProcess(), b = new GameProcess();
-            string toMenuA = ToMainMenu(server, out Account _, "pilot_one", "甲玩家"), toMenuB = ToMainMenu(server, out Account other, "pilot_two", "乙玩家");
-            server.Players.Locked(() => other.Ladder = secondLadder);
-            server.Start(a);
-            server.Start(b);
-            a.Send(toMenuA + "show\n");
-            b.Send(toMenuB + "show\n");
-            // Both at their main menus, the second picks the mode and race 2 s after the first,
-            // once the first has made its room, and long before its AI timer.
-            a.WaitFor("Button-Game2", 60);
-            b.WaitFor("Button-Game2", 60);
-            a.Send(Mode(button) + "wait 15\nshow\nquit\n");
-            b.Send("wait 2\n" + Mode(button) + "wait 13\nshow\nquit\n");
-            return (a.End(), b.End());
-        }
+        /// <summary>The screen once it names a player (the VS screen or the battle's HUD) matching the pattern.</summary>
+        static string Named(GameProcess game, string name) => game.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*" + name), 120);
 
         // E1 and E5: the mode and race windows lead into Matching; a player alone gets the AI
         // opponent once the room timer has waited, and the game loads LevelOne.
@@ -37,12 +18,15 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, ToMainMenu(server, out Account _) + Mode("Button-Leisure") + "wait 2\nshow\nwait 13\nshow\nquit\n");
-            var screens = GameProcess.Screens(output);
-            Assert.Contains("Text-Tip", screens[0]);
-            Assert.Contains("Image-FontMatching", screens[0]);
-            Assert.Matches("(Text-Name|rightPlayerName) \"[^\"\n]*(星际猎手|暗影指挥官|银河游侠|钢铁守望)\"", screens[1]);
-            Assert.Contains(LevelOneAsked, output);
+            ToMainMenu(server, game);
+            string matching = ToMatching(game, "Button-Leisure");
+            string vs = Named(game, "(星际猎手|暗影指挥官|银河游侠|钢铁守望)");
+            InBattle(game);
+            game.Send("quit\n");
+            Assert.Contains("Text-Tip", matching);
+            Assert.Contains("Image-FontMatching", matching);
+            Assert.Matches("(Text-Name|rightPlayerName) \"[^\"\n]*(星际猎手|暗影指挥官|银河游侠|钢铁守望)\"", vs);
+            Assert.Contains("Scene 'LevelOne' loaded", game.End());
         }
 
         // E3: two starts in Leisure are matched with each other: each sees the other's nickname on the VS screen.
@@ -50,31 +34,48 @@ namespace Game.Tests
         public void TwoPlayersInLeisureAreMatched()
         {
             using TestServer server = new TestServer();
-            var (first, second) = TwoStarts(server, "Button-Leisure");
-            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", Last(first));
-            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", Last(second));
-            Assert.Contains(LevelOneAsked, first);
-            Assert.Contains(LevelOneAsked, second);
+            var (a, b) = TwoStarts(server, "Button-Leisure", out Account _, out Account _);
+            using (a)
+            using (b)
+            {
+                Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", Named(a, "乙玩家"));
+                Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", Named(b, "甲玩家"));
+                InBattle(a);
+                InBattle(b);
+                a.Send("quit\n");
+                b.Send("quit\n");
+                Assert.Contains("Scene 'LevelOne' loaded", a.End());
+                Assert.Contains("Scene 'LevelOne' loaded", b.End());
+            }
         }
 
-        // E4: two ladder players near each other are matched; too far apart (1 and 10) the SQL
-        // lobby filter keeps them apart and each gets the ladder's AI.
+        // E4: two ladder players near each other (both at the lowest tier, 15) are matched; too far apart (15 and 10) the
+        // SQL lobby filter keeps them apart and each gets the ladder's AI.
         [Fact]
         public void LadderMatchesOnlyNearLevels()
         {
             using (TestServer server = new TestServer())
             {
-                var (first, second) = TwoStarts(server, "Button-Rank");
-                Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", Last(first));
-                Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", Last(second));
+                var (a, b) = TwoStarts(server, "Button-Rank", out Account _, out Account _);
+                using (a)
+                using (b)
+                {
+                    Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", Named(a, "乙玩家"));
+                    Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", Named(b, "甲玩家"));
+                }
             }
             using (TestServer server = new TestServer())
             {
-                var (first, second) = TwoStarts(server, "Button-Rank", 10);
-                Assert.DoesNotContain("乙玩家", Last(first));
-                Assert.DoesNotContain("甲玩家", Last(second));
-                Assert.Contains(LevelOneAsked, first);
-                Assert.Contains(LevelOneAsked, second);
+                var (a, b) = TwoStarts(server, "Button-Rank", out Account _, out Account _, setupSecond: p => p.Ladder = 10);
+                using (a)
+                using (b)
+                {
+                    string first = a.ShowUntil("CardListContent", 120), second = b.ShowUntil("CardListContent", 120);
+                    Assert.DoesNotContain("乙玩家", first);
+                    Assert.DoesNotContain("甲玩家", second);
+                    Assert.Contains("CardListContent", first);
+                    Assert.Contains("CardListContent", second);
+                }
             }
         }
 
@@ -85,8 +86,9 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer(s => s.RootAccounts.Add("pilot_one"));
             using GameProcess game = new GameProcess();
-            string output = server.Run(game, ToMainMenu(server, out Account _) + "click Button-Race\nwait 2\nclick RaceReady/Button-Science\nwait 3\nshow\nquit\n");
-            string screen = Last(output);
+            ToMainMenu(server, game);
+            game.Until("click Button-Race\n", "RaceReadyPanel");
+            string screen = game.Until("click RaceReady/Button-Science\n", "主机 等待其他玩家加入");
             Assert.Contains("Matching", screen);
             Assert.Contains("[GUI] State:Joined  Server:" + server.Settings.PhotonHost + ":5055", screen);
             Assert.Contains("[GUI] 主机 等待其他玩家加入...", screen);

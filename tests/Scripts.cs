@@ -19,6 +19,9 @@ namespace Game.Tests
 
         public static string Name(string nickname) => "type NickName/InputField-Name " + nickname + "\nclick NickName/Button-Sure\n";
 
+        /// <summary>A screen without the window (or text): the condition of a step that closes it.</summary>
+        public static Func<string, bool> Without(string window) => s => !s.Contains(window);
+
         /// <summary>The login window once the lobby has loaded: LoginManual, or LoginAuto for a saved account.</summary>
         public static string Booted(GameProcess game) => game.ShowUntil(s => s.Contains("LoginManualPanel") || s.Contains("LoginAutoPanel"), 120);
 
@@ -29,7 +32,7 @@ namespace Game.Tests
         public static string LogInAgain(GameProcess game) { Booted(game); return game.Until("click LoginAuto/Button-Login\n", "AnnouncementPanel"); }
 
         /// <summary>Closes the announcement: the main menu.</summary>
-        public static string CloseAnnouncement(GameProcess game) => game.Until("click Announcement/Button-Close\n", s => !s.Contains("AnnouncementPanel"));
+        public static string CloseAnnouncement(GameProcess game) => game.Until("click Announcement/Button-Close\n", Without("AnnouncementPanel"));
 
         /// <summary>An account past the novice guide (set up further by setup), and its start brought to the main menu.</summary>
         public static Account ToMainMenu(TestServer server, GameProcess game, string username = "pilot_one", string nickname = "老玩家", Action<Account> setup = null)
@@ -78,8 +81,18 @@ namespace Game.Tests
         /// <summary>From the main menu into LevelOne against the AI (Leisure, Science): the battle's first screen.</summary>
         public static string ToBattle(GameProcess game) { ToMatching(game, "Button-Leisure"); return InBattle(game); }
 
+        /// <summary>From the main menu through the explore galaxy's first star and Science into its battle: the battle's first screen.</summary>
+        public static string ToExploreBattle(GameProcess game)
+        {
+            game.Until("click Button-Explore\n", "start1");
+            game.Until("click start1/start1/Broder\n", "attack-text");
+            game.Until("click start1/start1/attack\n", "RaceReadyPanel");
+            game.Until("click RaceReady/Button-Science\n", "MatchingPanel");
+            return InBattle(game);
+        }
+
         /// <summary>Closes the first-time rule window.</summary>
-        public static string CloseRule(GameProcess game) => game.Until("click GameRule/Button-Close\n", s => !s.Contains("GameRulePanel"));
+        public static string CloseRule(GameProcess game) => game.Until("click GameRule/Button-Close\n", Without("GameRulePanel"));
 
         /// <summary>Surrenders the battle: the Settlement once its cards have come in.</summary>
         public static string Surrender(GameProcess game) => Settled(game, "click CountDownTime\nwait 0.5\nclick Surrender/Button-confim\n");

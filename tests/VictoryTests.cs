@@ -13,33 +13,30 @@ namespace Game.Tests
         const string Attack = "drag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\nwait 6\n"
             + "drag CardScienceSoldier(Clone) 100 200\nwait 6\ndrag CardScienceSoldier(Clone) 100 200\n";
 
-        /// <summary>The screen every 5 s until the Settlement's win title is on it (at most 2 minutes), then once its cards
-        /// have come in.</summary>
+        /// <summary>The Settlement of a won battle (at most 2 minutes), once its cards have come in.</summary>
         static string UntilWon(GameProcess game)
         {
             game.ShowUntil("Image-Title <SettlementWinTitle>", 120, 5);
-            return game.Show("wait 9\n");
+            return Settled(game, "");
         }
 
         /// <summary>A server whose room gives the player 10 crystals a second and the AI none after its first 5, and
-        /// an account at its main menu with a Science deck of level-6 cards, Thor the last.</summary>
-        static string Veteran(out TestServer server, out Account account)
+        /// an account with a Science deck of level-6 cards, Thor the last, at its main menu (set up further by setup).</summary>
+        static TestServer Veteran(GameProcess game, out Account account, System.Action<Account> setup = null)
         {
-            server = new TestServer(s =>
+            TestServer server = new TestServer(s =>
             {
                 s.Room.LeisureTypes = new[] { 0 };
                 s.Room.Maps = new[] { "normal.kfmap" };
                 s.Room.CrystalMax = 100; s.Room.CrystalPerTick = 10; s.Room.CrystalTickSeconds = 1; s.Room.AiCrystalPerTick = 0;
             });
-            string menu = ToMainMenu(server, out account);
-            Account a = account;
-            server.Players.Locked(() =>
+            account = ToMainMenu(server, game, setup: a =>
             {
                 foreach (int card in new[] { 1, 3, 43, 8, 9, 7 }) a.Cards[card] = (1, 6, 0);
                 for (int i = 1; i <= 3; i++) a.Decks["deck_1_" + i] = "[1,3,43,8,9,7]";
-                return 0;
+                setup?.Invoke(a);
             });
-            return menu;
+            return server;
         }
 
         // F4 and F10 after a win: the units walk to the AI's side, a tower falls, then the base, and the win is
@@ -47,28 +44,23 @@ namespace Game.Tests
         [Fact]
         public void UnitsDestroyATowerAndTheBaseAndTheWinIsSettled()
         {
-            string menu = Veteran(out TestServer server, out Account account);
-            using (server)
-            {
-                // Past the guide's table (gdi 9), so that the room's clock counts.
-                server.Players.Locked(() => account.Gdi = 9);
-                using GameProcess game = new GameProcess();
-                server.Start(game);
-                string start = game.Show(menu + "click Button-Game\nwait 2\nclick GameModeReady/Button-Leisure\nwait 2\nclick RaceReady/Button-Science\nwait 16\n"
-                    + "click GameRule/Button-Close\nwait 2\n", 120);
-                game.Send(Attack);
-                string won = UntilWon(game), back = game.Show("click Settlement/Button-Close\nwait 8\n");
-                game.Send("quit\n");
-                game.End();
-                const string towers = @"(?m)^    (Soldier|Fear|Nature)\(Clone\)\s*$";
-                Assert.Equal(4, Regex.Matches(start, towers).Count);
-                Assert.True(Regex.Matches(won, towers).Count < 4, won);
-                Assert.Contains("Image-Title <SettlementWinTitle>", won);
-                Assert.Contains("Text-AddCoin \"+30\"", won);
-                Assert.Contains("MainInterface", back);
-                Assert.Contains("Text-Coin \"1030\"", back);
-                Assert.Equal((1, 1), server.Players.Locked(() => (account.CareerTotal, account.CareerWin)));
-            }
+            using GameProcess game = new GameProcess();
+            // Past the guide's table (gdi 9), so that the room's clock counts.
+            using TestServer server = Veteran(game, out Account account, a => a.Gdi = 9);
+            ToBattle(game);
+            string start = CloseRule(game);
+            game.Send(Attack);
+            string won = UntilWon(game);
+            CloseSettlement(game);
+            string back = game.ShowUntil("Text-Coin \"1030\"", 30);
+            const string towers = @"(?m)^    (Soldier|Fear|Nature)\(Clone\)\s*$";
+            Assert.Equal(4, Regex.Matches(start, towers).Count);
+            Assert.True(Regex.Matches(won, towers).Count < 4, won);
+            Assert.Contains("Image-Title <SettlementWinTitle>", won);
+            Assert.Contains("Text-AddCoin \"+30\"", won);
+            Assert.Contains("MainInterface", back);
+            Assert.Contains("Text-Coin \"1030\"", back);
+            Assert.Equal((1, 1), server.Players.Locked(() => (account.CareerTotal, account.CareerWin)));
         }
 
         // F11: an explore star won brings its supply box, shown by GameEndExtraBonus after the Settlement; the win that
@@ -76,29 +68,22 @@ namespace Game.Tests
         [Fact]
         public void AnExploreWinShowsTheExtraBoxThenTheRankPromotion()
         {
-            string menu = Veteran(out TestServer server, out Account account);
-            using (server)
-            {
-                server.Players.Locked(() => account.CareerWin = 2);
-                int boxes = server.Players.Locked(() => account.Treasures.Values.Sum());
-                using GameProcess game = new GameProcess();
-                server.Start(game);
-                game.Send(menu + "click Button-Explore\nwait 2\nclick start1/start1/Broder\nwait 1\nclick start1/start1/attack\nwait 2\n"
-                    + "click RaceReady/Button-Science\nwait 16\nclick GameRule/Button-Close\nwait 2\n" + Attack);
-                string won = UntilWon(game);
-                string bonus = game.Show("click Settlement/Button-Close\nwait 2\n"), gradeUp = game.Show("click Button-ExtSure\nwait 2\n"), back = game.Show("click btnClose\nwait 8\n");
-                game.Send("quit\n");
-                game.End();
-                Assert.Contains("Image-Title <SettlementWinTitle>", won);
-                Assert.Contains("GameEndExtraBonus", bonus);
-                Assert.Matches("Text-Title \"<color=#\\w+>\\w+战利品</color>\"", bonus);
-                Assert.Contains("PlayerGradeUp", gradeUp);
-                Assert.Contains("upGradLVDis", gradeUp);
-                Assert.Contains("MainInterface", back);
-                Assert.Equal((1, 3, 2), server.Players.Locked(() => (account.CareerTotal, account.CareerWin, account.Grade)));
-                // The win's small box and the galaxy's treasure box.
-                Assert.Equal(boxes + 2, server.Players.Locked(() => account.Treasures.Values.Sum()));
-            }
+            using GameProcess game = new GameProcess();
+            using TestServer server = Veteran(game, out Account account, a => a.CareerWin = 2);
+            int boxes = server.Players.Locked(() => account.Treasures.Values.Sum());
+            ToExploreBattle(game);
+            CloseRule(game);
+            game.Send(Attack);
+            string won = UntilWon(game);
+            string bonus = game.Until("click Settlement/Button-Close\n", "GameEndExtraBonus"), gradeUp = game.Until("click Button-ExtSure\n", "PlayerGradeUp");
+            string back = game.Until("click btnClose\n", "MainInterface", 120);
+            Assert.Contains("Image-Title <SettlementWinTitle>", won);
+            Assert.Matches("Text-Title \"<color=#\\w+>\\w+战利品</color>\"", bonus);
+            Assert.Contains("upGradLVDis", gradeUp);
+            Assert.Contains("MainInterface", back);
+            Assert.Equal((1, 3, 2), server.Players.Locked(() => (account.CareerTotal, account.CareerWin, account.Grade)));
+            // The win's small box and the galaxy's treasure box.
+            Assert.Equal(boxes + 2, server.Players.Locked(() => account.Treasures.Values.Sum()));
         }
     }
 }
