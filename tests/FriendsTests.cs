@@ -1,5 +1,6 @@
 using System;
-using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using GameServer;
 using Xunit;
 using static Game.Tests.Scripts;
@@ -10,37 +11,49 @@ namespace Game.Tests
     /// folder and account, over the servers' socket.io and Photon stand-ins.</summary>
     public class FriendsTests
     {
-        const string OpenFriends = "click Button-Friends\nwait 2\n";
         const string LevelOneLoaded = "Scene 'LevelOne' loaded";
 
-        /// <summary>A server with two players past the novice guide, 甲玩家 and 乙玩家, and their two starts.</summary>
-        sealed class Two : System.IDisposable
+        /// <summary>A server with two players past the novice guide, 甲玩家 and 乙玩家, and their two starts (not yet started).</summary>
+        sealed class Two : IDisposable
         {
             public readonly TestServer Server = new TestServer();
             public readonly GameProcess A = new GameProcess(), B = new GameProcess();
             public readonly Account PA, PB;
-            public readonly string MenuA, MenuB;
 
             public Two(bool friends)
             {
-                MenuA = ToMainMenu(Server, out PA, "pilot_one", "甲玩家");
-                MenuB = ToMainMenu(Server, out PB, "pilot_two", "乙玩家");
+                PA = Player(Server, "pilot_one", "甲玩家");
+                PB = Player(Server, "pilot_two", "乙玩家");
                 if (friends) Befriend(Server, PA, PB);
             }
 
             public void Dispose() { A.Dispose(); B.Dispose(); Server.Dispose(); }
         }
 
+        /// <summary>An account past the novice guide.</summary>
+        static Account Player(TestServer server, string username, string nickname)
+        {
+            Account p = server.AddAccount(username, "abc123", nickname);
+            server.Players.Locked(() => p.GuideStep = 7);
+            return p;
+        }
+
         static void Befriend(TestServer server, Account x, Account y)
             => server.Players.Locked(() => { x.Friends.Add(y.Id); return y.Friends.Add(x.Id); });
 
-        /// <summary>Both starts at the main menu, each logged in on socket.io.</summary>
-        static void BothAtMenu(Two t, string thenA = "", string thenB = "")
+        /// <summary>Starts the game and logs the player in, to the main menu.</summary>
+        static void ToMenu(TestServer server, GameProcess game, Account p)
         {
-            t.Server.Start(t.A);
-            t.Server.Start(t.B);
-            t.A.Send(t.MenuA + thenA);
-            t.B.Send(t.MenuB + thenB);
+            server.Start(game);
+            Booted(game);
+            LogIn(game, p.Username, "abc123");
+            CloseAnnouncement(game);
+        }
+
+        /// <summary>Both starts at the main menu, each logged in on socket.io (which no screen of its own shows).</summary>
+        static void BothAtMenu(Two t)
+        {
+            Parallel.Invoke(() => ToMenu(t.Server, t.A, t.PA), () => ToMenu(t.Server, t.B, t.PB));
             Online(t.Server, t.PA);
             Online(t.Server, t.PB);
         }
@@ -48,9 +61,20 @@ namespace Game.Tests
         /// <summary>Waits until the player's game has logged in on socket.io.</summary>
         static void Online(TestServer server, Account p)
         {
-            for (int i = 0; i < 300 && !server.Players.Locked(() => p.Online); i++) System.Threading.Thread.Sleep(100);
+            for (int i = 0; i < 600 && !server.Players.Locked(() => p.Online); i++) System.Threading.Thread.Sleep(100);
             Assert.True(server.Players.Locked(() => p.Online), p.Nickname + " is not online");
         }
+
+        /// <summary>A screen without the text (ShowUntil's first, empty screen doesn't count).</summary>
+        static Func<string, bool> Gone(string text) => s => s.Length > 0 && !s.Contains(text);
+
+        /// <summary>Opens the friends list: the list once its count shows.</summary>
+        static string OpenFriends(GameProcess game) => game.Until("click Button-Friends\n", "Text-FriendsList \"(");
+
+        /// <summary>Opens the friends list: the list once the friend shows online on it (his login reaches it as a push,
+        /// later under load).</summary>
+        static string OpenFriends(GameProcess game, string friend)
+            => game.Until("click Button-Friends\n", s => Regex.IsMatch(s, "<BgOnline>\\s+grdlvImage <\\w+>\\s+Text-Name \"" + friend + "\""));
 
         // I1: the list shows who is online ("(online/total)", the row's look) and follows a friend
         // going offline while it is open.
@@ -58,22 +82,20 @@ namespace Game.Tests
         public void TheListShowsOnlineFriendsAndFollowsThemWhileOpen()
         {
             using Two t = new Two(true);
-            Befriend(t.Server, t.PA, t.Server.AddAccount("pilot_three", "abc123", "丙玩家"));
-            t.Server.Start(t.B);
-            t.B.Send(t.MenuB);
-            Online(t.Server, t.PB);
-            t.Server.Start(t.A);
-            t.A.Send(t.MenuA + OpenFriends + "show\n");
-            t.A.WaitFor("Text-FriendsList \"\\(1/2\\)\"");
+            Befriend(t.Server, t.PA, Player(t.Server, "pilot_three", "丙玩家"));
+            Parallel.Invoke(() => ToMenu(t.Server, t.A, t.PA), () => ToMenu(t.Server, t.B, t.PB));
+            // A's own login (which no screen shows) lets the pushes reach his list; B's shows on it.
+            Online(t.Server, t.PA);
+            string open = OpenFriends(t.A, "乙玩家");
             t.B.Send("quit\n");
             t.B.End();
-            t.A.Send("wait 3\nshow\nquit\n");
-            var screens = GameProcess.Screens(t.A.End());
-            Assert.Matches("FriendsItemPanel <BgOnline>\\s+grdlvImage <GradeLv1>\\s+Text-Name \"乙玩家\"", screens[0]);
-            Assert.Matches("FriendsItemPanel <BgOffline>\\s+grdlvImage <GradeLv1>\\s+Text-Name \"丙玩家\"", screens[0]);
-            Assert.Contains("Text-FriendsLimit \"好友上限：20\"", screens[0]);
-            Assert.Contains("Text-FriendsList \"(0/2)\"", screens[1]);
-            Assert.DoesNotContain("BgOnline", screens[1]);
+            string left = t.A.ShowUntil("Text-FriendsList \"(0/2)\"", 60);
+            Assert.Matches("FriendsItemPanel <BgOnline>\\s+grdlvImage <GradeLv1>\\s+Text-Name \"乙玩家\"", open);
+            Assert.Matches("FriendsItemPanel <BgOffline>\\s+grdlvImage <GradeLv1>\\s+Text-Name \"丙玩家\"", open);
+            Assert.Contains("Text-FriendsList \"(1/2)\"", open);
+            Assert.Contains("Text-FriendsLimit \"好友上限：20\"", open);
+            Assert.Contains("Text-FriendsList \"(0/2)\"", left);
+            Assert.DoesNotContain("BgOnline", left);
         }
 
         // I2: adding by nickname: one's own name and an unknown one get their tips; the other's
@@ -82,19 +104,19 @@ namespace Game.Tests
         public void AddingAFriendByNickname()
         {
             using Two t = new Two(false);
-            BothAtMenu(t, OpenFriends, OpenFriends);
-            string add = "click Friends/Button-FriendsAdd\nwait 1\n";
-            foreach (string name in new[] { "甲玩家", "无此人", "乙玩家" })
-                add += "type FriendsAdd/InputField-Name " + name + "\nclick FriendsAdd/Button-Sure\nwait 1\nshow\n";
-            t.A.Send(add + "quit\n");
-            var screens = GameProcess.Screens(t.A.End());
-            t.B.Send("wait 1\nshow\nquit\n");
-            string list = Last(t.B.End());
-            Assert.Contains("Text-Tip \"不能添加自己为好友\"", screens[0]);
-            Assert.Contains("Text-Tip \"未查询到该玩家\"", screens[1]);
-            Assert.Contains("Text-Tip \"好友请求发送成功\"", screens[2]);
-            Assert.Contains("AddSuccess", screens[2]);
-            Assert.Matches("Text-Name \"甲玩家\"(\\s.*\n)*?\\s+Button-Add\\s+Button-Refuse", list);
+            BothAtMenu(t);
+            OpenFriends(t.B);
+            OpenFriends(t.A);
+            t.A.Until("click Friends/Button-FriendsAdd\n", "FriendsAddPanel");
+            string Add(string name, string tip) => t.A.Until("type FriendsAdd/InputField-Name " + name + "\nclick FriendsAdd/Button-Sure\n", "Text-Tip \"" + tip + "\"");
+            string self = Add("甲玩家", "不能添加自己为好友"), unknown = Add("无此人", "未查询到该玩家"), sent = Add("乙玩家", "好友请求发送成功");
+            const string Request = "Text-Name \"甲玩家\"(\\s.*\n)*?\\s+Button-Add\\s+Button-Refuse";
+            string list = t.B.ShowUntil(s => Regex.IsMatch(s, Request), 60);
+            Assert.Contains("Text-Tip \"不能添加自己为好友\"", self);
+            Assert.Contains("Text-Tip \"未查询到该玩家\"", unknown);
+            Assert.Contains("Text-Tip \"好友请求发送成功\"", sent);
+            Assert.Contains("AddSuccess", sent);
+            Assert.Matches(Request, list);
             Assert.Contains(t.PA.Id, t.Server.Players.Locked(() => t.PB.FriendRequests));
         }
 
@@ -103,18 +125,20 @@ namespace Game.Tests
         public void AcceptOneRequestRefuseAnother()
         {
             using Two t = new Two(false);
-            Account pc = t.Server.AddAccount("pilot_three", "abc123", "丙玩家");
+            Account pc = Player(t.Server, "pilot_three", "丙玩家");
             t.Server.Players.Locked(() => { t.PB.FriendRequests.Add(pc.Id); return t.PB.FriendRequests.Add(t.PA.Id); });
+            BothAtMenu(t);
+            string menu = t.B.ShowUntil("Text-FriendsTip \"2\"", 60);
             // The rows go by id: 甲玩家 then 丙玩家; a tap goes to the last one that shows the button.
-            BothAtMenu(t, "", "show\n" + OpenFriends + "show\nclick Friends/Button-Add\nwait 2\nshow\nclick Friends/Button-Refuse\nwait 2\nshow\nquit\n");
-            var screens = GameProcess.Screens(t.B.End());
-            Assert.Contains("Text-FriendsTip \"2\"", screens[0]);
-            screens.RemoveAt(0);
-            t.A.Send("wait 1\nshow\nquit\n");
-            string tip = Last(t.A.End());
-            Assert.Contains("Text-FriendsList \"(0/0)\"", screens[0]);
-            Assert.Contains("Text-FriendsList \"(0/1)\"", screens[1]);
-            Assert.DoesNotContain("甲玩家", screens[2]);
+            string requests = t.B.Until("click Button-Friends\n", s => s.Split("Button-Refuse").Length == 3);
+            string accepted = t.B.Until("click Friends/Button-Add\n", "Text-FriendsList \"(0/1)\"");
+            string refused = t.B.Until("click Friends/Button-Refuse\n", s => s.Contains("Text-FriendsList") && !s.Contains("甲玩家"));
+            // The refusal reaches the sender through the server, after it has stored both answers.
+            string tip = t.A.ShowUntil("Text-Tip \"玩家乙玩家拒绝了您的好友邀请\"", 60);
+            Assert.Contains("Text-FriendsTip \"2\"", menu);
+            Assert.Contains("Text-FriendsList \"(0/0)\"", requests);
+            Assert.Contains("Text-FriendsList \"(0/1)\"", accepted);
+            Assert.DoesNotContain("甲玩家", refused);
             Assert.Contains("Text-Tip \"玩家乙玩家拒绝了您的好友邀请\"", tip);
             Assert.Equal(new[] { pc.Id }, t.Server.Players.Locked(() => t.PB.Friends));
             Assert.Equal(new[] { t.PB.Id }, t.Server.Players.Locked(() => pc.Friends));
@@ -128,16 +152,19 @@ namespace Game.Tests
         {
             using Two t = new Two(true);
             t.Server.Players.Locked(() => { t.PB.Level = 3; return t.PB.CareerTotal = 7; });
-            BothAtMenu(t, OpenFriends + "click Friends/Button-Info\nwait 2\nshow\nclick FriendPanel/Button-Delete\nwait 1\nshow\nclick FriendDelete/Button-Yes\nwait 2\nshow\nquit\n", OpenFriends);
-            var screens = GameProcess.Screens(t.A.End());
-            t.B.Send("wait 1\nshow\nquit\n");
-            string list = Last(t.B.End());
-            Assert.Contains("Text-Nickname \"乙玩家\"", screens[0]);
-            Assert.Contains("Text-Level \"3\"", screens[0]);
-            Assert.Contains("Text-WinTotal \"7\"", screens[0]);
-            Assert.Contains("Text-Title \"是否删除好友<color=#00ff41ff>乙玩家</color>？\"", screens[1]);
-            Assert.DoesNotContain("FriendPanel", screens[2]);
-            Assert.Contains("Text-FriendsList \"(0/0)\"", screens[2]);
+            BothAtMenu(t);
+            OpenFriends(t.B, "甲玩家");
+            OpenFriends(t.A, "乙玩家");
+            string info = t.A.Until("click Friends/Button-Info\n", "Text-Nickname \"乙玩家\"");
+            string ask = t.A.Until("click FriendPanel/Button-Delete\n", "FriendDeletePanel");
+            string deleted = t.A.Until("click FriendDelete/Button-Yes\n", "Text-FriendsList \"(0/0)\"");
+            string list = t.B.ShowUntil("Text-FriendsList \"(0/0)\"", 60);
+            Assert.Contains("Text-Nickname \"乙玩家\"", info);
+            Assert.Contains("Text-Level \"3\"", info);
+            Assert.Contains("Text-WinTotal \"7\"", info);
+            Assert.Contains("Text-Title \"是否删除好友<color=#00ff41ff>乙玩家</color>？\"", ask);
+            Assert.DoesNotContain("FriendPanel", deleted);
+            Assert.Contains("Text-FriendsList \"(0/0)\"", deleted);
             Assert.Contains("Text-FriendsList \"(0/0)\"", list);
             Assert.Empty(t.Server.Players.Locked(() => t.PA.Friends));
             Assert.Empty(t.Server.Players.Locked(() => t.PB.Friends));
@@ -149,25 +176,33 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            string menu = ToMainMenu(server, out Account p, "pilot_one", "甲玩家");
-            Account full = server.AddAccount("pilot_two", "abc123", "乙玩家");
+            Account full = Player(server, "pilot_two", "乙玩家");
             for (int i = 0; i < FriendsApi.Limit; i++) Befriend(server, full, server.AddAccount("pilot_x" + i, "abc123", "玩家" + i));
-            string output = server.Run(game, menu + OpenFriends + "click Friends/Button-FriendsAdd\nwait 1\ntype FriendsAdd/InputField-Name 乙玩家\nclick FriendsAdd/Button-Sure\nwait 2\nshow\nquit\n");
-            Assert.Contains("Text-Tip \"对方好友位已满\"", Last(output));
+            Account p = ToMainMenu(server, game, "pilot_one", "甲玩家");
+            Online(server, p);
+            OpenFriends(game);
+            game.Until("click Friends/Button-FriendsAdd\n", "FriendsAddPanel");
+            const string Full = "Text-Tip \"对方好友位已满\"";
+            Assert.Contains(Full, game.Until("type FriendsAdd/InputField-Name 乙玩家\nclick FriendsAdd/Button-Sure\n", Full));
             Assert.Empty(server.Players.Locked(() => full.FriendRequests));
         }
 
-        const string Challenge = "click Friends/Button-Invite\nwait 2\nclick RaceReady/Button-Science\nwait 2\n";
         const string Waiting = "Text-Title \"你正在等待<color=#00ff41ff>乙玩家</color>\\n响应你的挑战\"";
         const string Invited = "Text-Title \"您的好友<color=#00ff41ff>甲玩家</color>向您发起约战，是否同意？\"";
         const string Refused = "Text-Title \"您的好友<color=#00ff41ff>乙玩家</color>\\n拒绝了您的约战邀请\"";
 
-        /// <summary>Sends the commands, then a "show", and returns that screen once it is printed.</summary>
-        static string Show(GameProcess game, string commands, string expect)
+        /// <summary>Both starts at the main menu, friends, with A's list open and showing B online.</summary>
+        static void ReadyToChallenge(Two t)
         {
-            string screen = game.Show(commands);
-            Assert.Contains(expect, screen);
-            return screen;
+            BothAtMenu(t);
+            OpenFriends(t.A, "乙玩家");
+        }
+
+        /// <summary>A challenges B from his open friends list with Science: the waiting window.</summary>
+        static string Challenge(Two t)
+        {
+            t.A.Until("click Friends/Button-Invite\n", "RaceReadyPanel");
+            return t.A.Until("click RaceReady/Button-Science\n", Waiting);
         }
 
         // I5: challenging a friend: the race window leads to the waiting window, the friend gets the
@@ -176,12 +211,12 @@ namespace Game.Tests
         public void ChallengeAFriendThenCancel()
         {
             using Two t = new Two(true);
-            BothAtMenu(t, OpenFriends);
-            Show(t.A, Challenge, Waiting);
-            Show(t.B, "wait 1\n", Invited);
-            t.A.Send("click FriendsFightRequest/Button-Cancle\nwait 1\nshow\nquit\n");
-            Assert.DoesNotContain("FriendsFightRequest", Last(t.A.End()));
-            Show(t.B, "wait 1\n", "Text-Title \"您的好友<color=#00ff41ff>甲玩家</color>取消了挑战\"");
+            ReadyToChallenge(t);
+            Assert.Contains(Waiting, Challenge(t));
+            Assert.Contains(Invited, t.B.ShowUntil(Invited, 60));
+            Assert.DoesNotContain("FriendsFightRequest", t.A.Until("click FriendsFightRequest/Button-Cancle\n", Gone("FriendsFightRequest")));
+            const string Cancelled = "Text-Title \"您的好友<color=#00ff41ff>甲玩家</color>取消了挑战\"";
+            Assert.Contains(Cancelled, t.B.ShowUntil(Cancelled, 60));
         }
 
         // I6: the challenged side refuses, then lets the count-down run out (both tell the challenger
@@ -196,20 +231,32 @@ namespace Game.Tests
                 for (int i = 1; i <= 3; i++) t.PB.Decks["deck_2_" + i] = t.PB.Decks["deck_2_" + i].Split(',')[0] + "]";
                 return 0;
             });
-            BothAtMenu(t, OpenFriends);
-            Show(t.A, Challenge, Waiting);
-            Show(t.B, "wait 1\n", Invited);
-            Assert.DoesNotContain("FriendsFightInvite", Show(t.B, "click Invite/Button-No\nwait 1\n", "MainInterface"));
-            Show(t.A, "wait 1\n", Refused);
-            Show(t.A, "click FriendsFightRequest/Button-Close\nwait 1\n" + Challenge, Waiting);
-            Show(t.B, "wait 1\n", Invited);
-            Assert.DoesNotContain("FriendsFightInvite", Show(t.B, "wait 10\n", "MainInterface"));
-            Show(t.A, "wait 1\n", Refused);
-            Show(t.A, "click FriendsFightRequest/Button-Close\nwait 1\n" + Challenge, Waiting);
-            Show(t.B, "wait 1\nclick raceTwo\nwait 1\n", "Text-Tip \"所选种族未装备满6张卡牌无法进入战斗\"");
-            Show(t.B, "click Tip/Button-Sure\nwait 1\n", Invited);
-            Show(t.B, "click Invite/Button-Yes\nwait 1\n", "FriendsMatching");
-            Show(t.A, "wait 1\n", "FriendsMatching");
+            ReadyToChallenge(t);
+            Challenge(t);
+            t.B.ShowUntil(Invited, 60);
+            string refused = t.B.Until("click Invite/Button-No\n", Gone("FriendsFightInvite"));
+            Assert.DoesNotContain("FriendsFightInvite", refused);
+            Assert.Contains("MainInterface", refused);
+            Assert.Contains(Refused, t.A.ShowUntil(Refused, 60));
+            t.A.Until("click FriendsFightRequest/Button-Close\n", Gone("FriendsFightRequest"));
+            Challenge(t);
+            Assert.Contains(Invited, t.B.ShowUntil(Invited, 60));
+            // The count-down (10 s) runs out.
+            string expired = t.B.ShowUntil(Gone("FriendsFightInvite"), 60);
+            Assert.DoesNotContain("FriendsFightInvite", expired);
+            Assert.Contains("MainInterface", expired);
+            Assert.Contains(Refused, t.A.ShowUntil(Refused, 60));
+            t.A.Until("click FriendsFightRequest/Button-Close\n", Gone("FriendsFightRequest"));
+            Challenge(t);
+            // The count-down runs while B answers: his screens are looked at every 0.3 s.
+            t.B.ShowUntil(Invited, 60, 0.3);
+            const string Short = "Text-Tip \"所选种族未装备满6张卡牌无法进入战斗\"";
+            t.B.Send("click raceTwo\n");
+            Assert.Contains(Short, t.B.ShowUntil(Short, 60, 0.3));
+            t.B.Send("click Tip/Button-Sure\n");
+            Assert.Contains(Invited, t.B.ShowUntil(Gone("TipPanel"), 60, 0.3));
+            Assert.Contains("FriendsMatching", t.B.Until("click Invite/Button-Yes\n", "FriendsMatching"));
+            Assert.Contains("FriendsMatching", t.A.ShowUntil("FriendsMatching", 60));
         }
 
         // I7: an accepted challenge puts both in one Photon room: each sees the other on the VS
@@ -218,16 +265,17 @@ namespace Game.Tests
         public void AnAcceptedChallengeLeadsBothIntoOneBattle()
         {
             using Two t = new Two(true);
-            BothAtMenu(t, OpenFriends);
-            Show(t.A, Challenge, Waiting);
-            Show(t.B, "wait 1\nclick Invite/Button-Yes\nwait 1\n", "FriendsMatching");
-            t.A.Send("wait 8\nshow\nquit\n");
-            t.B.Send("wait 8\nshow\nquit\n");
-            string first = t.A.End(), second = t.B.End();
-            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", Last(first));
-            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", Last(second));
-            Assert.Contains(LevelOneLoaded, first);
-            Assert.Contains(LevelOneLoaded, second);
+            ReadyToChallenge(t);
+            Challenge(t);
+            t.B.ShowUntil(Invited, 60);
+            t.B.Until("click Invite/Button-Yes\n", "FriendsMatching");
+            string first = null, second = null;
+            Parallel.Invoke(() => first = t.A.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*乙玩家\""), 120),
+                            () => second = t.B.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*甲玩家\""), 120));
+            t.A.WaitFor(LevelOneLoaded, 120);
+            t.B.WaitFor(LevelOneLoaded, 120);
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", first);
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", second);
         }
 
         // E6: in an intranet build the matching windows have their close button; a friend who
@@ -238,15 +286,20 @@ namespace Game.Tests
         {
             using Two t = new Two(true);
             IntranetBuild(t.Server, t.A);
-            BothAtMenu(t, OpenFriends);
-            Show(t.A, Challenge, Waiting);
-            Show(t.B, "wait 1\n", Invited);
+            ReadyToChallenge(t);
+            Challenge(t);
+            t.B.ShowUntil(Invited, 60);
             t.B.Send("click Invite/Button-Yes\nquit\n");
             t.B.End();
-            Assert.Matches("FriendsMatching(\\s.*\n)*\\s+Button-Close", t.A.ShowUntil("FriendsMatching", 12));
-            Assert.DoesNotContain("FriendsMatching", Show(t.A, "wait 15\n", "Text-Tip \"您的好友已掉线\""));
-            Assert.Matches("Matching(\\s.*\n)*\\s+Button-Close", Show(t.A, "click Tip/Button-Sure\nwait 1\nclick Button-Race\nwait 2\nclick RaceReady/Button-Science\nwait 2\n", "Matching"));
-            Assert.DoesNotContain("Matching", Show(t.A, "click Matching/Button-Close\nwait 1\n", "MainInterface"));
+            Assert.Matches("FriendsMatching(\\s.*\n)*\\s+Button-Close", t.A.ShowUntil("FriendsMatching", 60));
+            const string Dropped = "Text-Tip \"您的好友已掉线\"";
+            Assert.DoesNotContain("FriendsMatching", t.A.ShowUntil(Dropped, 60));
+            t.A.Until("click Tip/Button-Sure\n", Gone("TipPanel"));
+            t.A.Until("click Button-Race\n", "RaceReadyPanel");
+            Assert.Matches("Matching(\\s.*\n)*\\s+Button-Close", t.A.Until("click RaceReady/Button-Science\n", "MatchingPanel"));
+            string left = t.A.Until("click Matching/Button-Close\n", Gone("Matching"));
+            Assert.DoesNotContain("Matching", left);
+            Assert.Contains("MainInterface", left);
         }
     }
 }
