@@ -9,7 +9,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -18,18 +17,8 @@ namespace UnityEngine
         [SerializeField] float m_FieldOfView = 60f;
         [SerializeField] float m_Depth;
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
-        public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
-        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
         public float depth { get => m_Depth; set => m_Depth = value; }
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; }
-        public RenderTexture targetTexture { get; set; }
-        public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -50,7 +39,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-        public static int allCamerasCount => allCameras.Length;
 
         // Screen point (pixels, z = distance in front of the camera) <-> camera space.
         Vector3 ScreenToView(Vector3 s)
@@ -68,10 +56,6 @@ namespace UnityEngine
         }
         public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + transform.rotation * ScreenToView(position);
         public Vector3 WorldToScreenPoint(Vector3 position) => ViewToScreen(Quaternion.Inverse(transform.rotation) * (position - transform.position));
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * Screen.width, p.y * Screen.height, p.z);
-        public Vector3 WorldToViewportPoint(Vector3 p) => ScreenToViewportPoint(WorldToScreenPoint(p));
-        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(ViewportToScreenPoint(p));
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
@@ -80,39 +64,21 @@ namespace UnityEngine
         }
     }
 
-    public class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
-
     public sealed class Canvas : Behaviour
     {
         [SerializeField] RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
         public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
         public bool overrideSorting { get; set; }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public Camera worldCamera { get; set; }
         public float scaleFactor { get; set; } = 1f;
-        public float planeDistance { get; set; } = 100f;
-        public bool pixelPerfect { get; set; }
-        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
-        public Canvas rootCanvas { get { Canvas c = this; for (Transform t = transform.parent; t != null; t = t.parent) { Canvas p = t.GetComponent<Canvas>(); if (p != null) c = p; } return c; } }
-        public static void ForceUpdateCanvases() { }
     }
 
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
         [SerializeField] int m_SortingOrder;
-        [SerializeField] Material m_Material;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
-        public Material material { get => m_Material ?? (m_Material = new Material { name = "Default-Material" }); set => m_Material = value; }
-        public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get => new[] { material }; set => material = value.Length > 0 ? value[0] : null; }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
         /// <summary>The world box of the rendered thing: its size (local bounds) scaled, around its position.</summary>
         public Bounds bounds => new Bounds(transform.position, Vector3.Scale(LocalSize, transform.lossyScale));
         internal protected virtual Vector3 LocalSize => Vector3.one;
@@ -124,8 +90,6 @@ namespace UnityEngine
         [SerializeField] Color m_Color = Color.white;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Color color { get => m_Color; set => m_Color = value; }
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         internal protected override Vector3 LocalSize => m_Sprite != null ? m_Sprite.bounds.size : Vector3.zero;
         internal protected override string DumpInfo() => enabled && m_Sprite != null ? "<" + m_Sprite.name + ">" : null;
     }
@@ -137,8 +101,6 @@ namespace UnityEngine
             get { MeshFilter f = GetComponent<MeshFilter>(); return f != null && f.sharedMesh != null ? f.sharedMesh.bounds.size : Vector3.one; }
         }
     }
-    public sealed class SkinnedMeshRenderer : Renderer { }
-    public sealed class LineRenderer : Renderer { }
 
     public sealed class Mesh : Object
     {
@@ -146,9 +108,7 @@ namespace UnityEngine
         public Vector3[] vertices { get => m_Vertices; set { m_Vertices = value ?? new Vector3[0]; RecalculateBounds(); } }
         public Vector2[] uv { get; set; } = new Vector2[0];
         public int[] triangles { get; set; } = new int[0];
-        public Color[] colors { get; set; } = new Color[0];
         public Bounds bounds { get; set; }
-        public int vertexCount => m_Vertices.Length;
         public void Clear() { m_Vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; bounds = default; }
         public void RecalculateBounds()
         {
@@ -157,7 +117,6 @@ namespace UnityEngine
             foreach (Vector3 v in m_Vertices) b.Encapsulate(v);
             bounds = b;
         }
-        public void RecalculateNormals() { }
     }
 
     public sealed class MeshFilter : Component
@@ -171,18 +130,8 @@ namespace UnityEngine
     {
         [SerializeField] float m_Duration = 1f;
         [SerializeField] float m_StartLifetime = 1f;
-        bool m_Playing;
         public float duration => m_Duration;
         public float startLifetime { get => m_StartLifetime; set => m_StartLifetime = value; }
-        public bool isPlaying => m_Playing;
-        public bool loop { get; set; }
-        public void Play() => m_Playing = true;
-        public void Play(bool withChildren) => m_Playing = true;
-        public void Stop() => m_Playing = false;
-        public void Stop(bool withChildren) => m_Playing = false;
-        public void Pause() => m_Playing = false;
-        public void Clear() { }
-        public void Simulate(float t) { }
     }
 
     /// <summary>An Animator: bool parameters and the number of its controller's parameters.</summary>
@@ -190,19 +139,10 @@ namespace UnityEngine
     {
         [SerializeField] int m_ParameterCount;
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         public int parameterCount => m_ParameterCount;
         public float speed { get; set; } = 1f;
         public void SetBool(string name, bool value) => m_Bools[name] = value;
         public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool v) && v;
-        public void SetFloat(string name, float value) => m_Floats[name] = value;
-        public float GetFloat(string name) => m_Floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetTrigger(string name) => m_Bools[name] = true;
-        public void ResetTrigger(string name) => m_Bools[name] = false;
-        public void SetInteger(string name, int value) => m_Floats[name] = value;
-        public void Play(string stateName) { }
-        public void Play(string stateName, int layer, float normalizedTime) { }
-        internal IEnumerable<KeyValuePair<string, bool>> Bools => m_Bools;
 
         // The clips' animation events: "state seconds method, ...". While a bool parameter of that
         // name is true its clip plays, raising each event once a loop at its time (SendMessage to

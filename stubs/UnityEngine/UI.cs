@@ -13,10 +13,8 @@ namespace UnityEngine.UI
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
         public Color color;
         public Vector2 uv0;
-        public static UIVertex simpleVert => new UIVertex { color = Color.white };
     }
 
     public class VertexHelper : IDisposable
@@ -24,18 +22,12 @@ namespace UnityEngine.UI
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
         readonly List<int> m_Indices = new List<int>();
         public int currentVertCount => m_Verts.Count;
-        public int currentIndexCount => m_Indices.Count;
         public void Clear() { m_Verts.Clear(); m_Indices.Clear(); }
-        public void AddVert(UIVertex v) => m_Verts.Add(v);
         public void AddVert(Vector3 position, Color color, Vector2 uv0) => m_Verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 });
         public void AddTriangle(int a, int b, int c) { m_Indices.Add(a); m_Indices.Add(b); m_Indices.Add(c); }
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = m_Verts[i];
         public void SetUIVertex(UIVertex vertex, int i) => m_Verts[i] = vertex;
         public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(m_Verts); }
-        public void AddUIVertexTriangleStream(List<UIVertex> verts)
-        {
-            foreach (UIVertex v in verts) { m_Indices.Add(m_Verts.Count); m_Verts.Add(v); }
-        }
         public void Dispose() { }
     }
 
@@ -53,14 +45,8 @@ namespace UnityEngine.UI
         public virtual Material materialForRendering => material;
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
-        public virtual Texture mainTexture => null;
         public virtual void SetNativeSize() { }
-        public virtual void SetAllDirty() => Rebuild();
         public virtual void SetVerticesDirty() => Rebuild();
-        public virtual void SetMaterialDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = m_Color; c.a = alpha; m_Color = c; }
-        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) => m_Color = target;
 
         /// <summary>Fills the mesh as Unity would, then lets the mesh effects on the object modify it.</summary>
         internal VertexHelper Rebuild()
@@ -85,28 +71,17 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable { get; set; } = true;
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-        public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
+        public enum Type { Simple = 0, Filled = 3 }
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1f;
         [SerializeField] Type m_Type;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Sprite overrideSprite { get => m_Sprite; set => m_Sprite = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public Type type { get => m_Type; set => m_Type = value; }
-        public FillMethod fillMethod { get; set; }
-        public bool fillClockwise { get; set; } = true;
-        public int fillOrigin { get; set; }
-        public bool preserveAspect { get; set; }
-        public bool fillCenter { get; set; } = true;
-        public override Texture mainTexture => m_Sprite != null ? m_Sprite.texture : null;
         public override void SetNativeSize()
         {
             if (m_Sprite != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
@@ -123,18 +98,8 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         [SerializeField] Texture m_Texture;
-        public Texture texture { get => m_Texture; set => m_Texture = value; }
-        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
-        public override Texture mainTexture => m_Texture;
         internal protected override string DumpInfo() => m_Texture != null ? "<" + m_Texture.name + ">" : null;
     }
-
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
-    public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
-
-    public class Font : Object { }
 
     public class Text : MaskableGraphic
     {
@@ -146,16 +111,6 @@ namespace UnityEngine.UI
             set { m_Text = value ?? ""; SetVerticesDirty(); }
         }
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
-        public Font font { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor alignment { get; set; }
-        public bool supportRichText { get; set; } = true;
-        public bool resizeTextForBestFit { get; set; }
-        public float lineSpacing { get; set; } = 1f;
-        public HorizontalWrapMode horizontalOverflow { get; set; }
-        public VerticalWrapMode verticalOverflow { get; set; }
-        public float preferredWidth => m_Text.Length * m_FontSize * 0.6f;
-        public float preferredHeight => m_FontSize * 1.2f * (1 + m_Text.Split('\n').Length - 1);
         public override void SetVerticesDirty() { }
 
         /// <summary>One quad per visible character, laid out on a single line.</summary>
@@ -181,15 +136,12 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public Graphic targetGraphic { get => m_TargetGraphic ?? (m_TargetGraphic = GetComponent<Graphic>()); set => m_TargetGraphic = value; }
         public Image image { get => targetGraphic as Image; set => m_TargetGraphic = value; }
-        public Transition transition { get; set; } = Transition.ColorTint;
         public virtual bool IsInteractable() => m_Interactable;
-        public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -258,9 +210,6 @@ namespace UnityEngine.UI
             foreach (Toggle t in m_Toggles.ToArray())
                 if (t != toggle && t.isOn) { t.group = null; t.isOn = false; t.group = this; }
         }
-        public bool AnyTogglesOn() => m_Toggles.Exists(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => m_Toggles.FindAll(t => t.isOn);
-        public void SetAllTogglesOff() { foreach (Toggle t in m_Toggles.ToArray()) { t.group = null; t.isOn = false; t.group = this; } }
     }
 
     public class Slider : Selectable
@@ -271,10 +220,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] bool m_WholeNumbers;
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
-        public bool wholeNumbers { get => m_WholeNumbers; set => m_WholeNumbers = value; }
-        public float normalizedValue => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0 : (m_Value - m_MinValue) / (m_MaxValue - m_MinValue);
         public float value
         {
             get => m_Value;
@@ -292,27 +237,19 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard = 0, Autocorrected = 1, IntegerNumber = 2, DecimalNumber = 3, Alphanumeric = 4, Name = 5, EmailAddress = 6, Password = 7, Pin = 8, Custom = 9 }
-        public enum InputType { Standard = 0, AutoCorrect = 1, Password = 2 }
+        public enum ContentType { Standard = 0, Password = 7 }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         [SerializeField] Text m_TextComponent;
         [SerializeField] Graphic m_Placeholder;
         [SerializeField] ContentType m_ContentType;
         [SerializeField] int m_CharacterLimit;
         OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        SubmitEvent m_OnEndEdit = new SubmitEvent();
 
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public OnChangeEvent onValueChange { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
         public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
         public ContentType contentType { get => m_ContentType; set => m_ContentType = value; }
-        public InputType inputType { get => m_ContentType == ContentType.Password ? InputType.Password : InputType.Standard; set { if (value == InputType.Password) m_ContentType = ContentType.Password; } }
-        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = value; }
-        public bool isFocused => false;
         public string text
         {
             get => m_Text;
@@ -332,14 +269,11 @@ namespace UnityEngine.UI
             if (m_TextComponent != null) m_TextComponent.text = m_ContentType == ContentType.Password ? new string('*', m_Text.Length) : m_Text;
             if (m_Placeholder != null) m_Placeholder.enabled = m_Text.Length == 0;
         }
-        /// <summary>What typing ends with: the text set, then onEndEdit.</summary>
+        /// <summary>What typing ends with: the text set.</summary>
         public void TypeText(string value)
         {
             text = value;
-            m_OnEndEdit.Invoke(m_Text);
         }
-        public void ActivateInputField() { }
-        public void DeactivateInputField() { }
         internal protected override string DumpInfo() => "[input: " + (m_ContentType == ContentType.Password ? new string('*', m_Text.Length) : m_Text) + "]";
     }
 
@@ -347,67 +281,32 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         [SerializeField] RectTransform m_Content;
-        [SerializeField] bool m_Horizontal = true;
-        [SerializeField] bool m_Vertical = true;
         Vector2 m_Normalized;
         public RectTransform content { get => m_Content; set => m_Content = value; }
-        public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
-        public bool vertical { get => m_Vertical; set => m_Vertical = value; }
-        public RectTransform viewport { get; set; }
-        public Vector2 velocity { get; set; }
-        public bool inertia { get; set; } = true;
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
         public Vector2 normalizedPosition { get => m_Normalized; set { m_Normalized = value; onValueChanged.Invoke(value); } }
         public float horizontalNormalizedPosition { get => m_Normalized.x; set => normalizedPosition = new Vector2(value, m_Normalized.y); }
-        public float verticalNormalizedPosition { get => m_Normalized.y; set => normalizedPosition = new Vector2(m_Normalized.x, value); }
-        public void StopMovement() => velocity = Vector2.zero;
     }
 
-    public abstract class LayoutGroup : UIBehaviour
-    {
-        public RectOffset padding { get; set; } = new RectOffset();
-        public TextAnchor childAlignment { get; set; }
-    }
-    public class RectOffset { public int left, right, top, bottom; }
+    public abstract class LayoutGroup : UIBehaviour { }
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
         [SerializeField] Vector2 m_CellSize = new Vector2(100, 100);
         [SerializeField] Vector2 m_Spacing;
         public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
         public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
-        public Constraint constraint { get; set; }
-        public int constraintCount { get; set; } = 2;
     }
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing { get; set; } }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class LayoutElement : UIBehaviour { public float preferredWidth { get; set; } public float preferredHeight { get; set; } }
-    public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
-    public class RectMask2D : UIBehaviour { }
 
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
-        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
-        public ScaleMode uiScaleMode { get; set; } = ScaleMode.ScaleWithScreenSize;
-        public ScreenMatchMode screenMatchMode { get; set; }
-        public Vector2 referenceResolution { get; set; } = new Vector2(1280, 720);
         public float matchWidthOrHeight { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
-
-    public class GraphicRaycaster : UIBehaviour { }
 
     public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
     {
-        protected Graphic graphic => GetComponent<Graphic>();
         public abstract void ModifyMesh(VertexHelper vh);
     }
-    public class Shadow : BaseMeshEffect { public Color effectColor { get; set; } public Vector2 effectDistance { get; set; } public override void ModifyMesh(VertexHelper vh) { } }
-    public class Outline : Shadow { }
 
     /// <summary>A dropdown: tapping it opens a "Dropdown List" of items named "Item N: text"; tapping one picks it.</summary>
     public class Dropdown : Selectable, IPointerClickHandler
@@ -417,9 +316,7 @@ namespace UnityEngine.UI
         {
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
             public string text;
-            public Sprite image;
         }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
@@ -446,7 +343,6 @@ namespace UnityEngine.UI
         }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
         public void AddOptions(List<string> texts) { foreach (string t in texts) m_Options.Add(new OptionData(t)); RefreshShownValue(); }
-        public void AddOptions(List<OptionData> items) { m_Options.AddRange(items); RefreshShownValue(); }
         public void RefreshShownValue()
         {
             if (m_CaptionText != null) m_CaptionText.text = m_Value < m_Options.Count ? m_Options[m_Value].text : "";
