@@ -48,8 +48,6 @@ namespace StandIn
             s_Roots.Remove(go);
             go.m_Scene = null;
         }
-        internal static int RootIndex(GameObject go) => s_Roots.IndexOf(go);
-        internal static List<GameObject> RootsOf(Scene scene) => s_Roots.FindAll(r => r.m_Scene.HasValue && r.m_Scene.Value.handle == scene.handle);
         public static IReadOnlyList<GameObject> Roots => s_Roots;
 
         /// <summary>Loads a scene at once (the start's first scene).</summary>

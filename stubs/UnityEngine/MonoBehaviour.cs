@@ -11,8 +11,6 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Started, m_EnableSent;
 
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
@@ -20,18 +18,11 @@ namespace UnityEngine
             IEnumerator e = Messages.CallForEnumerator(this, methodName, value);
             return e == null ? null : Coroutines.Start(this, e, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
-        public void StopCoroutine(string methodName) => Coroutines.Stop(this, methodName);
         public void StopAllCoroutines() => Coroutines.StopAll(this);
 
         public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Add(this, methodName, time, repeatRate);
         public void CancelInvoke() => Invokes.Cancel(this, null);
-        public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
-        public bool IsInvoking() => Invokes.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Invokes.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -42,7 +33,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal System.Collections.Generic.Stack<IEnumerator> m_Stack = new System.Collections.Generic.Stack<IEnumerator>();
-        internal IEnumerator m_Routine;
         internal string m_MethodName;
         internal bool m_Done;
         // What the coroutine waits on: the frame it may run again, a time, the end of frame, or
@@ -61,7 +51,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     /// <summary>A yield that keeps its coroutine waiting while keepWaiting is true.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
@@ -72,34 +61,18 @@ namespace UnityEngine
         public void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     /// <summary>Unity's AsyncOperation: a coroutine that yields it waits until isDone.</summary>
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
         internal float m_Progress;
-        internal Action m_OnActivationAllowed;
         bool m_AllowSceneActivation = true;
         public bool isDone => m_IsDone;
         public float progress => m_Progress;
-        public int priority { get; set; }
         public bool allowSceneActivation
         {
             get => m_AllowSceneActivation;
-            set { m_AllowSceneActivation = value; if (value) m_OnActivationAllowed?.Invoke(); }
+            set => m_AllowSceneActivation = value;
         }
     }
 

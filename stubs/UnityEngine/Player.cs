@@ -15,14 +15,11 @@ namespace UnityEngine
         internal static bool s_InFixed;
         static float s_DeltaTime, s_UnscaledDeltaTime;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_DeltaTime;
-        public static float unscaledDeltaTime => s_UnscaledDeltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
-        public static float timeSinceLevelLoad => time;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
 
@@ -32,7 +29,6 @@ namespace UnityEngine
             s_UnscaledDeltaTime = Math.Min(dt, maximumDeltaTime);
             s_DeltaTime = s_UnscaledDeltaTime * timeScale;
             time += s_DeltaTime;
-            unscaledTime += s_UnscaledDeltaTime;
         }
     }
 
@@ -46,10 +42,6 @@ namespace UnityEngine
         static readonly Logger s_Logger = new Logger();
         static readonly object s_Lock = new object();
         public static ILogger logger => s_Logger;
-        public static bool isDebugBuild => true;
-
-        /// <summary>Every line logged, for the start's use; null to only print.</summary>
-        public static Action<LogType, string> OnLog;
 
         static void Write(LogType type, object message)
         {
@@ -57,38 +49,20 @@ namespace UnityEngine
             string text = message?.ToString() ?? "Null";
             string prefix = type switch { LogType.Error => "Error: ", LogType.Warning => "Warning: ", LogType.Exception => "Exception: ", LogType.Assert => "Assert: ", _ => "" };
             WriteLine(prefix + text);
-            OnLog?.Invoke(type, text);
         }
         internal static void WriteLine(string line) { lock (s_Lock) Console.WriteLine(line); }
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace);
         public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
-        WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17,
-        WP8Player = 18, MetroPlayerX86 = 19, TizenPlayer = 23, PSP2 = 24, PS4 = 25, XboxOne = 27, tvOS = 31
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5,
+        IPhonePlayer = 8, Android = 11, WP8Player = 18
     }
-
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -109,23 +83,12 @@ namespace UnityEngine
         }
         public static string dataPath => Path.GetFullPath(Engine.AssetsPath);
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Path.Combine(persistentDataPath, "Cache");
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = 30;
-        public static bool runInBackground { get; set; }
-        public static string version => "1.0";
-        public static string productName => "Game";
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void Quit() => Engine.Quit();
         public static void OpenURL(string url) => Engine.Note("Application.OpenURL: " + url);
         public static AsyncOperation LoadLevelAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name);
         public static AsyncOperation LoadLevelAdditiveAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name, SceneManagement.LoadSceneMode.Additive);
-        public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
-        public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
     }
 
     public static class PlayerPrefs
@@ -154,17 +117,14 @@ namespace UnityEngine
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true }));
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue)
             => Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue)
             => Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue)
             => Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
     }
@@ -176,7 +136,6 @@ namespace UnityEngine
             Engine.s_GuiLines.Add("[" + text + "]");
             return Input.TakeGuiClick(text);
         }
-        public static void Label(Rect position, string text) => Engine.s_GuiLines.Add(text);
     }
 
     public static class GUILayout
@@ -201,10 +160,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name, int handle) { this.name = name; this.handle = handle; }
         public string name { get; }
         public int handle { get; }
-        public bool isLoaded => handle != 0;
-        public bool IsValid() => handle != 0;
-        public int buildIndex => -1;
-        public GameObject[] GetRootGameObjects() => Engine.RootsOf(this).ToArray();
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -213,7 +168,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => Engine.s_ActiveScene;
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.RequestLoad(sceneName, mode, false);
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);

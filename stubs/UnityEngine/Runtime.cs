@@ -90,7 +90,7 @@ namespace StandIn
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            Coroutine co = new Coroutine { m_Owner = owner, m_MethodName = methodName };
             co.m_Stack.Push(routine);
             s_All.Add(co);
             Advance(co);
@@ -159,18 +159,6 @@ namespace StandIn
             s_All.RemoveAll(c => c.m_Done);
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_All) if (co.m_Owner == (object)owner && co.m_Routine == routine) co.m_Done = true;
-        }
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == (object)owner) routine.m_Done = true;
-        }
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in s_All) if (co.m_Owner == (object)owner && co.m_MethodName == methodName) co.m_Done = true;
-        }
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in s_All) if (ReferenceEquals(co.m_Owner, owner)) co.m_Done = true;
@@ -193,9 +181,6 @@ namespace StandIn
                 if (ReferenceEquals(e.Owner, owner) && (name == null || e.Name == name)) e.Cancelled = true;
             s_Entries.RemoveAll(e => e.Cancelled);
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-            => s_Entries.Exists(e => !e.Cancelled && ReferenceEquals(e.Owner, owner) && (name == null || e.Name == name));
 
         internal static void Run()
         {

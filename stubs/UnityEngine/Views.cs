@@ -205,9 +205,6 @@ namespace StandIn
             return found[0];
         }
 
-        /// <summary>Forgets the type index (assemblies loaded later, e.g. by tests).</summary>
-        public static void ResetTypes() => s_Types = null;
-
         static void SetMember(object target, string name, string value, List<GameObject> roots)
         {
             for (Type t = target.GetType(); t != null; t = t.BaseType)
