@@ -6,9 +6,6 @@ namespace UnityEngine
     {
         [SerializeField] float m_Length = 1f;
         public float length => m_Length;
-        public int samples => (int)(m_Length * frequency);
-        public int frequency => 44100;
-        public int channels => 2;
     }
 
     public sealed class AudioSource : Behaviour
@@ -22,24 +19,11 @@ namespace UnityEngine
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float pitch { get; set; } = 1f;
-        public float time => m_StartedAt < 0 ? 0f : Time.time - m_StartedAt;
         public bool isPlaying => m_StartedAt >= 0 && m_Clip != null && (m_Loop || Time.time - m_StartedAt < m_Clip.length);
         public void Play() { m_StartedAt = Time.time; }
-        public void Play(ulong delay) => Play();
         public void Stop() { m_StartedAt = -1f; }
-        public void Pause() { m_StartedAt = -1f; }
-        public void UnPause() { if (m_StartedAt < 0) Play(); }
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         internal protected override string DumpInfo() => m_Loop && isPlaying && !mute ? "[music: " + m_Clip.name + "]" : null;
-    }
-
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public static class RectTransformUtility
@@ -51,11 +35,5 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(world);
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local);
-            return rect.rect.Contains(local);
-        }
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
     }
 }

@@ -27,36 +27,23 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() => used = true;
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public GameObject rawPointerPress { get; set; }
         public Camera pressEventCamera { get; set; }
-        public Camera enterEventCamera { get; set; }
         public InputButton button { get; set; }
-        public int clickCount { get; set; } = 1;
-        public int pointerId { get; set; } = -1;
         public bool dragging { get; set; }
-        public float clickTime { get; set; }
     }
 
     public enum EventTriggerType
     {
         PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6,
-        Scroll = 7, UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12,
-        BeginDrag = 13, EndDrag = 14, Submit = 15, Cancel = 16
+        BeginDrag = 13, EndDrag = 14
     }
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
@@ -76,7 +63,6 @@ namespace UnityEngine.EventSystems
             get { if (m_Delegates == null) m_Delegates = new List<Entry>(); return m_Delegates; }
             set => m_Delegates = value;
         }
-        public List<Entry> delegates { get => triggers; set => triggers = value; }
 
         void Execute(EventTriggerType id, BaseEventData eventData)
         {
@@ -97,10 +83,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => StandIn.Pointer.OverObject;
-        public bool IsPointerOverGameObject(int pointerId) => StandIn.Pointer.OverObject;
         void Awake() { if (current == null) current = this; }
     }
 
@@ -139,7 +121,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IBeginDragHandler> beginDragHandler => (h, d) => h.OnBeginDrag((PointerEventData)d);
         public static EventFunction<IDragHandler> dragHandler => (h, d) => h.OnDrag((PointerEventData)d);
         public static EventFunction<IEndDragHandler> endDragHandler => (h, d) => h.OnEndDrag((PointerEventData)d);
-        public static EventFunction<IDropHandler> dropHandler => (h, d) => h.OnDrop((PointerEventData)d);
     }
 }
 
@@ -151,7 +132,6 @@ namespace StandIn
     /// <summary>The pointer as the start moves it: taps and drags sent through the event system.</summary>
     public static class Pointer
     {
-        internal static bool OverObject;
         static GameObject s_Pressed, s_Dragged;
         static PointerEventData s_Data;
 
@@ -170,12 +150,10 @@ namespace StandIn
             Vector2 p = ScreenPointOf(target);
             Input.SetMousePosition(p);
             Input.PressMouse(0);
-            OverObject = true;
-            s_Data = new PointerEventData(EventSystem.current) { position = p, pressPosition = p, pointerEnter = target, rawPointerPress = target, pressEventCamera = Camera.main };
+            s_Data = new PointerEventData(EventSystem.current) { position = p, pointerEnter = target, pressEventCamera = Camera.main };
             ExecuteEvents.ExecuteHierarchy(target, s_Data, ExecuteEvents.pointerEnterHandler);
             GameObject down = ExecuteEvents.ExecuteHierarchy(target, s_Data, ExecuteEvents.pointerDownHandler);
             s_Pressed = down ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
-            s_Data.pointerPress = s_Pressed;
             s_Dragged = ExecuteEvents.GetEventHandler<IDragHandler>(target) ?? ExecuteEvents.GetEventHandler<IBeginDragHandler>(target);
         }
 
@@ -183,7 +161,6 @@ namespace StandIn
         public static void Move(Vector2 to)
         {
             if (s_Data == null) return;
-            s_Data.delta = to - s_Data.position;
             s_Data.position = to;
             Input.SetMousePosition(to);
             if (s_Dragged != null)
@@ -191,7 +168,6 @@ namespace StandIn
                 if (!s_Data.dragging)
                 {
                     s_Data.dragging = true;
-                    s_Data.pointerDrag = s_Dragged;
                     ExecuteEvents.Execute(s_Dragged, s_Data, ExecuteEvents.beginDragHandler);
                 }
                 ExecuteEvents.Execute(s_Dragged, s_Data, ExecuteEvents.dragHandler);
@@ -214,7 +190,6 @@ namespace StandIn
                 ExecuteEvents.Execute(s_Dragged, s_Data, ExecuteEvents.endDragHandler);
             }
             ExecuteEvents.ExecuteHierarchy(target, s_Data, ExecuteEvents.pointerExitHandler);
-            OverObject = false;
             s_Data = null; s_Pressed = null; s_Dragged = null;
         }
     }

@@ -7,15 +7,10 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract class UnityEventBase
     {
-        public void RemoveAllListeners() => Clear();
-        internal abstract void Clear();
-        public int GetPersistentEventCount() => 0;
         protected static void Run(Action call)
         {
             try { call(); } catch (Exception e) { Debug.LogException(e); }
@@ -27,8 +22,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-        internal override void Clear() => m_Calls.Clear();
         public void Invoke() { foreach (UnityAction a in m_Calls.ToArray()) Run(() => a()); }
     }
 
@@ -38,17 +31,6 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
-        internal override void Clear() => m_Calls.Clear();
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_Calls.ToArray()) Run(() => a(arg0)); }
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0, T1> : UnityEventBase
-    {
-        [NonSerialized] readonly List<UnityAction<T0, T1>> m_Calls = new List<UnityAction<T0, T1>>();
-        public void AddListener(UnityAction<T0, T1> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => m_Calls.Remove(call);
-        internal override void Clear() => m_Calls.Clear();
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in m_Calls.ToArray()) Run(() => a(arg0, arg1)); }
     }
 }

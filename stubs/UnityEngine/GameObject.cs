@@ -134,7 +134,6 @@ namespace UnityEngine
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 
         /// <summary>What the screen dump shows for this component (null: nothing).</summary>
         internal protected virtual string DumpInfo() => null;

@@ -46,7 +46,6 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone => m_Done;
         bool IWaitable.IsDone => m_Done;
-        public float progress => m_Done ? 1f : 0f;
         public string error => m_Done ? m_Error : null;
         public byte[] bytes => m_Done ? m_Bytes : new byte[0];
         public string text => m_Done ? System.Text.Encoding.UTF8.GetString(m_Bytes) : "";
@@ -72,8 +71,6 @@ namespace UnityEngine
             if (name == "AssetBundleManifest") return new AssetBundleManifest { m_Bundles = m_Names };
             return m_Names.Contains(name) ? Resources.Load(name, type) : null;
         }
-        public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
-        public string[] GetAllAssetNames() => m_Names.ToArray();
         public void Unload(bool unloadAllLoadedObjects) => m_Destroyed = true;
     }
 
@@ -82,9 +79,7 @@ namespace UnityEngine
         internal List<string> m_Bundles = new List<string>();
         public string[] GetAllAssetBundles() => m_Bundles.ToArray();
         public string[] GetAllDependencies(string assetBundleName) => new string[0];
-        public Hash128 GetAssetBundleHash(string assetBundleName) => new Hash128();
     }
-    public struct Hash128 { }
 
     public static class SystemInfo
     {
@@ -100,11 +95,6 @@ namespace UnityEngine
                 return s_Id;
             }
         }
-        public static string deviceModel => "Desktop";
-        public static string deviceName => Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static int systemMemorySize => 4096;
-        public static string graphicsDeviceName => "None";
     }
 
     /// <summary>The Java side of the device; a stand-in for a Java class marks itself with [JavaClass(name)].</summary>
@@ -112,17 +102,9 @@ namespace UnityEngine
     {
         internal object m_Peer;
         internal readonly string m_ClassName;
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            m_ClassName = className;
-            m_Peer = JavaSide.Create(className, args);
-        }
         internal AndroidJavaObject(string className, object peer) { m_ClassName = className; m_Peer = peer; }
 
         public void Call(string methodName, params object[] args) => JavaSide.Invoke(this, methodName, args, false);
-        public T Call<T>(string methodName, params object[] args) => (T)JavaSide.Wrap(JavaSide.Invoke(this, methodName, args, false), typeof(T));
-        public void CallStatic(string methodName, params object[] args) => JavaSide.Invoke(this, methodName, args, true);
-        public T CallStatic<T>(string methodName, params object[] args) => (T)JavaSide.Wrap(JavaSide.Invoke(this, methodName, args, true), typeof(T));
         public T Get<T>(string fieldName) => (T)JavaSide.Wrap(JavaSide.GetField(this, fieldName, false), typeof(T));
         public T GetStatic<T>(string fieldName) => (T)JavaSide.Wrap(JavaSide.GetField(this, fieldName, true), typeof(T));
         public void Dispose() { }
@@ -162,12 +144,6 @@ namespace StandIn
                 }
             }
             return s_Classes.TryGetValue(className, out Type type) ? type : null;
-        }
-
-        internal static object Create(string className, object[] args)
-        {
-            Type t = Find(className);
-            return t == null ? null : Activator.CreateInstance(t, args);
         }
 
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;

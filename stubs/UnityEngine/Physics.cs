@@ -1,7 +1,7 @@
-// Stand-in for Unity's 3D physics queries: colliders (box, sphere, capsule, mesh as boxes of
-// their bounds) on layers, Physics.Raycast/RaycastAll against the active enabled colliders in a
-// layer mask, RaycastHit, and trigger contacts (OnTriggerEnter/OnTriggerExit sent once a fixed
-// step when two colliders, one a trigger, start or stop overlapping). No rigid-body dynamics.
+// Stand-in for Unity's 3D physics queries: box colliders on layers, Physics.Raycast/RaycastAll
+// against the active enabled colliders in a layer mask, RaycastHit, and trigger contacts
+// (OnTriggerEnter/OnTriggerExit sent once a fixed step when two colliders, one a trigger, start
+// or stop overlapping). No rigid-body dynamics.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -14,7 +14,6 @@ namespace UnityEngine
         [SerializeField] bool m_IsTrigger;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         /// <summary>The collider's box in its object's local space.</summary>
         internal abstract Bounds LocalBox { get; }
         public Bounds bounds
@@ -27,18 +26,6 @@ namespace UnityEngine
                 return new Bounds(c, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
             }
         }
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            Bounds b = bounds;
-            return new Vector3(Mathf.Clamp(position.x, b.min.x, b.max.x), Mathf.Clamp(position.y, b.min.y, b.max.y), Mathf.Clamp(position.z, b.min.z, b.max.z));
-        }
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            if (!Physics.Intersect(bounds, ray.origin, ray.direction, out float d) || d > maxDistance) return false;
-            hitInfo = new RaycastHit { m_Collider = this, m_Distance = d, m_Point = ray.origin + ray.direction * d };
-            return true;
-        }
     }
 
     public sealed class BoxCollider : Collider
@@ -50,65 +37,19 @@ namespace UnityEngine
         internal override Bounds LocalBox => new Bounds(m_Center, m_Size);
     }
 
-    public sealed class SphereCollider : Collider
-    {
-        [SerializeField] Vector3 m_Center;
-        [SerializeField] float m_Radius = 0.5f;
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public float radius { get => m_Radius; set => m_Radius = value; }
-        internal override Bounds LocalBox => new Bounds(m_Center, Vector3.one * (m_Radius * 2f));
-    }
-
-    public sealed class CapsuleCollider : Collider
-    {
-        [SerializeField] Vector3 m_Center;
-        [SerializeField] float m_Radius = 0.5f;
-        [SerializeField] float m_Height = 2f;
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public float radius { get => m_Radius; set => m_Radius = value; }
-        public float height { get => m_Height; set => m_Height = value; }
-        internal override Bounds LocalBox => new Bounds(m_Center, new Vector3(m_Radius * 2f, m_Height, m_Radius * 2f));
-    }
-
-    public sealed class MeshCollider : Collider
-    {
-        internal override Bounds LocalBox
-        {
-            get { MeshFilter f = GetComponent<MeshFilter>(); return f != null && f.sharedMesh != null ? f.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one); }
-        }
-    }
-
-    public sealed class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
-    }
-
     public struct RaycastHit
     {
         internal Collider m_Collider;
         internal float m_Distance;
         internal Vector3 m_Point;
         public Collider collider => m_Collider;
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
         public Vector3 point { get => m_Point; set => m_Point = value; }
-        public float distance { get => m_Distance; set => m_Distance = value; }
-        public Vector3 normal => Vector3.up;
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, out _, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Raycast(origin, direction, out _, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(origin, direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 
         /// <summary>The nearest hit along the ray within maxDistance among colliders on the mask's layers.</summary>
@@ -121,12 +62,9 @@ namespace UnityEngine
             return hitInfo.m_Collider != null;
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) => RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) => RaycastAll(origin, direction, maxDistance, DefaultRaycastLayers);
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Hits(origin, direction, maxDistance, layerMask).ToArray();
         public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => RaycastAll(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers);
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
 
         static List<RaycastHit> Hits(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
@@ -168,15 +106,6 @@ namespace UnityEngine
             }
             distance = tmin;
             return true;
-        }
-
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) => OverlapSphere(position, radius, layerMask).Length > 0;
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-        {
-            List<Collider> list = new List<Collider>();
-            foreach (Collider c in ActiveColliders())
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && (c.ClosestPointOnBounds(position) - position).sqrMagnitude <= radius * radius) list.Add(c);
-            return list.ToArray();
         }
 
         // ---- triggers ----

@@ -36,35 +36,22 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { m_IsDone = true, m_Progress = 1f };
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
-    public class Texture : Object
-    {
-        public int width { get; set; } = 64;
-        public int height { get; set; } = 64;
-    }
+    public class Texture : Object { }
     public class Texture2D : Texture
     {
         public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     /// <summary>A blank placeholder sprite with a name.</summary>
     public sealed class Sprite : Object
     {
         public Rect rect { get; set; } = new Rect(0, 0, 64, 64);
-        public Texture2D texture { get; set; } = new Texture2D();
-        public Vector4 border { get; set; }
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0));
-        public Vector2 pivot { get; set; } = new Vector2(32, 32);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public class Shader : Object { }
 
     /// <summary>A material: a name and the float and colour values set on it.</summary>
     public class Material : Object
@@ -72,19 +59,8 @@ namespace UnityEngine
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         public Material() { }
         public Material(Material source) { name = source.name; shader = source.shader; color = source.color; foreach (var kv in source.m_Floats) m_Floats[kv.Key] = kv.Value; }
-        public Material(Shader shader) { this.shader = shader; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
         public void SetFloat(string propertyName, float value) => m_Floats[propertyName] = value;
-        public float GetFloat(string propertyName) => m_Floats.TryGetValue(propertyName, out float v) ? v : 0f;
-        public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
-        public bool HasProperty(string propertyName) => true;
-    }
-
-    public class TextAsset : Object
-    {
-        public string text { get; set; } = "";
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 }
