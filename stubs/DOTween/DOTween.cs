@@ -20,11 +20,10 @@ namespace DG.Tweening
     {
         Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
         InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce, Flash, InFlash, OutFlash, InOutFlash
+        InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
     }
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum UpdateType { Normal, Late, Fixed }
+    public enum LoopType { Restart, Yoyo }
+    public enum RotateMode { Fast }
 
     public abstract class Tween
     {
@@ -35,9 +34,7 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal bool autoKill = true, isRelative, isPlaying = true, isBackwards, active = true, started, delayComplete;
         internal bool isComplete;
-        internal Sequence sequenceParent;
-        internal TweenCallback onPlay, onPause, onRewind, onUpdate, onComplete, onStart, onKill;
-        public object id;
+        internal TweenCallback onPlay, onPause, onRewind, onUpdate, onComplete;
         public float timeScale = 1f;
 
         internal Tween() { }
@@ -59,7 +56,7 @@ namespace DG.Tweening
         /// <summary>Moves the tween to an absolute time over all loops (0..FullDuration) and applies it.</summary>
         internal void Goto(float fullTime)
         {
-            if (!started) { started = true; Startup(); Call(onStart); }
+            if (!started) { started = true; Startup(); }
             if (float.IsInfinity(FullDuration)) fullTime = Math.Max(0, fullTime);
             else fullTime = Mathf.Clamp(fullTime, 0, FullDuration);
             int loop = duration <= 0 ? 0 : (int)(fullTime / duration);
@@ -109,7 +106,6 @@ namespace DG.Tweening
         {
             if (!active) return;
             active = false;
-            Call(onKill);
         }
     }
 
@@ -148,7 +144,6 @@ namespace DG.Tweening
         internal void Add(float start, Tween t)
         {
             TweenManager.Remove(t);
-            t.sequenceParent = this;
             t.isPlaying = true;
             children.Add((start, t));
             duration = Math.Max(duration, start + t.delay + (float.IsInfinity(t.FullDuration) ? 0 : t.FullDuration));
@@ -261,14 +256,6 @@ namespace DG.Tweening
             }
             return n;
         }
-        internal static int KillAll(bool complete)
-        {
-            int n = 0;
-            foreach (Tween t in s_Tweens.ToArray()) { if (complete) t.Complete(); t.Kill(); n++; }
-            s_Tweens.Clear();
-            return n;
-        }
-        internal static int Count => s_Tweens.Count;
     }
 
     public static class DOTween
@@ -281,13 +268,6 @@ namespace DG.Tweening
             TweenManager.Add(s);
             return s;
         }
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-            => Create(getter, setter, endValue, duration, Mathf.LerpUnclamped, (a, b) => a + b, null);
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-            => Create(getter, setter, endValue, duration, Vector3.LerpUnclamped, (a, b) => a + b, null);
-        public static int Kill(object targetOrId, bool complete = false) => TweenManager.KillTarget(targetOrId, complete);
-        public static int KillAll(bool complete = false) => TweenManager.KillAll(complete);
-        public static int TotalPlayingTweens() => TweenManager.Count;
 
         internal static Tweener Create<T>(DOGetter<T> getter, DOSetter<T> setter, T end, float duration, Func<T, T, float, T> lerp, Func<T, T, T> add, object target)
         {
@@ -300,31 +280,17 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t == null) return t; t.ease = ease; return t; }
-        public static T SetAutoKill<T>(this T t) where T : Tween { if (t == null) return t; t.autoKill = true; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { if (t == null) return t; t.autoKill = autoKillOnCompletion; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t == null) return t; t.delay = delay; return t; }
-        public static T SetRelative<T>(this T t) where T : Tween { if (t == null) return t; t.isRelative = true; return t; }
         public static T SetRelative<T>(this T t, bool isRelative) where T : Tween { if (t == null) return t; t.isRelative = isRelative; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { if (t == null) return t; t.loops = loops == 0 ? 1 : loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { if (t == null) return t; t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { if (t == null) return t; t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (t == null) return t; t.target = target; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => t;
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onComplete = action; return t; }
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onPlay = action; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onStart = action; return t; }
         public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onPause = action; return t; }
         public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onRewind = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onUpdate = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t == null) return t; t.onKill = action; return t; }
         public static Sequence Append(this Sequence s, Tween t) { if (s == null || t == null) return s; s.Add(s.duration, t); return s; }
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            float start = s.children.Count > 0 ? s.children[s.children.Count - 1].start : 0;
-            s.Add(start, t); return s;
-        }
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s.Add(atPosition, t); return s; }
-        public static Sequence AppendInterval(this Sequence s, float interval) { s.duration += interval; return s; }
     }
 
     public static class TweenExtensions
@@ -396,12 +362,7 @@ namespace DG.Tweening
             TweenManager.Remove(t);
         }
         public static float Duration(this Tween t, bool includeLoops = true) => t == null ? 0 : includeLoops ? t.FullDuration : t.duration;
-        public static float Elapsed(this Tween t, bool includeLoops = true) => t == null ? 0 : includeLoops ? t.Elapsed : t.position;
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
         public static bool IsActive(this Tween t) => t != null && t.active;
-        public static bool IsComplete(this Tween t) => t != null && t.isComplete;
-        public static void Goto(this Tween t, float to, bool andPlay = false) { if (t == null) return; t.Goto(to); t.isPlaying = andPlay; }
-        public static void TogglePause(this Tween t) { if (t == null) return; if (t.isPlaying) t.Pause(); else t.Play(); }
     }
 
     public static class ShortcutExtensions
@@ -411,15 +372,11 @@ namespace DG.Tweening
         static Tweener F(object target, DOGetter<float> g, DOSetter<float> s, float end, float d) => DOTween.Create(g, s, end, d, Mathf.LerpUnclamped, (a, b) => a + b, target);
 
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) => V3(t, () => t.position, v => t.position = v, endValue, duration);
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) => F(t, () => t.position.x, v => { Vector3 p = t.position; p.x = v; t.position = p; }, endValue, duration);
-        public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false) => F(t, () => t.position.y, v => { Vector3 p = t.position; p.y = v; t.position = p; }, endValue, duration);
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) => V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) => F(t, () => t.localPosition.x, v => { Vector3 p = t.localPosition; p.x = v; t.localPosition = p; }, endValue, duration);
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false) => F(t, () => t.localPosition.y, v => { Vector3 p = t.localPosition; p.y = v; t.localPosition = p; }, endValue, duration);
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) => V3(t, () => t.localScale, v => t.localScale = v, endValue, duration);
         public static Tweener DOScale(this Transform t, float endValue, float duration) => DOScale(t, new Vector3(endValue, endValue, endValue), duration);
-        public static Tweener DOScaleX(this Transform t, float endValue, float duration) => F(t, () => t.localScale.x, v => { Vector3 s = t.localScale; s.x = v; t.localScale = s; }, endValue, duration);
-        public static Tweener DOScaleY(this Transform t, float endValue, float duration) => F(t, () => t.localScale.y, v => { Vector3 s = t.localScale; s.y = v; t.localScale = s; }, endValue, duration);
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, endValue, duration, mode, false);
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, endValue, duration, mode, true);
 
@@ -445,15 +402,10 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Graphic g, float endValue, float duration)
             => F(g, () => g.color.a, v => { Color c = g.color; c.a = v; g.color = c; }, endValue, duration);
-        public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration)
-            => F(r, () => r.color.a, v => { Color c = r.color; c.a = v; r.color = c; }, endValue, duration);
         public static Tweener DOColor(this Graphic g, Color endValue, float duration)
             => DOTween.Create(() => g.color, c => g.color = c, endValue, duration, Color.Lerp, (a, b) => a + b, g);
-        public static Tweener DOFillAmount(this Image image, float endValue, float duration)
-            => F(image, () => image.fillAmount, v => image.fillAmount = v, endValue, duration);
 
         public static int DOKill(this Component target, bool complete = false) => TweenManager.KillTarget(target, complete);
-        public static int DOKill(this Material target, bool complete = false) => TweenManager.KillTarget(target, complete);
     }
 }
 
@@ -473,12 +425,7 @@ namespace DG.Tweening.Core
         public Tween tween;
         public abstract void DOPlay();
         public abstract void DORestart(bool fromHere = false);
-        public abstract void DOPause();
-        public abstract void DORewind();
-        public abstract void DOKill();
     }
-
-    public sealed class DOTweenSettings : ScriptableObject { }
 }
 
 namespace DG.Tweening.Plugins.Core.PathCore

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum DOTweenAnimationType { None, Move, LocalMove, Rotate, LocalRotate, Scale, Color, Fade, Text, PunchPosition, PunchRotation, PunchScale, ShakePosition, ShakeRotation, ShakeScale, CameraAspect, CameraBackgroundColor, CameraFieldOfView, CameraOrthoSize, CameraPixelRect, CameraRect }
+    public enum DOTweenAnimationType { None, Move, LocalMove, Rotate, LocalRotate, Scale, Color, Fade }
 
     public class DOTweenAnimation : ABSAnimationComponent
     {
@@ -15,7 +15,6 @@ namespace DG.Tweening
         public float endValueFloat;
         public Vector3 endValueV3;
         public Color endValueColor = Color.white;
-        public string id = "";
 
         void Awake() => CreateTween();
 
@@ -44,11 +43,6 @@ namespace DG.Tweening
             if (tween == null || !tween.IsActive()) CreateTween();
             if (tween != null) tween.Restart();
         }
-        public override void DOPause() { if (tween != null) tween.Pause(); }
-        public override void DORewind() { if (tween != null) tween.Rewind(); }
-        public override void DOKill() { if (tween != null) tween.Kill(); tween = null; }
-        public void DOPlayForward() { if (tween != null) tween.PlayForward(); }
-        public void DOPlayBackwards() { if (tween != null) tween.PlayBackwards(); }
         void OnDestroy() { if (tween != null && tween.IsActive()) tween.Kill(); }
     }
 }
