@@ -1,7 +1,7 @@
 // Stand-in for Behavior Designer 1.5's task classes (BehaviorDesigner.Runtime.Tasks): Task with
-// its hooks, the leaf kinds Action and Conditional, ParentTask (children, CanExecute,
-// CurrentChildIndex, OnChildExecuted) with Composite and Decorator, BD's own Sequence and
-// Selector composites, TaskStatus and the task attributes. BehaviorTree (Behavior.cs) runs them.
+// its hooks, the leaf kind Action, ParentTask (children, CanExecute, CurrentChildIndex,
+// OnChildExecuted) with Composite and Decorator, BD's own Sequence and Selector composites,
+// TaskStatus and the task attributes. BehaviorTree (Behavior.cs) runs them.
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -33,7 +33,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     }
 
     public abstract class Action : Task { }
-    public abstract class Conditional : Task { }
 
     public abstract class ParentTask : Task
     {
@@ -87,21 +86,18 @@ namespace BehaviorDesigner.Runtime.Tasks
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public sealed class TaskDescriptionAttribute : System.Attribute
     {
-        public string Description { get; }
-        public TaskDescriptionAttribute(string description) { Description = description; }
+        public TaskDescriptionAttribute(string description) { }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public sealed class TaskIconAttribute : System.Attribute
     {
-        public string IconPath { get; }
-        public TaskIconAttribute(string iconPath) { IconPath = iconPath; }
+        public TaskIconAttribute(string iconPath) { }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public sealed class HelpURLAttribute : System.Attribute
     {
-        public string URL { get; }
-        public HelpURLAttribute(string url) { URL = url; }
+        public HelpURLAttribute(string url) { }
     }
 }

@@ -9,15 +9,12 @@ namespace BehaviorDesigner.Runtime
 {
     public abstract class SharedVariable
     {
-        public string Name { get; set; }
-        public abstract object GetValue();
         public abstract void SetValue(object value);
     }
 
     public abstract class SharedVariable<T> : SharedVariable
     {
         public T Value { get; set; }
-        public override object GetValue() => Value;
         public override void SetValue(object value) => Value = (T)value;
     }
 
@@ -42,7 +39,6 @@ namespace BehaviorDesigner.Runtime
                 if (value is bool) v = new SharedBool();
                 else if (value is int) v = new SharedInt();
                 else { Debug.LogError("No global variable named " + name); return; }
-                v.Name = name;
                 m_Variables[name] = v;
             }
             v.SetValue(value);

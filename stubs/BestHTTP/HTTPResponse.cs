@@ -11,7 +11,6 @@ namespace BestHTTP
         public int StatusCode { get; private set; }
         public string Message { get; private set; }
         public byte[] Data { get; private set; }
-        public bool IsSuccess => (StatusCode >= 200 && StatusCode < 300) || StatusCode == 304;
         public string DataAsText => Data == null ? null : m_Text ??= Encoding.UTF8.GetString(Data);
 
         internal HTTPResponse(int statusCode, string message, byte[] data)

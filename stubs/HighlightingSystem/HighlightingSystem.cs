@@ -1,6 +1,5 @@
 // Stand-in for the Highlighting System asset: the camera's HighlightingRenderer with its blur
-// settings, and a Highlighter per object that keeps the colour it is told to glow with. Nothing
-// is drawn.
+// settings, and a Highlighter per object, told the colour to glow with. Nothing is drawn.
 using UnityEngine;
 
 namespace HighlightingSystem
@@ -15,14 +14,7 @@ namespace HighlightingSystem
 
     public class Highlighter : MonoBehaviour
     {
-        bool m_Constant;
-        Color m_ConstantColor;
-
         /// <summary>Turns the constant highlight on in the given colour, fading in over time seconds.</summary>
-        public void ConstantOn(Color color, float time)
-        {
-            m_Constant = true;
-            m_ConstantColor = color;
-        }
+        public void ConstantOn(Color color, float time) { }
     }
 }

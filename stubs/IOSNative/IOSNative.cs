@@ -30,10 +30,8 @@ public enum IOSDialogResult { YES, NO }
 
 public class IOSDialog
 {
-    Action<IOSDialogResult> m_OnComplete;
-
     /// <summary>Raised with the button the player taps; no native dialog is shown here, so never.</summary>
-    public event Action<IOSDialogResult> OnComplete { add => m_OnComplete += value; remove => m_OnComplete -= value; }
+    public event Action<IOSDialogResult> OnComplete { add { } remove { } }
 
     public static IOSDialog Create(string title, string message)
     {

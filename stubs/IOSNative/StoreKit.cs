@@ -1,7 +1,7 @@
 // Stand-in for IOS Native's StoreKit front (IOSInAppPurchaseManager and its product and result
 // types). There is no App Store here, so the store answers unpaid: LoadStore reports failure and
 // leaves no products, and every purchase fails. Both answers come later on the main thread, as
-// StoreKit's do. Only a test's own call to CompleteTestPurchase makes a purchase succeed.
+// StoreKit's do.
 using System;
 using System.Collections.Generic;
 using SA.Common.Models;
@@ -72,10 +72,6 @@ public class IOSInAppPurchaseManager : Singleton<IOSInAppPurchaseManager>
         Error error = new Error(ErrorProductNotAvailable, "Product not available: " + productId);
         Post(new IOSStoreKitResult(productId, InAppPurchaseState.Failed, "", error));
     }
-
-    /// <summary>Not IOS Native's: a test's own call, the only way a purchase succeeds here.</summary>
-    public void CompleteTestPurchase(string productId, string receipt) =>
-        Post(new IOSStoreKitResult(productId, InAppPurchaseState.Purchased, receipt, null));
 
     static void Post(IOSStoreKitResult result) => StandIn.Engine.Post(() => OnTransactionComplete?.Invoke(result));
 }

@@ -47,13 +47,8 @@ namespace Pathfinding
         }
     }
 
-    /// <summary>What the scan-status callbacks report: how far a scan has come.</summary>
-    public struct Progress
-    {
-        public float progress;
-        public string description;
-        public Progress(float p, string d) { progress = p; description = d; }
-    }
+    /// <summary>What the scan-status callbacks report.</summary>
+    public struct Progress { }
 }
 
 namespace Pathfinding.Serialization.JsonFx

@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Pathfinding
 {
-    public enum NumNeighbours { Four, Eight, Six }
+    public enum NumNeighbours { Four, Eight }
 
     public abstract class NavGraph
     {

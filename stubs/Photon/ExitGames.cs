@@ -9,9 +9,9 @@ using System.Text;
 
 namespace ExitGames.Client.Photon
 {
-    public enum ConnectionProtocol : byte { Udp = 0, Tcp = 1, WebSocket = 4, WebSocketSecure = 5 }
+    public enum ConnectionProtocol : byte { Udp = 0, Tcp = 1 }
 
-    public enum DebugLevel : byte { OFF = 0, ERROR = 1, WARNING = 2, INFO = 3, ALL = 5 }
+    public enum DebugLevel : byte { OFF = 0, ERROR = 1 }
 
     /// <summary>Photon's Hashtable: the indexer returns null for a missing key instead of throwing.</summary>
     public class Hashtable : Dictionary<object, object>

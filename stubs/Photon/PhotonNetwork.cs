@@ -12,8 +12,7 @@ public enum ClientState
 {
     Uninitialized, PeerCreated, Queued, Authenticated, JoinedLobby, DisconnectingFromMasterserver, ConnectingToGameserver,
     ConnectedToGameserver, Joining, Joined, Leaving, DisconnectingFromGameserver, ConnectingToMasterserver,
-    QueuedComingFromGameserver, Disconnecting, Disconnected, ConnectedToMaster, ConnectingToNameServer,
-    ConnectedToNameServer, DisconnectingFromNameServer, Authenticating
+    QueuedComingFromGameserver, Disconnecting, Disconnected, ConnectedToMaster
 }
 
 public enum DisconnectCause { ExceptionOnConnect = 1023, DisconnectByServer = 2041 }

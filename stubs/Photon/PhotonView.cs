@@ -69,8 +69,6 @@ public struct PhotonMessageInfo
         m_TimeInt = timestamp;
         photonView = view;
     }
-
-    public double timestamp => (uint)m_TimeInt / 1000.0;
 }
 
 /// <summary>The values an observed component writes (isWriting) or reads back in the same order.</summary>
