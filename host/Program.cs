@@ -58,7 +58,6 @@ namespace Host
         GameObject m_DragTarget;
         Vector2 m_DragFrom, m_DragTo;
         const int DragSteps = 10;
-        bool m_KeyHeld;
 
         public void Run(TextReader input)
         {
@@ -78,7 +77,6 @@ namespace Host
                 double now = m_Clock.Elapsed.TotalSeconds;
                 Engine.Step((float)(now - last));
                 last = now;
-                if (m_KeyHeld) { Input.ReleaseKey(KeyCode.Escape); m_KeyHeld = false; }
                 int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
                 double next = now + 1.0 / rate - (m_Clock.Elapsed.TotalSeconds - now);
                 int sleep = (int)((next - m_Clock.Elapsed.TotalSeconds) * 1000);
@@ -114,7 +112,7 @@ namespace Host
                     case "drag": StartDrag(rest); return false;
                     case "key":
                         if (rest != "escape") { Console.WriteLine("unknown key: " + rest); return true; }
-                        Input.PressKey(KeyCode.Escape); m_KeyHeld = true;
+                        Input.PressKey(KeyCode.Escape);
                         return false;
                     case "wait":
                         m_WaitUntil = m_Clock.Elapsed.TotalSeconds + double.Parse(rest, CultureInfo.InvariantCulture);

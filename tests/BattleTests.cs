@@ -168,10 +168,7 @@ namespace Game.Tests
         {
             Account p = server.AddAccount(username, "abc123", "新兵");
             server.Players.Locked(() => { p.GuideStep = step; p.Gdi = gdi; return 0; });
-            server.Start(game);
-            Booted(game);
-            LogIn(game, username, "abc123");
-            CloseAnnouncement(game);
+            StartToMainMenu(server, game, username);
             game.Until("click Button-Game\n", "Button-NewGuide");
             game.Until("click Button-NewGuide\n", "Button-Science");
         }

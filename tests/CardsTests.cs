@@ -34,11 +34,8 @@ namespace Game.Tests
             return game.Until("click CardEquip" + n + "/" + button + "\n", "CardDetailPanel");
         }
 
-        /// <summary>A screen without the text (ShowUntil's first, empty screen doesn't count).</summary>
-        static Func<string, bool> Gone(string text) => s => s.Length > 0 && !s.Contains(text);
-
         /// <summary>Taps Back: the main menu once the server has stored the decks (the window closes on its reply).</summary>
-        static string Back(GameProcess game) => game.Until("click CardBag/Button-Back\n", Gone("CardBagPanel"));
+        static string Back(GameProcess game) => game.Until("click CardBag/Button-Back\n", Without("CardBagPanel"));
 
         // D1: a card equipped into a free slot of a Science deck, and one into the full Fear deck
         // (its cards shake, and a tap on one swaps it out), are stored by the server on Back.
@@ -98,10 +95,10 @@ namespace Game.Tests
             Account p = ToMainMenu(server, game);
             OpenBag(game);
             Assert.Contains("Button-Default", game.Until("click Toggle-Index2\n", "Toggle-Index2 [x]"));
-            Assert.DoesNotContain("Button-Default", game.Until("click Button-Default\n", Gone("Button-Default")));
+            Assert.DoesNotContain("Button-Default", game.Until("click Button-Default\n", Without("Button-Default")));
             game.Until("click Toggle-Fear\n", "Toggle-Fear [x]");
             game.Until("click Toggle-Index3\n", s => s.Contains("Toggle-Index3 [x]") && s.Contains("Button-Default"));
-            Assert.DoesNotContain("Button-Default", game.Until("click Button-Default\n", Gone("Button-Default")));
+            Assert.DoesNotContain("Button-Default", game.Until("click Button-Default\n", Without("Button-Default")));
             Assert.Equal(new[] { 1, 2, 0 }, server.Players.Locked(() => p.DefaultDeck.ToArray()));
         }
 
@@ -118,7 +115,7 @@ namespace Game.Tests
             Assert.Contains("Text-Level \"1级\"", soldier);
             Assert.Contains("Text-Title \"生命值：\"\n              Text-Content \"180\"", soldier);
             Assert.Contains("Text-Title \"攻击力：\"\n              Text-Content \"22\"", soldier);
-            game.Until("click CardDetail/Button-Close\n", Gone("CardDetailPanel"));
+            game.Until("click CardDetail/Button-Close\n", Without("CardDetailPanel"));
             string spell = SlotDetail(game, 6, "Button-Info");
             Assert.Contains("Text-Name \"能量护盾\"", spell);
             Assert.Contains("Text-Exp1 \"1 / 2\"", spell);
@@ -176,7 +173,7 @@ namespace Game.Tests
             {
                 server.Players.Locked(() => { p.Cards[1] = card; p.Coin = coin; return 0; });
                 Assert.Contains(text, game.Until("click OtherButton-Upg\n", text));
-                game.Until("click ErrorPanel/Button-Sure\n", Gone("ErrorPanel"));
+                game.Until("click ErrorPanel/Button-Sure\n", Without("ErrorPanel"));
             }
             Refused((1, 1, 0), 1000, "升级卡牌失败:卡牌不足");
             Refused((50, 6, 0), 1000, "升级卡牌失败:已达到最高级");
@@ -199,7 +196,7 @@ namespace Game.Tests
             Assert.Contains("你是否花费99钻石购买\\n这张卡片", game.Until("click CardDetail/Button-unLock\n", "TipPanel"));
             // Its confirm has nothing to show for it: a short wait.
             Assert.Contains("TipPanel", game.Show("click Tip/Button-Sure\nwait 1\n"));
-            string closed = game.Until("click Tip/Button-Close\n", Gone("TipPanel"));
+            string closed = game.Until("click Tip/Button-Close\n", Without("TipPanel"));
             Assert.DoesNotContain("TipPanel", closed);
             Assert.Contains("CardDetailPanel", closed);
             Assert.Equal(100, server.Players.Locked(() => p.Diamond));

@@ -11,8 +11,6 @@ namespace Game.Tests
     /// folder and account, over the servers' socket.io and Photon stand-ins.</summary>
     public class FriendsTests
     {
-        const string LevelOneLoaded = "Scene 'LevelOne' loaded";
-
         /// <summary>A server with two players past the novice guide, 甲玩家 and 乙玩家, and their two starts (not yet started).</summary>
         sealed class Two : IDisposable
         {
@@ -22,38 +20,21 @@ namespace Game.Tests
 
             public Two(bool friends)
             {
-                PA = Player(Server, "pilot_one", "甲玩家");
-                PB = Player(Server, "pilot_two", "乙玩家");
+                PA = PastTheGuide(Server, "pilot_one", "甲玩家");
+                PB = PastTheGuide(Server, "pilot_two", "乙玩家");
                 if (friends) Befriend(Server, PA, PB);
             }
 
             public void Dispose() { A.Dispose(); B.Dispose(); Server.Dispose(); }
         }
 
-        /// <summary>An account past the novice guide.</summary>
-        static Account Player(TestServer server, string username, string nickname)
-        {
-            Account p = server.AddAccount(username, "abc123", nickname);
-            server.Players.Locked(() => p.GuideStep = 7);
-            return p;
-        }
-
         static void Befriend(TestServer server, Account x, Account y)
             => server.Players.Locked(() => { x.Friends.Add(y.Id); return y.Friends.Add(x.Id); });
-
-        /// <summary>Starts the game and logs the player in, to the main menu.</summary>
-        static void ToMenu(TestServer server, GameProcess game, Account p)
-        {
-            server.Start(game);
-            Booted(game);
-            LogIn(game, p.Username, "abc123");
-            CloseAnnouncement(game);
-        }
 
         /// <summary>Both starts at the main menu, each logged in on socket.io (which no screen of its own shows).</summary>
         static void BothAtMenu(Two t)
         {
-            Parallel.Invoke(() => ToMenu(t.Server, t.A, t.PA), () => ToMenu(t.Server, t.B, t.PB));
+            Parallel.Invoke(() => StartToMainMenu(t.Server, t.A, t.PA.Username), () => StartToMainMenu(t.Server, t.B, t.PB.Username));
             Online(t.Server, t.PA);
             Online(t.Server, t.PB);
         }
@@ -64,9 +45,6 @@ namespace Game.Tests
             for (int i = 0; i < 600 && !server.Players.Locked(() => p.Online); i++) System.Threading.Thread.Sleep(100);
             Assert.True(server.Players.Locked(() => p.Online), p.Nickname + " is not online");
         }
-
-        /// <summary>A screen without the text (ShowUntil's first, empty screen doesn't count).</summary>
-        static Func<string, bool> Gone(string text) => s => s.Length > 0 && !s.Contains(text);
 
         /// <summary>Opens the friends list: the list once its count shows.</summary>
         static string OpenFriends(GameProcess game) => game.Until("click Button-Friends\n", "Text-FriendsList \"(");
@@ -82,8 +60,8 @@ namespace Game.Tests
         public void TheListShowsOnlineFriendsAndFollowsThemWhileOpen()
         {
             using Two t = new Two(true);
-            Befriend(t.Server, t.PA, Player(t.Server, "pilot_three", "丙玩家"));
-            Parallel.Invoke(() => ToMenu(t.Server, t.A, t.PA), () => ToMenu(t.Server, t.B, t.PB));
+            Befriend(t.Server, t.PA, PastTheGuide(t.Server, "pilot_three", "丙玩家"));
+            Parallel.Invoke(() => StartToMainMenu(t.Server, t.A, t.PA.Username), () => StartToMainMenu(t.Server, t.B, t.PB.Username));
             // A's own login (which no screen shows) lets the pushes reach his list; B's shows on it.
             Online(t.Server, t.PA);
             string open = OpenFriends(t.A, "乙玩家");
@@ -125,7 +103,7 @@ namespace Game.Tests
         public void AcceptOneRequestRefuseAnother()
         {
             using Two t = new Two(false);
-            Account pc = Player(t.Server, "pilot_three", "丙玩家");
+            Account pc = PastTheGuide(t.Server, "pilot_three", "丙玩家");
             t.Server.Players.Locked(() => { t.PB.FriendRequests.Add(pc.Id); return t.PB.FriendRequests.Add(t.PA.Id); });
             BothAtMenu(t);
             string menu = t.B.ShowUntil("Text-FriendsTip \"2\"", 60);
@@ -176,7 +154,7 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            Account full = Player(server, "pilot_two", "乙玩家");
+            Account full = PastTheGuide(server, "pilot_two", "乙玩家");
             for (int i = 0; i < FriendsApi.Limit; i++) Befriend(server, full, server.AddAccount("pilot_x" + i, "abc123", "玩家" + i));
             Account p = ToMainMenu(server, game, "pilot_one", "甲玩家");
             Online(server, p);
@@ -214,7 +192,7 @@ namespace Game.Tests
             ReadyToChallenge(t);
             Assert.Contains(Waiting, Challenge(t));
             Assert.Contains(Invited, t.B.ShowUntil(Invited, 60));
-            Assert.DoesNotContain("FriendsFightRequest", t.A.Until("click FriendsFightRequest/Button-Cancle\n", Gone("FriendsFightRequest")));
+            Assert.DoesNotContain("FriendsFightRequest", t.A.Until("click FriendsFightRequest/Button-Cancle\n", Without("FriendsFightRequest")));
             const string Cancelled = "Text-Title \"您的好友<color=#00ff41ff>甲玩家</color>取消了挑战\"";
             Assert.Contains(Cancelled, t.B.ShowUntil(Cancelled, 60));
         }
@@ -234,19 +212,19 @@ namespace Game.Tests
             ReadyToChallenge(t);
             Challenge(t);
             t.B.ShowUntil(Invited, 60);
-            string refused = t.B.Until("click Invite/Button-No\n", Gone("FriendsFightInvite"));
+            string refused = t.B.Until("click Invite/Button-No\n", Without("FriendsFightInvite"));
             Assert.DoesNotContain("FriendsFightInvite", refused);
             Assert.Contains("MainInterface", refused);
             Assert.Contains(Refused, t.A.ShowUntil(Refused, 60));
-            t.A.Until("click FriendsFightRequest/Button-Close\n", Gone("FriendsFightRequest"));
+            t.A.Until("click FriendsFightRequest/Button-Close\n", Without("FriendsFightRequest"));
             Challenge(t);
             Assert.Contains(Invited, t.B.ShowUntil(Invited, 60));
             // The count-down (10 s) runs out.
-            string expired = t.B.ShowUntil(Gone("FriendsFightInvite"), 60);
+            string expired = t.B.ShowUntil(Without("FriendsFightInvite"), 60);
             Assert.DoesNotContain("FriendsFightInvite", expired);
             Assert.Contains("MainInterface", expired);
             Assert.Contains(Refused, t.A.ShowUntil(Refused, 60));
-            t.A.Until("click FriendsFightRequest/Button-Close\n", Gone("FriendsFightRequest"));
+            t.A.Until("click FriendsFightRequest/Button-Close\n", Without("FriendsFightRequest"));
             Challenge(t);
             // The count-down runs while B answers: his screens are looked at every 0.3 s.
             t.B.ShowUntil(Invited, 60, 0.3);
@@ -254,13 +232,13 @@ namespace Game.Tests
             t.B.Send("click raceTwo\n");
             Assert.Contains(Short, t.B.ShowUntil(Short, 60, 0.3));
             t.B.Send("click Tip/Button-Sure\n");
-            Assert.Contains(Invited, t.B.ShowUntil(Gone("TipPanel"), 60, 0.3));
+            Assert.Contains(Invited, t.B.ShowUntil(Without("TipPanel"), 60, 0.3));
             Assert.Contains("FriendsMatching", t.B.Until("click Invite/Button-Yes\n", "FriendsMatching"));
             Assert.Contains("FriendsMatching", t.A.ShowUntil("FriendsMatching", 60));
         }
 
-        // I7: an accepted challenge puts both in one Photon room: each sees the other on the VS
-        // screen and both load LevelOne.
+        // I7: an accepted challenge puts both in one Photon room: each sees the other on the VS screen and both load
+        // LevelOne; once the match is played out (the challenger surrenders), each list shows the other online, not in a match.
         [Fact]
         public void AnAcceptedChallengeLeadsBothIntoOneBattle()
         {
@@ -272,10 +250,15 @@ namespace Game.Tests
             string first = null, second = null;
             Parallel.Invoke(() => first = t.A.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*乙玩家\""), 120),
                             () => second = t.B.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*甲玩家\""), 120));
-            t.A.WaitFor(LevelOneLoaded, 120);
-            t.B.WaitFor(LevelOneLoaded, 120);
+            Parallel.Invoke(() => { if (InBattle(t.A).Contains("GameRulePanel")) CloseRule(t.A); }, () => { if (InBattle(t.B).Contains("GameRulePanel")) CloseRule(t.B); });
+            Surrender(t.A);
+            Settled(t.B, "");
+            string listA = null, listB = null;
+            Parallel.Invoke(() => { CloseSettlement(t.A); listA = OpenFriends(t.A, "乙玩家"); }, () => { CloseSettlement(t.B); listB = OpenFriends(t.B, "甲玩家"); });
             Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", first);
             Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", second);
+            Assert.Matches("<BgOnline>\\s+grdlvImage <\\w+>\\s+Text-Name \"乙玩家\"", listA);
+            Assert.Matches("<BgOnline>\\s+grdlvImage <\\w+>\\s+Text-Name \"甲玩家\"", listB);
         }
 
         // E6: in an intranet build the matching windows have their close button; a friend who
@@ -294,10 +277,10 @@ namespace Game.Tests
             Assert.Matches("FriendsMatching(\\s.*\n)*\\s+Button-Close", t.A.ShowUntil("FriendsMatching", 60));
             const string Dropped = "Text-Tip \"您的好友已掉线\"";
             Assert.DoesNotContain("FriendsMatching", t.A.ShowUntil(Dropped, 60));
-            t.A.Until("click Tip/Button-Sure\n", Gone("TipPanel"));
+            t.A.Until("click Tip/Button-Sure\n", Without("TipPanel"));
             t.A.Until("click Button-Race\n", "RaceReadyPanel");
             Assert.Matches("Matching(\\s.*\n)*\\s+Button-Close", t.A.Until("click RaceReady/Button-Science\n", "MatchingPanel"));
-            string left = t.A.Until("click Matching/Button-Close\n", Gone("Matching"));
+            string left = t.A.Until("click Matching/Button-Close\n", Without("Matching"));
             Assert.DoesNotContain("Matching", left);
             Assert.Contains("MainInterface", left);
         }

@@ -38,14 +38,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Runs the script (one command a line) to its end and returns everything printed.</summary>
-        public string Run(string script, IDictionary<string, string> environment = null, int timeoutSeconds = 120)
-        {
-            Start(environment);
-            Send(script);
-            return End(timeoutSeconds);
-        }
-
         /// <summary>Starts the game; commands follow with Send, and End closes its input.</summary>
         public void Start(IDictionary<string, string> environment = null)
         {

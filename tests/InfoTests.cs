@@ -122,14 +122,10 @@ namespace Game.Tests
         {
             using TestServer gateway = new TestServer();
             using TestServer local = new TestServer();
-            Account p = local.AddAccount("pilot_one", "abc123", "老玩家");
-            local.Players.Locked(() => p.GuideStep = 7);
+            PastTheGuide(local);
             using GameProcess game = new GameProcess();
             IntranetBuild(local, game);
-            gateway.Start(game);
-            Booted(game);
-            LogIn(game, "pilot_one", "abc123");
-            string screen = CloseAnnouncement(game);
+            string screen = StartToMainMenu(gateway, game, "pilot_one");
             Assert.Contains("[GUI] 内网版本", screen);
             Assert.Contains("Text-Nickname \"老玩家\"", screen);
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using GameServer;
@@ -34,15 +33,28 @@ namespace Game.Tests
         /// <summary>Closes the announcement: the main menu.</summary>
         public static string CloseAnnouncement(GameProcess game) => game.Until("click Announcement/Button-Close\n", Without("AnnouncementPanel"));
 
-        /// <summary>An account past the novice guide (set up further by setup), and its start brought to the main menu.</summary>
-        public static Account ToMainMenu(TestServer server, GameProcess game, string username = "pilot_one", string nickname = "老玩家", Action<Account> setup = null)
+        /// <summary>An account past the novice guide (GuideStep 7), set up further by setup.</summary>
+        public static Account PastTheGuide(TestServer server, string username = "pilot_one", string nickname = "老玩家", Action<Account> setup = null)
         {
             Account p = server.AddAccount(username, "abc123", nickname);
             server.Players.Locked(() => { p.GuideStep = 7; setup?.Invoke(p); return 0; });
+            return p;
+        }
+
+        /// <summary>Starts the game with the server's settings and logs the account in: its main menu.</summary>
+        public static string StartToMainMenu(TestServer server, GameProcess game, string username)
+        {
             server.Start(game);
             Booted(game);
             LogIn(game, username, "abc123");
-            CloseAnnouncement(game);
+            return CloseAnnouncement(game);
+        }
+
+        /// <summary>An account past the novice guide (set up further by setup), and its start brought to the main menu.</summary>
+        public static Account ToMainMenu(TestServer server, GameProcess game, string username = "pilot_one", string nickname = "老玩家", Action<Account> setup = null)
+        {
+            Account p = PastTheGuide(server, username, nickname, setup);
+            StartToMainMenu(server, game, username);
             return p;
         }
 
@@ -95,7 +107,11 @@ namespace Game.Tests
         public static string CloseRule(GameProcess game) => game.Until("click GameRule/Button-Close\n", Without("GameRulePanel"));
 
         /// <summary>Surrenders the battle: the Settlement once its cards have come in.</summary>
-        public static string Surrender(GameProcess game) => Settled(game, "click CountDownTime\nwait 0.5\nclick Surrender/Button-confim\n");
+        public static string Surrender(GameProcess game)
+        {
+            game.Until("click CountDownTime\n", "SurrenderPanel");
+            return Settled(game, "click Surrender/Button-confim\n");
+        }
 
         /// <summary>Sends the lines that end the battle: the Settlement once its cards have come in (its close button shows then).</summary>
         public static string Settled(GameProcess game, string commands, int seconds = 120) => game.Until(commands, s =>
@@ -125,7 +141,5 @@ namespace Game.Tests
                 + http + "; localPhotonAdress=" + server.Settings.PhotonHost + "; localSocketAdress=" + http + "/socket.io/)");
             game.WorkingDirectory = Path.Combine(game.DataDir, "build");
         }
-
-        public static string Last(string output) { List<string> s = GameProcess.Screens(output); return s[s.Count - 1]; }
     }
 }

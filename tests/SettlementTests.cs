@@ -37,8 +37,7 @@ namespace Game.Tests
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            Account account = ToMainMenu(server, game), other = server.AddAccount("pilot_two", "abc123", "乙玩家");
-            server.Players.Locked(() => other.GuideStep = 7);
+            Account account = ToMainMenu(server, game), other = PastTheGuide(server, "pilot_two", "乙玩家");
             ToBattle(game);
             game.Send("quit\n");
             game.End();

@@ -34,7 +34,6 @@ namespace Game.Tests
             { "NO_PROXY", "127.0.0.1,localhost" },
         };
 
-        public string Run(GameProcess game, string script) => game.Run(script, Environment);
         public void Start(GameProcess game) => game.Start(Environment);
 
         public AccountStore Players => m_App.Services.GetService(typeof(AccountStore)) as AccountStore;

@@ -27,7 +27,6 @@ namespace UnityEngine
         public static void PressMouse(int button) => s_Button[button] = true;
         public static void ReleaseMouse(int button) { s_Button[button] = false; s_Up[button] = true; }
         public static void PressKey(KeyCode key) => s_KeysDown.Add(key);
-        public static void ReleaseKey(KeyCode key) { }
         /// <summary>Taps the OnGUI button with this text in the next OnGUI pass.</summary>
         public static void ClickGuiButton(string text) => s_GuiClick = text;
 
