@@ -150,9 +150,7 @@ namespace Game.Tests
             Account p = ToMainMenu(server, game, setup: a => { a.Cards[1] = (5, 1, 0); a.Coin = 10; });
             OpenBag(game);
             SlotDetail(game, 1, "Button-Upg");
-            game.Send("click OtherButton-Upg\n");
-            // The toast shows for about 2 s, 0.2 s after the tap.
-            string screen = game.ShowUntil("contentText \"金币不足\"", 60, 0.3);
+            string screen = Toast(game, "click OtherButton-Upg\n", "金币不足");
             Assert.Contains("contentText \"金币不足\"", screen);
             Assert.Contains("ShopPanel", screen);
             Assert.DoesNotContain("upgrade_card", game.Output);

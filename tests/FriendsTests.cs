@@ -61,9 +61,7 @@ namespace Game.Tests
         {
             using Two t = new Two(true);
             Befriend(t.Server, t.PA, PastTheGuide(t.Server, "pilot_three", "丙玩家"));
-            Parallel.Invoke(() => StartToMainMenu(t.Server, t.A, t.PA.Username), () => StartToMainMenu(t.Server, t.B, t.PB.Username));
-            // A's own login (which no screen shows) lets the pushes reach his list; B's shows on it.
-            Online(t.Server, t.PA);
+            BothAtMenu(t);
             string open = OpenFriends(t.A, "乙玩家");
             t.B.Send("quit\n");
             t.B.End();

@@ -42,7 +42,7 @@ namespace Game.Tests
             game.Until("click LeftArrow\n", "TitleBg <qjfTitleBg>");
             string last = game.Until("click LeftArrow\n", "TitleBg <tqtbTitleBg>");
             string unpaid = UnpaidThenSwitch(server, game, p, 10, "click Buy\n");
-            game.Until("click GiftBagPanelGo/Close\n", s => s.Length > 0 && !s.Contains("GiftBagPanelGo"));
+            game.Until("click GiftBagPanelGo/Close\n", Without("GiftBagPanelGo"));
             game.Until("click Button-Store\n", "ShopPanel");
             game.Until("click Toggle-GiftBag\n", "GiftBagPanelGo");
             string paid = game.Until("click Buy\n", "Text-Tip \"购买成功\"");

@@ -21,6 +21,10 @@ namespace Game.Tests
         /// <summary>A screen without the window (or text): the condition of a step that closes it.</summary>
         public static Func<string, bool> Without(string window) => s => !s.Contains(window);
 
+        /// <summary>Sends the commands, then the screen once it holds the toast's text, looked at every 0.3 s (a toast
+        /// shows for about 2 s, from 0.2 s after it is made).</summary>
+        public static string Toast(GameProcess game, string commands, string text) { game.Send(commands); return game.ShowUntil("contentText \"" + text + "\"", 60, 0.3); }
+
         /// <summary>The login window once the lobby has loaded: LoginManual, or LoginAuto for a saved account.</summary>
         public static string Booted(GameProcess game) => game.ShowUntil(s => s.Contains("LoginManualPanel") || s.Contains("LoginAutoPanel"), 120);
 

@@ -12,10 +12,6 @@ namespace Game.Tests
     {
         static int CardTotal(TestServer server, Account p) => server.Players.Locked(() => p.Cards.Values.Sum(c => c.num));
 
-        /// <summary>Sends the commands, then the screen once it holds the toast's text, looked at every 0.3 s (a toast
-        /// shows for about 2 s, from 0.2 s after it is made).</summary>
-        static string Toast(GameProcess game, string commands, string text) { game.Send(commands); return game.ShowUntil("contentText \"" + text + "\"", 60, 0.3); }
-
         // H1: the one box, a large one (3 cards x 5 and an extra card x 2), is opened, its cards are
         // revealed and added; with no box left, a player below level 4 is told the shop's boxes
         // unlock at level 4.
