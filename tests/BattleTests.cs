@@ -134,9 +134,11 @@ namespace Game.Tests
         public void TheLastAttackDeploysTheDeckWhenTheClockEnds()
         {
             using GameProcess game = new GameProcess();
-            using TestServer server = Play(game, out Account _, r => r.GameSeconds = 5);
+            // A clock long enough that the screens are watched before it ends; the deployed units stand still while the
+            // 3-2-1 count (LastAttackCountNum) shows, then fight, so the screens are looked at every 0.3 s.
+            using TestServer server = Play(game, out Account _, r => r.GameSeconds = 15);
             CloseRule(game);
-            string screen = game.ShowUntil(s => s.Contains("LastAttack") && s.Contains("ImperialGuard(Clone)") && s.Contains("MedicVehicle(Clone)"), 60);
+            string screen = game.ShowUntil(s => s.Contains("LastAttackCountNum") && s.Contains("ImperialGuard(Clone)") && s.Contains("MedicVehicle(Clone)"), 60, 0.3);
             Assert.Contains("LastAttack", screen);
             Assert.Contains("ImperialGuard(Clone)", screen);
             Assert.Contains("MedicVehicle(Clone)", screen);
