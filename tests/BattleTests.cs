@@ -145,16 +145,15 @@ namespace Game.Tests
         }
 
         // F14 and J10: at guide step 0 (and 3) the mode window starts the guide battle against the guide's AI (AImanager 18, 19)
-        // on the normal map, with no time limit; two players who start it at the same moment each get their own AI (the second,
-        // root accounts showing their rooms, once the first's room is open: a room matched with its AI takes no one else).
+        // on the normal map, with no time limit; two players who start it at the same moment each get their own AI (a guide's
+        // room takes no one else at random, from its creation).
         [Fact]
         public void TheGuideBattleRunsAtItsGuideStepAgainstItsOwnAi()
         {
-            using TestServer server = new TestServer(s => { s.RootAccounts.Add("pilot_new"); s.RootAccounts.Add("pilot_newer"); });
+            using TestServer server = new TestServer();
             using GameProcess a = new GameProcess(), b = new GameProcess();
             Parallel.Invoke(() => ToGuideRaces(server, a, "pilot_new", 0, 1), () => ToGuideRaces(server, b, "pilot_newer", 3, 2));
             a.Send("click Button-Science\n");
-            a.ShowUntil("主机", 60, 0.3);
             b.Send("click Button-Science\n");
             foreach (GameProcess game in new[] { a, b })
             {

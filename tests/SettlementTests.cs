@@ -29,31 +29,32 @@ namespace Game.Tests
             Assert.Contains("Text-Coin \"1010\"", back);
         }
 
-        // The unsettled AI match: a start that quits mid-match against the AI has that match recorded against its player, and the
-        // compensation the device sends at its next AI match settles it as a loss for that player only: another account that
-        // plays next on the device is charged nothing; the player's own next match settles it once and goes on to its own result.
+        // The unsettled AI match: a start that quits a leisure match against the AI midway has that match recorded against its
+        // player, and the compensation the device sends at its next AI match settles it as a loss for that player only: another
+        // account that plays next on the device is charged nothing; the player's own next match, a ladder match against the AI,
+        // settles it once as a leisure loss (the ladder points stay) and goes on to its own result, a ladder loss.
         [Fact]
         public void AnAiMatchLeftMidwayIsSettledAsALossForItsPlayerOnly()
         {
             using TestServer server = new TestServer();
             using GameProcess game = new GameProcess();
-            Account account = ToMainMenu(server, game), other = PastTheGuide(server, "pilot_two", "乙玩家");
+            Account account = ToMainMenu(server, game, setup: p => p.LadderExp = 2), other = PastTheGuide(server, "pilot_two", "乙玩家");
             ToBattle(game);
             game.Send("quit\n");
             game.End();
-            ToBattleAs(server, game, "pilot_two");
+            ToBattleAs(server, game, "pilot_two", "Button-Leisure");
             game.Send("quit\n");
             game.End();
-            string battle = ToBattleAs(server, game, "pilot_one");
-            if (battle.Contains("GameRulePanel")) CloseRule(game);
+            ToBattleAs(server, game, "pilot_one", "Button-Rank");
+            CloseRule(game);
             Assert.Contains("Image-Title <SettlementLoseTitle>", Surrender(game));
-            Assert.Equal((2, 0, 1020), server.Players.Locked(() => (account.CareerTotal, account.CareerWin, account.Coin)));
+            Assert.Equal((2, 0, 1020, 15, 1), server.Players.Locked(() => (account.CareerTotal, account.CareerWin, account.Coin, account.Ladder, account.LadderExp)));
             Assert.Equal((0, 1000), server.Players.Locked(() => (other.CareerTotal, other.Coin)));
         }
 
         /// <summary>Starts the game again on its device, logs in as another of its accounts (the saved list's last entry leads to
-        /// manual login) and goes into a battle against the AI: its first screen.</summary>
-        static string ToBattleAs(TestServer server, GameProcess game, string username)
+        /// manual login) and goes through the mode (a GameModeReady button) into a battle against the AI.</summary>
+        static void ToBattleAs(TestServer server, GameProcess game, string username, string mode)
         {
             server.Start(game);
             Booted(game);
@@ -62,7 +63,8 @@ namespace Game.Tests
             game.Until("click " + items[items.Count - 1].Groups[1].Value + "\n", "LoginManualPanel");
             LogIn(game, username, "abc123");
             CloseAnnouncement(game);
-            return ToBattle(game);
+            ToMatching(game, mode);
+            InBattle(game);
         }
 
         // F15: after an explore star's match (a card dropped, then surrendered), the lobby's TestReplay button plays that

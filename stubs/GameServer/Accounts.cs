@@ -40,8 +40,9 @@ namespace GameServer
         public HashSet<int> FriendRequests = new HashSet<int>();
         /// <summary>Online on socket.io; in a battle of a Photon room (RoomLogic).</summary>
         public bool Online, InMatch;
-        /// <summary>An AI match the player left without a result, which the player's next compensation (event 7) settles as a loss.</summary>
-        public bool UnsettledAiMatch;
+        /// <summary>The game mode of an AI match the player left without a result (null: none), which the player's next
+        /// compensation (event 7) settles as a loss in that mode.</summary>
+        public int? UnsettledAiMatch;
         /// <summary>Achievements and seasons (AchievementApi): the level to claim next per achievement type (1 at
         /// first); the games and wins when the phone binding was first seen; the past seasons' [final ladder,
         /// record, top rank].</summary>

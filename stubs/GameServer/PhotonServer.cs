@@ -181,9 +181,14 @@ namespace GameServer
             }
         }
 
+        /// <summary>The game modes (the client's kgmode property) always played against the AI, Explore (4) and Guide (5): their
+        /// rooms take no one at random, from their creation.</summary>
+        static readonly int[] AiModes = { 4, 5 };
+
         void JoinRandom(PhotonPeerConnection peer, Hashtable expected, byte maxPlayers, int matchmakingMode, string lobbyName, byte lobbyType, string sqlFilter)
         {
-            List<PhotonRoom> fits = m_Rooms.Where(r => r.Open && !r.Logic.Matched && r.Actors.Count > 0 && r.Actors.Count < r.MaxPlayers
+            List<PhotonRoom> fits = m_Rooms.Where(r => r.Open && !r.Logic.Matched && !(r.Props["kgmode"] is int mode && AiModes.Contains(mode))
+                && r.Actors.Count > 0 && r.Actors.Count < r.MaxPlayers
                 && (maxPlayers == 0 || r.MaxPlayers == maxPlayers) && r.LobbyName == lobbyName && r.LobbyType == lobbyType
                 && ((Dictionary<object, object>)expected).All(kv => Equals(r.Props[kv.Key], kv.Value))
                 && (string.IsNullOrEmpty(sqlFilter) || SqlFilter.Matches(sqlFilter, r.Props))).ToList();

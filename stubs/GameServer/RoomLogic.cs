@@ -10,7 +10,7 @@
 // each player the mode's rewards, stored on the account and sent back in 105. Rates, prices and
 // rewards are the plain values of RoomSettings. A player is in a match (Account.InMatch) from 3 until
 // the result or until leaving the room; one who leaves an AI match before its result has it recorded,
-// and the compensation the client sends at its next AI match (7 with compensate) settles it as a loss.
+// and the compensation the client sends at its next AI match (7 with compensate) settles it as a loss in the mode of the match left.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -99,7 +99,7 @@ namespace GameServer
             if (seat.Account != null) m_Accounts.Locked(() =>
             {
                 seat.Account.InMatch = false;
-                if (m_Ai != null && !m_Over) seat.Account.UnsettledAiMatch = true;
+                if (m_Ai != null && !m_Over) seat.Account.UnsettledAiMatch = m_Mode;
                 return 0;
             });
         }
@@ -250,15 +250,15 @@ namespace GameServer
         /// <summary>7: { winner, draw, seconds, surrender, cheat, compensate, explore star }; each player's rewards in 105.</summary>
         void Result(PhotonPeerConnection peer, object[] c)
         {
-            // A compensation settles the sender's earlier AI match, left without a result, as a loss; this match goes on.
+            // A compensation settles the sender's earlier AI match, left without a result, as a loss in its own mode; this match goes on.
             if ((bool)c[5])
             {
                 Account a = SeatOf(peer.ActorNr)?.Account;
                 if (a != null) m_Accounts.Locked(() =>
                 {
-                    if (!a.UnsettledAiMatch) return null;
-                    a.UnsettledAiMatch = false;
-                    return Reward(a, false, -1);
+                    if (a.UnsettledAiMatch is not int mode) return null;
+                    a.UnsettledAiMatch = null;
+                    return Reward(a, mode, false, -1);
                 });
                 return;
             }
@@ -272,12 +272,12 @@ namespace GameServer
             {
                 if (s.Account == null) continue;
                 bool win = !draw && winner == s.Actor;
-                object[] reward = m_Accounts.Locked(() => Reward(s.Account, win, (int)c[6]));
+                object[] reward = m_Accounts.Locked(() => Reward(s.Account, m_Mode, win, (int)c[6]));
                 s.Peer.SendEvent(105, reward);
             }
         }
 
-        object[] Reward(Account a, bool win, int star)
+        object[] Reward(Account a, int mode, bool win, int star)
         {
             int coins = win ? m_S.WinCoins : m_S.LoseCoins;
             int levelBefore = a.Level, expBefore = a.Exp, fullBefore = 100 * a.Level;
@@ -291,7 +291,7 @@ namespace GameServer
             // The rank rises when the career wins reach its target, as the client's CheckUpDateGrade counts it.
             if (win && ++a.CareerWin == m_Tables.GradeWins(a.Grade) && a.Grade < 15) a.Grade++;
             object[] common = { coins, levelBefore, a.Level, expBefore, a.Exp, fullBefore, 100 * a.Level };
-            if (m_Mode == 1)
+            if (mode == 1)
             {
                 int ladderBefore = a.Ladder, ladderExpBefore = a.LadderExp, topBefore = a.LadderTopRank, ddLadder = 0, ddWin = win ? m_S.WinDiamonds : 0;
                 if (win && a.Ladder > 0 && ++a.LadderExp >= m_S.LadderExpFull) { a.Ladder--; a.LadderExp = 0; ddLadder = m_S.LadderWinDiamonds; }
@@ -300,7 +300,7 @@ namespace GameServer
                 return new object[] { a.Ladder, a.LadderExp, ladderBefore, ladderExpBefore, m_S.LadderExpFull, topBefore, a.LadderTopRank, m_S.LadderExpFull,
                     coins, levelBefore, a.Level, expBefore, a.Exp, fullBefore, 100 * a.Level, ddLv, ddLadder, ddWin };
             }
-            if (m_Mode == 4)
+            if (mode == 4)
             {
                 // A win brings a small box, and the galaxy's treasure box as the explore's extra bonus.
                 if (win)
