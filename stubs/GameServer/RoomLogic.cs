@@ -10,7 +10,8 @@
 // each player the mode's rewards, stored on the account and sent back in 105. Rates, prices and
 // rewards are the plain values of RoomSettings. A player is in a match (Account.InMatch) from 3 until
 // the result or until leaving the room; one who leaves an AI match before its result has it recorded,
-// and the compensation the client sends at its next AI match (7 with compensate) settles it as a loss in the mode of the match left.
+// and the compensation the client sends at its next AI match (7 with compensate) settles it as a loss
+// in the mode of the match left.
 using System;
 using System.Collections.Generic;
 using System.Linq;
