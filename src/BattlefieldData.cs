@@ -50,7 +50,9 @@ public class BattlefieldData
 
 	~BattlefieldData ()
 	{
-		defaultIst = null;
+		if (defaultIst == this) {
+			defaultIst = null;
+		}
 	}
 
 	public int getEnemyAirNum ()
@@ -228,9 +230,9 @@ public class BattlefieldData
 
 
 		// Runs at least 20 halvings, then keeps going while mid is not on a spawn tile; the
-		// max-min==1 check ends the loop.
+		// max-min<=1 check ends the loop.
 		while (triesTime-- > 0 || !ObstaclePos (mid)) {
-			if (max - min == 1) {
+			if (max - min <= 1) {
 				mid = min;
 				break;
 			}
