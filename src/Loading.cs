@@ -123,7 +123,16 @@ public class Loading : MonoBehaviour
     private void getServerAddress()
     {
         BrareRa.HttpHelper.getServerAddress(delegate(BrareRa.ResponseData data) {
-            if ((bool)data.data["mt"])
+            if (data.code != (int)StatusCode.QUERY_SUCCESS)
+            {
+                loadingUIRootSpt.Push(UIType.Tip, true);
+                UIWindowManager.GetInstance().GetWindow(UIType.Tip).GetComponent<Tip>().Init(HttpHelper.LogError(data), () =>
+                {
+                    loadingUIRootSpt.Pop(true);
+                    StartLoading();
+                });
+            }
+            else if ((bool)data.data["mt"])
             {
                 loadingUIRootSpt.Push(UIType.ServerClose, true);
                 UIWindowManager.GetInstance().GetWindow(UIType.ServerClose).GetComponent<ServerClose>().SetContent((string)data.data["mta"]);

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using Xunit;
 using static Game.Tests.Scripts;
@@ -19,6 +22,23 @@ namespace Game.Tests
             game.Send("click Button-Close\nshow\n");
             string output = game.End();
             Assert.DoesNotContain("> show", output.Substring(output.LastIndexOf("> click Button-Close")));
+        }
+
+        // A2 with the gateway unreachable: the tip of the failed connection, whose confirm tries again; with the servers
+        // up on the proxy's port by then, the lobby opens.
+        [Fact]
+        public void AnUnreachableGatewayShowsATipWhoseConfirmTriesAgain()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            using GameProcess game = new GameProcess();
+            game.Start(new Dictionary<string, string> { { "HTTP_PROXY", "http://127.0.0.1:" + port }, { "NO_PROXY", "127.0.0.1,localhost" } });
+            Assert.Contains("Text-Tip \"网络异常，服务器连接失败\"", game.ShowUntil("TipPanel", 120));
+            using TestServer server = new TestServer(s => s.Port = port);
+            game.Send("click Button-Sure\n");
+            Assert.Contains("LoginManual", Booted(game));
         }
 
         // A3: a client older than the version the server expects gets the VersionLoad window,

@@ -1729,6 +1729,10 @@ namespace BrareRa
                     callback(r_data);
 
                 }
+                else
+                {
+                    callback(r_data);
+                }
 
             }, url, resultData, false);
         
