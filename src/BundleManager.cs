@@ -153,7 +153,11 @@ public class BundleManager : ManagerBase<BundleManager>
     {
         yield return new WaitForSeconds(0.5f);
 
-        string inFile = "jar:file://" + Application.dataPath + "!/assets/" + inName;
+        string inFile = Application.streamingAssetsPath + "/" + inName;
+        if (!inFile.Contains("://"))
+        {
+            inFile = "file://" + inFile;
+        }
         string outFile = Application.persistentDataPath + "/" + outName;
 
         if (File.Exists(outFile))
@@ -315,6 +319,12 @@ public class BundleManager : ManagerBase<BundleManager>
         WWW www = new WWW(inPath);
         yield return www;
 
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogWarning(www.error);
+            yield break;
+        }
+
         byte[] data = www.bytes;
         
         Utils.CheckFileDirectory(outPath);
@@ -356,6 +366,12 @@ public class BundleManager : ManagerBase<BundleManager>
 
             yield return www;
 
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogWarning(www.error);
+                continue;
+            }
+
             byte[] data = www.bytes;
 
             Utils.CheckFileDirectory(outPath);
@@ -370,6 +386,12 @@ public class BundleManager : ManagerBase<BundleManager>
             www = new WWW(inPath);
 
             yield return www;
+
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogWarning(www.error);
+                continue;
+            }
 
             data = www.bytes;
 
@@ -464,7 +486,7 @@ public class BundleManager : ManagerBase<BundleManager>
         {
             foreach (var o in dp)
             {
-                if (!m_LoadedAssetBundles.ContainsKey(o))
+                if (!m_LoadedAssetBundles.ContainsKey(o) || m_LoadedAssetBundles[o].assetBundle == null)
                 {
                     LoadObject(o, typeof(Object), 1);
                 }
@@ -534,7 +556,11 @@ public class BundleManager : ManagerBase<BundleManager>
             }
             else
             {
-                m_DownloadURL = "jar:file://" + Application.dataPath + "!/assets/AssetBundles";
+                m_DownloadURL = Application.streamingAssetsPath + "/AssetBundles";
+                if (!m_DownloadURL.Contains("://"))
+                {
+                    m_DownloadURL = "file://" + m_DownloadURL;
+                }
             }
             log = m_DownloadURL;
 
