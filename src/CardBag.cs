@@ -180,7 +180,7 @@ public class CardBag : UIBaseWindow
             return;
         }
 
-        GameObject go = UIResourceManager.GetInstance().GetCardGo(1);
+        GameObject go = UIResourceManager.GetInstance().GetCardGo(tempCardId);
         if (GamePlayData.GetInstance().IsNeedGuide() && GamePlayData.GetInstance().GetNoviceGuideId() == 5)
         {
             // The 0.4 s delay gives the window time to finish opening before the guide panel is
