@@ -240,6 +240,7 @@ public class CardDetail : UIBaseWindow, IEventListener
     {
         int cardLevel = GamePlayData.GetInstance().GetPlayerCardLevel(cardID);
         cardData = GamePlayData.GetInstance().GetCardData(cardID, cardLevel);
+        this.card = null;
         Init();
         equipBtnGo.SetActive(false);
     }
@@ -327,7 +328,8 @@ public class CardDetail : UIBaseWindow, IEventListener
                             NoviceGuide.instance.guidePanelImage.raycastTarget = false;
                     });
                     // The card is repositioned only on this tutorial path.
-                    card.CarPositionControl(); //重置小车位置
+                    if (card != null)
+                        card.CarPositionControl(); //重置小车位置
                 }
 
                 // The front camera zooms in for the upgrade effect, and registered onClickUpGrade
@@ -394,7 +396,8 @@ public class CardDetail : UIBaseWindow, IEventListener
                 GameUtility.SetColorGray(upgBtnGo);
             }
 
-            card.UpdateUpGradeBtn();
+            if (card != null)
+                card.UpdateUpGradeBtn();
         }
     }
 
