@@ -39,8 +39,8 @@ public class ElementPhotonViewObserver : Photon.MonoBehaviour
 
         System.Object o = Assembly.GetExecutingAssembly().CreateInstance(cardName);
         SoldierBase obj = (SoldierBase)o;
-        obj.useCardActionType = (UseCardActionType)int.Parse(photonView.instantiationData[4].ToString());
-        obj.roadElement = Manager.getInstance().gameManager.soldierManager.getElementForElementId(int.Parse(photonView.instantiationData[4].ToString()));
+        obj.useCardActionType = (UseCardActionType)int.Parse(photonView.instantiationData[5].ToString());
+        obj.roadElement = Manager.getInstance().gameManager.soldierManager.getElementForElementId(int.Parse(photonView.instantiationData[6].ToString()));
         obj.modelObject = gameObject;
         obj.cardId = cardId;
         obj.elementModel = gameObject;
