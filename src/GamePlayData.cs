@@ -1428,6 +1428,10 @@ public class GamePlayData
         int ret = 0;
         foreach (var item in pcdDic)
         {
+            if (item.Value.level == 0)
+            {
+                continue;
+            }
             CardData cd = GetInstance().GetCardData(item.Key, item.Value.level);
             if (cd.nextLevelData.level == -1)
             {
