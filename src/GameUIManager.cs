@@ -18,7 +18,7 @@ public class GameUIManager
     ScrollRect selectBuildingScrollView;
     GameObject selectScience;
     Button closeBuildingListButton;
-    Dictionary<int, CardBase> buildingList;
+    Dictionary<int, CardBase> buildingList = new Dictionary<int, CardBase>();
     GameObject buildingCardPrefab;
     List<Button> buildingCardButtonList;
     List<Button> buildingButtonList;
@@ -68,8 +68,8 @@ public class GameUIManager
         this.selfPlayer = manager.gameManager.selfPlayer;
         this.leftPlayers = manager.playerManager.leftPlayer;
         this.rightPlayers = manager.playerManager.rightPlayer;
-        // initUI calls checkCanBuyBuild, which reads buildingList and buildingCardButtonList; both
-        // must be filled before this point or the loop throws.
+        // initUI calls checkCanBuyBuild, which walks buildingList; it starts empty, so the loop
+        // reads nothing from buildingCardButtonList yet.
         initUI();
     }
     /// <summary>
