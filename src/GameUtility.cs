@@ -246,7 +246,7 @@ public class GameUtility : MonoBehaviour
 		public static List<int> CreateRandomIntList(int min, int max, int count)
 		{
 			List<int> list = new List<int>();
-		    while (list.Count != count)
+		    while (list.Count != count && list.Count < max - min)
 		    {
             int i = UnityEngine.Random.Range(min, max);
 		        if (!list.Contains(i))
