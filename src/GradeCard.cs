@@ -100,6 +100,8 @@ public class GradeCard : BaseCard
         }
         else
         {
+            gradeImage.fillAmount = 1;
+            nextGradeImage.fillAmount = 0;
             gradeImage.sprite = UIResourceManager.GetInstance().GetPlayerGrdLvSpriteByGrdLv(gradeLv);
         }
 
