@@ -22,6 +22,11 @@ public class JalnoBexManagerPunBehaviour : PunBehaviour {
 				
 		}
 
+		void OnDestroy()
+		{
+				PhotonNetwork.OnEventCall-=this.OnEvent;
+		}
+
 		void Start()
 		{
 				
@@ -762,8 +767,8 @@ public class JalnoBexManagerPunBehaviour : PunBehaviour {
 								
 						
 													
-												JalnoBexManager.defaultManager.useCard(Manager.getInstance().playerManager.getSelfPlayer().playerId,playData.cardId,new Vector3(rightSpawnPosition.x,rightSpawnPosition.y,2),playData.level,1,-1);
-										JalnoBexManager.defaultManager.useCard(Manager.getInstance().playerManager.getSelfPlayer().playerId,playData.cardId,new Vector3(rightSpawnPosition.x,rightSpawnPosition.y,2),playData.level,1,-1);
+												JalnoBexManager.defaultManager.useCard(Manager.getInstance().playerManager.getSelfPlayer().playerId,playData.cardId,new Vector3(pos_.x,pos_.y,2),playData.level,1,-1);
+										JalnoBexManager.defaultManager.useCard(Manager.getInstance().playerManager.getSelfPlayer().playerId,playData.cardId,new Vector3(pos_.x,pos_.y,2),playData.level,1,-1);
 
 		
 						}
