@@ -38,6 +38,7 @@ public class Loading : MonoBehaviour
             Instantiate(UIResourceManager.GetInstance().GetLoadingOnceGo());
         }
         GamePlayData.DeleteInstance();
+        StopCoroutine("LoadingStep");
         StartCoroutine("LoadingStep");
     }
 
@@ -210,6 +211,7 @@ public class Loading : MonoBehaviour
             if (!String.IsNullOrEmpty(www.error))
             {
             }
+            else
             {
                 System.IO.File.WriteAllBytes(GameDataBase.DBFile(), www.bytes);
             }
@@ -222,6 +224,7 @@ public class Loading : MonoBehaviour
             if (!String.IsNullOrEmpty(www.error))
             {
             }
+            else
             {
                 System.IO.File.WriteAllBytes(GameDataBase.MapZipFile(), www.bytes);
 

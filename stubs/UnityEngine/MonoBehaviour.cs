@@ -18,6 +18,7 @@ namespace UnityEngine
             IEnumerator e = Messages.CallForEnumerator(this, methodName, value);
             return e == null ? null : Coroutines.Start(this, e, methodName);
         }
+        public void StopCoroutine(string methodName) => Coroutines.Stop(this, methodName);
         public void StopAllCoroutines() => Coroutines.StopAll(this);
 
         public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1f);

@@ -163,6 +163,10 @@ namespace StandIn
         {
             foreach (Coroutine co in s_All) if (ReferenceEquals(co.m_Owner, owner)) co.m_Done = true;
         }
+        internal static void Stop(MonoBehaviour owner, string methodName)
+        {
+            foreach (Coroutine co in s_All) if (ReferenceEquals(co.m_Owner, owner) && co.m_MethodName == methodName) co.m_Done = true;
+        }
     }
 
     internal static class Invokes
