@@ -33,10 +33,9 @@ public class MagicCard : CardBase
             }
             else
             {
-                // This assigns the local player's own list by reference, so the AI1/AI2 added next
-                // go into that stored list and pile up as duplicates on every cast. Any team
-                // repeated in the list has its units hit once per repeat.
-                targetTypeList = Manager.getInstance().playerManager.getSelfPlayer().friendTypeList;
+                // This copies the local player's own list, so the AI1/AI2 added next do not go into
+                // that stored list. Any team repeated in the list has its units hit once per repeat.
+                targetTypeList = new List<TeamType>(Manager.getInstance().playerManager.getSelfPlayer().friendTypeList);
                 targetTypeList .Add(TeamType.AI1);targetTypeList .Add(TeamType.AI2);
             }
         }
@@ -48,7 +47,7 @@ public class MagicCard : CardBase
             }
             else
             {
-                targetTypeList = Manager.getInstance().playerManager.getSelfPlayer().targetTypeList;
+                targetTypeList = new List<TeamType>(Manager.getInstance().playerManager.getSelfPlayer().targetTypeList);
                 targetTypeList .Add(TeamType.AI1);targetTypeList .Add(TeamType.AI2);
             }
         }

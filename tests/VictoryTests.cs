@@ -39,21 +39,30 @@ namespace Game.Tests
             return server;
         }
 
-        // F4 and F10 after a win: the units walk to the AI's side, a tower falls, then the base, and the win is
-        // settled: the Settlement window with the winner's coins, and back at the main menu the coins show.
+        // F4 and F10 after a win: a damage spell (OrbitalStrike) is cast first, the units walk to the AI's side, a tower
+        // falls, then the base, and the win is settled: the Settlement window with the winner's coins, and back at the
+        // main menu the coins show.
         [Fact]
         public void UnitsDestroyATowerAndTheBaseAndTheWinIsSettled()
         {
             using GameProcess game = new GameProcess();
-            // Past the guide's table (gdi 9), so that the room's clock counts.
-            using TestServer server = Veteran(game, out Account account, a => a.Gdi = 9);
+            // Past the guide's table (gdi 9), so that the room's clock counts; OrbitalStrike in the deck instead of card 3.
+            using TestServer server = Veteran(game, out Account account, a =>
+            {
+                a.Gdi = 9;
+                a.Cards[102] = (1, 6, 0);
+                for (int i = 1; i <= 3; i++) a.Decks["deck_1_" + i] = "[1,102,43,8,9,7]";
+            });
             ToBattle(game);
             string start = CloseRule(game);
+            string spell = game.Until("drag CardScienceMagic(Clone) 100 200\n", "MagicEffect@OrbitalStrike");
             game.Send(Attack);
             string won = UntilWon(game);
             CloseSettlement(game);
             string back = game.ShowUntil("Text-Coin \"1030\"", 30);
             const string towers = @"(?m)^    (Soldier|Fear|Nature)\(Clone\)\s*$";
+            Assert.Contains("MagicEffect@OrbitalStrike", spell);
+            Assert.DoesNotContain("KeyNotFoundException", game.Output);
             Assert.Equal(4, Regex.Matches(start, towers).Count);
             Assert.True(Regex.Matches(won, towers).Count < 4, won);
             Assert.Contains("Image-Title <SettlementWinTitle>", won);
