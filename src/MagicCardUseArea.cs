@@ -28,7 +28,7 @@ public class MagicCardUseArea : MonoBehaviour
         // 360/10 gives 36 copies, and i*10 rotates each one into the next slot.
         for (int i = 0; i < 360/10; i++)
         {
-            GameObject tri = Instantiate(triangles, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            GameObject tri = Instantiate(triangles, touchPos, Quaternion.identity) as GameObject;
             tri.transform.RotateAround(touchPos, new Vector3(0, 0, 1), i*10);
             // Passing false keeps the local transform, so each copy is placed relative to this
             // object and not in world space.
