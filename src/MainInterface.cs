@@ -573,9 +573,9 @@ public class MainInterface : UIBaseWindow,IChatClientListener
             {
                 GamePlayData.GetInstance().SpecialGuide = true;
             }
-            // The IsNeedGuide branch does not check NoviceGuide.isCreate, so calling this again
-            // while a guide is needed can create a second guide object.
-            if ((!NoviceGuide.isCreate && GamePlayData.GetInstance().SpecialGuide) || (GamePlayData.GetInstance().IsNeedGuide()))
+            // Both branches check NoviceGuide.isCreate, so calling this again while a guide
+            // exists creates no second guide object.
+            if (!NoviceGuide.isCreate && (GamePlayData.GetInstance().SpecialGuide || GamePlayData.GetInstance().IsNeedGuide()))
             {
 
                 GameObject guide = GameObject.Instantiate(UIResourceManager.GetInstance().GetNoviceGuide()) as GameObject;
