@@ -843,7 +843,7 @@ public class Manager : MonoBehaviour {
             {
                 foreach (Home homeItem in getInstance().gameManager.homeManager.homeDic[teamType])
                 {
-				    getInstance().gameOverAnim(TeamType.Player2, homeItem.modelObject, homeItem);
+				    getInstance().gameOverAnim(teamType, homeItem.modelObject, homeItem);
                     this.homeExploder(homeItem);
 
                 }
@@ -855,7 +855,7 @@ public class Manager : MonoBehaviour {
             TeamType teamType = getInstance().playerManager.getSelfPlayer().teamType;
             foreach (Home homeItem in getInstance().gameManager.homeManager.homeDic[teamType])
             {
-                getInstance().gameOverAnim(TeamType.Player1, homeItem.modelObject, homeItem);
+                getInstance().gameOverAnim(teamType, homeItem.modelObject, homeItem);
                 this.homeExploder(homeItem);
             }
 
