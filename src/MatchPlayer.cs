@@ -72,6 +72,9 @@ public class MatchPlayer : MonoBehaviour
             {
                 ladderImage.enabled = true;
                 ladderBgImage.enabled = true;//天梯头像
+                ladderFrameImage.enabled = true;
+                ladderLevelImage.enabled = true;//天梯等级
+                ladderText.enabled = true;//等级数字
                 ladderImage.sprite = UIResourceManager.GetInstance().GetLadderIconSprite(playerMatch.ladderLevel);
                 ImageGrd.enabled = false;
             }
@@ -107,6 +110,9 @@ public class MatchPlayer : MonoBehaviour
             {
                 ladderImage.enabled = true;
                 ladderBgImage.enabled = true;
+                ladderFrameImage.enabled = true;
+                ladderLevelImage.enabled = true;//天梯等级
+                ladderText.enabled = true;//等级数字
                 ladderImage.sprite = UIResourceManager.GetInstance().GetLadderIconSprite(playerMatch.ladderLevel);
                 ImageGrd.enabled = false;
             }
