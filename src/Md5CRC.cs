@@ -35,7 +35,7 @@ public class Md5CRC
     }
     try
     {
-      FileStream file = new FileStream(filepath, FileMode.Open);
+      FileStream file = new FileStream(filepath, FileMode.Open, FileAccess.Read);
       int l = (int)file.Length;
       byte[] datas = new byte[l];
       // Reads the whole file into memory in one call; the int cast sets the size limit.
