@@ -34,6 +34,7 @@ public class Gurdian : SoldierBase
         // can be picked.
         float dis = 1280;
         preMinDis = 1280;   //初始化距离
+        preTarger = null;
         Player playerP = Manager.getInstance().playerManager.getPlayer(playerId);
         targetTypeList = playerP.friendTypeList;
         foreach (TeamType targetType in targetTypeList)
@@ -78,8 +79,8 @@ public class Gurdian : SoldierBase
         // it targets itself, so target is never null after this.
         if (target == null)
         {
-            // preTarger is not cleared between calls, so a unit picked earlier can still be used
-            // here.
+            // preTarger is cleared at the start of each search, so only a unit found in this
+            // search can be used here.
             if (preTarger != null)
             {
                 target = preTarger;

@@ -27,6 +27,7 @@ public class MedicVehicle : SoldierBase
         float minDis = 0;   //目标距离
         float dis = 1280;
         preMinDis = 1280;   //初始化距离
+        preTarger = null;
         Player playerP = Manager.getInstance().playerManager.getPlayer(playerId);
         List<TeamType> targetTypeList = playerP.friendTypeList;
         foreach (TeamType targetType in targetTypeList)
@@ -55,8 +56,8 @@ public class MedicVehicle : SoldierBase
                 }
             }
         }
-        // preTarger is never cleared, so a unit remembered from an earlier search can come back
-        // here.
+        // preTarger is cleared at the start of each search, so only a unit found in this search
+        // can come back here.
         if (target == null && preTarger != null)
         {
             target = preTarger;
