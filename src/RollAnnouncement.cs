@@ -130,5 +130,7 @@ public class RollAnnouncement : MonoBehaviour
     {
         pauseEnable = false;
         this.gameObject.SetActive(true);
+        StopAllCoroutines();
+        StartCoroutine(RollingCoroutine());
     }
 }
