@@ -24,6 +24,7 @@ public class SetUpStatus : AIStatus<Element>
 
             // First entry starts the animation and marks SetUping; setUpFinish from the animation
             // event later moves it to SetUpFinish.
+            bool wasUnSetUp = element.setUpstatus == Element.SetUpStatus.UnSetUp;
             if (element.setUpstatus == Element.SetUpStatus.UnSetUp )
             {
                 element.spriteAnimator.SetBool("setUp", true);
@@ -41,9 +42,9 @@ public class SetUpStatus : AIStatus<Element>
             }
             if (element.shadowAnimator != null)
             {
-                // The unit status was already set to SetUping above, so this check no longer
-                // matches on the same call and the shadow setUp flag stays unset on first entry.
-                if (element.setUpstatus == Element.SetUpStatus.UnSetUp)
+                // Uses the status captured before it was set to SetUping above, so the shadow
+                // setUp flag is set on first entry together with the unit.
+                if (wasUnSetUp)
                 {
                     element.shadowAnimator.SetBool("setUp",true);
 					element.shadowAnimator.SetBool("aidl", false);
