@@ -51,7 +51,7 @@ public class ShopItemFliter : MonoBehaviour {
 
 	/// <summary>
 	/// Turns on only the matching tab; other tabs are left as they are. supplyTgSpt is never
-	/// assigned in Awake, so the Supply branch dereferences null.
+	/// assigned in Awake, so the Supply branch does nothing while it is null.
 	/// </summary>
 	public void SetToggleSelect(ShopItemType cit) {
 		if(ShopItemType.All == cit) {
@@ -62,7 +62,7 @@ public class ShopItemFliter : MonoBehaviour {
 			diamondTgSpt.IsOn = true;
 		}
 		else if (cit == ShopItemType.Supply ) {
-			supplyTgSpt.IsOn = true; 
+			if (supplyTgSpt != null) supplyTgSpt.IsOn = true; 
 		}
         else if (cit == ShopItemType.Card)
         {
