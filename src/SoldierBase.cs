@@ -82,6 +82,7 @@ public class SoldierBase : Element
     private void defenceFindTarget()
     {
         target = null;
+        hatRoungSoldiers.Clear();
 
         if (modelObject == null) return;
 
