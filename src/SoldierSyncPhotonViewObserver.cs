@@ -296,6 +296,7 @@ public class SoldierSyncPhotonViewObserver : Photon.MonoBehaviour
                                         // targetPos is in the map's local space. It is converted
                                         // to world space because LookAt expects a world point.
                                         Vector3 tempPos = row.Value[i].modelObject.transform.parent.transform.TransformPoint(row.Value[i].targetPos);
+                                        bool wasAttacking = row.Value[i].spriteAnimator.GetBool("attack");
 
                                         // Towers rotate the sprite itself, while soldiers rotate
                                         // the sprite's parent. This matches the other facing code
@@ -330,7 +331,10 @@ public class SoldierSyncPhotonViewObserver : Photon.MonoBehaviour
                                             row.Value[i].shadowAnimator.SetBool("attack", true);
                                         }
                                         //播放攻击声音
-                                        AudioManager.defaultManager.PlayEffect(row.Value[i].GetType().ToString());
+                                        if (!wasAttacking)
+                                        {
+                                            AudioManager.defaultManager.PlayEffect(row.Value[i].GetType().ToString());
+                                        }
                                     }
                                     break;
                                 case SoldierStatus.Aidl:
