@@ -13,8 +13,7 @@ public class Baneling:SoldierBase {
 	public override void checkAttack ()
 	{
 
-		// target is read without a null test; callers must set a target before calling this.
-		if (target.modelObject != null && !isBoom) {
+		if (target != null && target.modelObject != null && !isBoom) {
 			if (canAttack) {
 				if (actionType != CardUnitType.Air) {
 					RaycastHit hit;

@@ -19,7 +19,7 @@ public class CrypyLord : SoldierBase {
 	/// </summary>
 	public override void checkAttack ()
 	{
-		if (target.modelObject != null) {
+		if (target != null && target.modelObject != null) {
 			if (canAttack) {
 				if (actionType != CardUnitType.Air) {
 					RaycastHit hit;

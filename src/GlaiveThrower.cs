@@ -36,8 +36,8 @@ public class GlaiveThrower : SoldierBase
     /// </summary>
     public override void checkAttack()
     {
-        // target must not be null here. Only a missing model is handled.
-        if (target.modelObject != null)
+        // A missing target or model is handled.
+        if (target != null && target.modelObject != null)
         {
             if (canAttack)
             {

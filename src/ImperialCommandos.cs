@@ -20,8 +20,8 @@ public class ImperialCommandos : SoldierBase
     /// </summary>
     public override void checkAttack()
     {
-        // target must be set. Only a missing model is handled, by asking for a new target.
-        if (target.modelObject != null)
+        // A missing target or model is handled by asking for a new target.
+        if (target != null && target.modelObject != null)
         {
             if (canAttack)
             {

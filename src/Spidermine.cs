@@ -39,7 +39,7 @@ public class Spidermine : SoldierBase
 	//判断是否有可以攻击的目标,是否可以攻击
 	public override void checkAttack ()
 	{
-		if (target.modelObject != null && !isBoom && canAttack) {
+		if (target != null && target.modelObject != null && !isBoom && canAttack) {
 			if (actionType != CardUnitType.Air) {
 				RaycastHit hit;
 				Vector3 dir = target.modelObject.transform.position - modelObject.transform.position;

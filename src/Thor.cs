@@ -20,8 +20,7 @@ public class Thor : SoldierBase
 	//判断是否有可以攻击的目标,是否可以攻击
 	public override void checkAttack ()
 	{
-		// target itself is not null-checked, only its model object.
-		if (target.modelObject != null && canAttack) {
+		if (target != null && target.modelObject != null && canAttack) {
 			
 			if (actionType != CardUnitType.Air) {
 				RaycastHit hit;
