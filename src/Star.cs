@@ -229,9 +229,9 @@ public class Star : MonoBehaviour {
                 attack.transform.DOScale(1.5f, 0.3f);
                 attack.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(150f, 60f);
 
-                // An index equal to childCount places the parent last, so the selected node
-                // renders above its neighbours.
-                transform.parent.SetSiblingIndex(transform.parent.childCount);
+                // Placing the parent last among its siblings makes the selected node
+                // render above its neighbours.
+                transform.parent.SetAsLastSibling();
                 attackImage.enabled = false;
                 startInfo.enabled = true;
             }
