@@ -169,8 +169,8 @@ public class SupplyBox : MonoBehaviour,IEventListener
 			return;
 		}
 
-		// A count of zero or less is ignored, so the text keeps its last positive value.
-		if (!recommend && num > 0) {
+		// A negative count is ignored, so the text keeps its last valid value.
+		if (!recommend && num >= 0) {
 			numText.text = "x" + num;
 		}
 	}
