@@ -140,10 +140,8 @@ public class ThreatenManager
 	/// <returns>The enemy total soldier threaten.</returns>
 	public float countEnemyTotalSoldierThreaten ()
 	{
-		// Scores the enemy soldiers first, so the enemy min and max below see this pass's
-		// beThreaten.
-		float total = countTotalSoldierThreaten (enemyListTeams);
-
+		// Reads the enemy min and max before scoring the enemy soldiers, since that scoring
+		// clears the enemy buildings' beThreaten.
 		int minThreaten = int.MaxValue;
 		int maxThreaten = -1;
 		for (int j = 0; j < enemyListTeams.Count; j++) {
@@ -174,6 +172,7 @@ public class ThreatenManager
 				}
 			}
 		}
+		float total = countTotalSoldierThreaten (enemyListTeams);
 		return total;
 	}
 
