@@ -71,6 +71,10 @@ public class Tip : UIBaseWindow
         {
             sureCallback();  //执行委托
         }
+        else if (isInTheGameScene)
+        {
+            UIGameController.GetInstance().Pop();
+        }
         else
         {
             UIMainController.GetInstance().Pop();
