@@ -45,6 +45,7 @@ public class TowerPhotonViewObserver : Photon.MonoBehaviour
         else
         {
             health = (float)stream.ReceiveNext();
+            elementScript.health = health;
         }
         //如果数据发生变化则整个数据，节约发送数据的接口
         if (health != preHealth)
