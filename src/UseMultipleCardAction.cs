@@ -125,6 +125,8 @@ public class UseMultipleCardAction : BaseAction
 			if (time <= destortTime) {
 				break;
 			}
+			preTime = destortTime;
+			prIntervalTime = intervalTime;
 			jj++;
 
 			if (jj == GamePlayData.GetInstance().wheelIntervalTimeDic.Count) {
