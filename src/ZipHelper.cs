@@ -39,9 +39,9 @@ public class ZipHelper : MonoBehaviour
         }
         string dir = Path.GetDirectoryName(theEntry.Name);
         string fileName = Path.GetFileName(theEntry.Name);
-        // GetDirectoryName returns "" for root entries, never " ", so this branch runs for every
-        // entry.
-        if (dir != " ")
+        // GetDirectoryName returns "" for root entries, so this branch runs only for entries
+        // inside a folder.
+        if (dir != "")
         {
           path = fileDir + "/" + dir;
           if (!Directory.Exists(fileDir + "/" + dir))
@@ -50,7 +50,7 @@ public class ZipHelper : MonoBehaviour
           }
 
         }
-        else if (dir == " " && fileName != "")
+        else if (dir == "" && fileName != "")
         {
           path = fileDir;
           rootFile = fileName;
