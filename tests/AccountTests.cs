@@ -7,11 +7,11 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs B1-B12 and C1: accounts and the main menu, from the start against the servers' stand-in.</summary>
+    /// <summary>Accounts and the main menu, from the start against the servers' stand-in.</summary>
     public class AccountTests
     {
-        // B4's checks: a short username, a weak password and a mismatched repeat are caught on the
-        // client; a taken username by the server.
+        // The sign-up checks: a short username, a weak password and a mismatched repeat are caught on
+        // the client; a taken username by the server.
         [Fact]
         public void SignUpMistakesShowTheirTips()
         {
@@ -29,7 +29,7 @@ namespace Game.Tests
             Shows(game, SignUp("taken_name", "abc123"), "Text-Tip \"该用户名已被注册\"");
         }
 
-        // B4, B5 and C1: a new player signs up (the server stores the account) and is asked for a name
+        // A new player signs up (the server stores the account) and is asked for a name
         // he can't skip; naming oneself the first time is free; the main menu then shows the name, the
         // coins and the diamonds, with the announcement on top.
         [Fact]
@@ -48,8 +48,8 @@ namespace Game.Tests
             Assert.Equal("星际玩家", server.Players.Locked(() => server.Players.ByUsername("pilot_one").Nickname));
         }
 
-        // B5's checks: a bad name is caught on the client, a taken one by the server, and a rename
-        // costs more diamonds than a new player has.
+        // The nickname checks: a bad name is caught on the client, a taken one by the server, and a
+        // rename costs more diamonds than a new player has.
         [Fact]
         public void NicknameMistakesShowTheirTips()
         {
@@ -69,7 +69,7 @@ namespace Game.Tests
             Assert.Equal("新名字", server.Players.Locked(() => server.Players.ByUsername("pilot_one").Nickname));
         }
 
-        // B2: an existing player logs in with a typed account and reaches the main menu.
+        // An existing player logs in with a typed account and reaches the main menu.
         [Fact]
         public void ManualLoginReachesTheMainMenu()
         {
@@ -81,8 +81,8 @@ namespace Game.Tests
             Assert.Contains("Text-Nickname \"老玩家\"", LogIn(game, "pilot_one", "abc123"));
         }
 
-        // B2's checks: an empty username is caught on the client; a wrong password and an unknown
-        // user by the server.
+        // The login checks: an empty username is caught on the client; a wrong password and an
+        // unknown user by the server.
         [Fact]
         public void LoginMistakesShowTheirTips()
         {
@@ -96,7 +96,7 @@ namespace Game.Tests
             Shows(game, Login("nobody_here", "abc123"), "Text-Tip \"用户不存在\"");
         }
 
-        // B1: a saved account reopens on the auto-login window at the next start and logs in.
+        // A saved account reopens on the auto-login window at the next start and logs in.
         [Fact]
         public void ASavedAccountLogsInOnTheNextStart()
         {
@@ -113,7 +113,7 @@ namespace Game.Tests
             Assert.Contains("Text-Nickname \"老玩家\"", game.Until("click LoginAuto/Button-Login\n", "AnnouncementPanel"));
         }
 
-        // B3: a guest logs in with the device's id, names himself and reaches the main menu.
+        // A guest logs in with the device's id, names himself and reaches the main menu.
         [Fact]
         public void AGuestLogsInWithTheDeviceId()
         {
@@ -127,7 +127,7 @@ namespace Game.Tests
             Assert.True(server.Players.Locked(() => server.Players.ByUuid(device) != null));
         }
 
-        // B7: a guest binds himself to an account; the profile then offers the phone instead.
+        // A guest binds himself to an account; the profile then offers the phone instead.
         [Fact]
         public void AGuestBindsAnAccount()
         {
@@ -148,7 +148,7 @@ namespace Game.Tests
             Assert.Equal("pass123", server.Players.Locked(() => server.Players.ByUsername("guest_bound").Password));
         }
 
-        // B8 and B6: a player binds his phone with the SMS code (a wrong code is refused), and then
+        // A player binds his phone with the SMS code (a wrong code is refused), and then
         // resets his password with that phone.
         [Fact]
         public void APhoneIsBoundWithTheSmsCodeAndResetsThePassword()
@@ -176,7 +176,7 @@ namespace Game.Tests
             Assert.Contains("Text-Nickname \"老玩家\"", LogIn(other, "pilot_one", "xyz789"));
         }
 
-        // B9: from the phone window a player binds an e-mail address; a bad one is refused.
+        // From the phone window a player binds an e-mail address; a bad one is refused.
         [Fact]
         public void AnEmailAddressIsBound()
         {
@@ -191,7 +191,7 @@ namespace Game.Tests
             Assert.Equal("pilot@example.com", server.Players.Locked(() => server.Players.ByUsername("pilot_one").Email));
         }
 
-        // B10: switching account from the settings goes back through Loading to the login screen.
+        // Switching account from the settings goes back through Loading to the login screen.
         [Fact]
         public void SwitchingAccountReturnsToTheLoginScreen()
         {
@@ -203,7 +203,7 @@ namespace Game.Tests
             Assert.Equal(2, Regex.Matches(game.Output, "Scene 'Loading' loaded").Count);
         }
 
-        // B11: quitting from the settings ends the program: nothing runs after the tap.
+        // Quitting from the settings ends the program: nothing runs after the tap.
         [Fact]
         public void QuitEndsTheProgram()
         {
@@ -216,7 +216,7 @@ namespace Game.Tests
             Assert.DoesNotContain("> show", output.Substring(output.LastIndexOf("> click Set/Button-Quit")));
         }
 
-        // B12: the profile opens only once the server confirms the session; for a session the
+        // The profile opens only once the server confirms the session; for a session the
         // server no longer knows, nothing opens.
         [Fact]
         public void TheProfileOpensOnlyForAValidSession()

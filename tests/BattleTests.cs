@@ -7,7 +7,7 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs F1-F14 and J11: the battle LevelOne against the AI opponent of the servers' stand-in.</summary>
+    /// <summary>The battle LevelOne against the AI opponent of the servers' stand-in.</summary>
     public class BattleTests
     {
         /// <summary>A server dealing Normal games on the normal map (the same card bar and map each time), with the room changed by
@@ -21,7 +21,7 @@ namespace Game.Tests
             return server;
         }
 
-        // F1, F2, F12 and F8: the first battle opens with the rule window and the HUD; a soldier card dropped on the
+        // The first battle opens with the rule window and the HUD; a soldier card dropped on the
         // player's spawn tiles brings its units, the AI plays its deck; surrender is cancelled once, then confirmed,
         // and the result (event 7) is stored on the server.
         [Fact]
@@ -49,7 +49,7 @@ namespace Game.Tests
             Assert.Equal((1, 0, 1010), server.Players.Locked(() => (account.CareerTotal, account.CareerWin, account.Coin)));
         }
 
-        // F7: the rule window from the HUD's Button-Rule, closed again.
+        // The rule window from the HUD's Button-Rule, closed again.
         [Fact]
         public void TheRuleButtonShowsTheGameTypesRules()
         {
@@ -61,7 +61,7 @@ namespace Game.Tests
             Assert.Contains("Text-Rule \"<color=#00ff00>战斗规则", rule);
         }
 
-        // J11: the HUD's TempButton reports a cheat: the server records it, the match is lost, and ChearerDetected leads back to the lobby.
+        // The HUD's TempButton reports a cheat: the server records it, the match is lost, and ChearerDetected leads back to the lobby.
         [Fact]
         public void TheTempButtonReportsACheatAndLeadsBackToTheLobby()
         {
@@ -75,7 +75,7 @@ namespace Game.Tests
             Assert.Equal(1, server.Players.Locked(() => account.Cheats));
         }
 
-        // F2: a card dropped outside the spawn area is not played, one on the spawn tiles is (the bar's first, named with #1:
+        // A card dropped outside the spawn area is not played, one on the spawn tiles is (the bar's first, named with #1:
         // ImperialGuard, 3 crystals, 3 units), a magic card (EnergyShield, 3) is played where it is dropped, and with too few
         // crystals left the next card (the fourth, MotorSquad, 4, which no AI deck holds) is not played (6 crystals, no income).
         [Fact]
@@ -96,7 +96,7 @@ namespace Game.Tests
             Assert.Contains("CurrentGold \"0/", refused);
         }
 
-        // F3: the HUD shows the first price; BaseGold with too few crystals sends nothing; with enough the room upgrades the base
+        // The HUD shows the first price; BaseGold with too few crystals sends nothing; with enough the room upgrades the base
         // and names the next price.
         [Fact]
         public void TheBaseIsUpgradedOnlyWithEnoughCrystals()
@@ -116,7 +116,7 @@ namespace Game.Tests
             Assert.Matches("CurrentGold \"\\d+/12\"", game.ShowUntil("/12\"", 30));
         }
 
-        // F6: the Base button opens the taunts; a taunt goes to the room (showExpression) and shows in the player's bubble.
+        // The Base button opens the taunts; a taunt goes to the room (showExpression) and shows in the player's bubble.
         [Fact]
         public void ATauntShowsInThePlayersBubble()
         {
@@ -129,7 +129,7 @@ namespace Game.Tests
             Assert.Contains("SelfDialogueText \"帝国的力量不可阻挡！\"", said);
         }
 
-        // F5: when the room's clock ends, the last attack deploys every soldier card of the deck twice for each side.
+        // When the room's clock ends, the last attack deploys every soldier card of the deck twice for each side.
         [Fact]
         public void TheLastAttackDeploysTheDeckWhenTheClockEnds()
         {
@@ -144,7 +144,7 @@ namespace Game.Tests
             Assert.Contains("MedicVehicle(Clone)", screen);
         }
 
-        // F14 and J10: at guide step 0 (and 3) the mode window starts the guide battle against the guide's AI (AImanager 18, 19)
+        // At guide step 0 (and 3) the mode window starts the guide battle against the guide's AI (AImanager 18, 19)
         // on the normal map, with no time limit; two players who start it at the same moment each get their own AI (a guide's
         // room takes no one else at random, from its creation).
         [Fact]
@@ -174,7 +174,7 @@ namespace Game.Tests
             game.Until("click Button-NewGuide\n", "Button-Science");
         }
 
-        // F13: an explore star's attack leads through the race window and matching into its battle, on the star's map.
+        // An explore star's attack leads through the race window and matching into its battle, on the star's map.
         [Fact]
         public void AnExploreStarsBattleIsPlayedOnItsMap()
         {

@@ -6,7 +6,7 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs D1-D5 and the novice guide's card steps (J10): cards and decks from the main menu, against the servers' stand-in.</summary>
+    /// <summary>Cards and decks from the main menu, and the novice guide's card steps, against the servers' stand-in.</summary>
     public class CardsTests
     {
         static readonly int[] AllCards = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 26, 27, 28, 29, 30,
@@ -37,7 +37,7 @@ namespace Game.Tests
         /// <summary>Taps Back: the main menu once the server has stored the decks (the window closes on its reply).</summary>
         static string Back(GameProcess game) => game.Until("click CardBag/Button-Back\n", Without("CardBagPanel"));
 
-        // D1: a card equipped into a free slot of a Science deck, and one into the full Fear deck
+        // A card equipped into a free slot of a Science deck, and one into the full Fear deck
         // (its cards shake, and a tap on one swaps it out), are stored by the server on Back.
         [Fact]
         public void CardsEquippedIntoTwoRacesDecksAreStoredOnBack()
@@ -62,9 +62,9 @@ namespace Game.Tests
             });
         }
 
-        // D1's check: a Back on the Fear tab keeps Fear as the chosen race; at level 1 Fear counts
-        // as locked, so the window opens on Fear while the controller's race stays Science, and a
-        // Fear card's Equip is ignored.
+        // The equip check: a Back on the Fear tab keeps Fear as the chosen race; at level 1 Fear
+        // counts as locked, so the window opens on Fear while the controller's race stays Science,
+        // and a Fear card's Equip is ignored.
         [Fact]
         public void ACardOfAnotherRaceThanTheControllersIsIgnored()
         {
@@ -85,7 +85,7 @@ namespace Game.Tests
             Assert.Equal("[11,12,13,14,15]", server.Players.Locked(() => p.Decks["deck_2_2"]));
         }
 
-        // D2: the Default button shows on a deck other than the race's default; a tap makes it the
+        // The Default button shows on a deck other than the race's default; a tap makes it the
         // default on the server (0-based) and hides the button.
         [Fact]
         public void ChoosingTheDefaultDeckIsStored()
@@ -102,7 +102,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 1, 2, 0 }, server.Players.Locked(() => p.DefaultDeck.ToArray()));
         }
 
-        // D3: the detail of a soldier and of a spell shows its name, level and stats.
+        // The detail of a soldier and of a spell shows its name, level and stats.
         [Fact]
         public void CardDetailShowsTheStats()
         {
@@ -121,7 +121,7 @@ namespace Game.Tests
             Assert.Contains("Text-Exp1 \"1 / 2\"", spell);
         }
 
-        // D4: two upgrades in a row; the server takes each level's cards and coins, and the detail
+        // Two upgrades in a row; the server takes each level's cards and coins, and the detail
         // and the coins follow.
         [Fact]
         public void UpgradingACardSpendsItsCost()
@@ -140,8 +140,8 @@ namespace Game.Tests
             Assert.Equal(930, server.Players.Locked(() => p.Coin));
         }
 
-        // D4's check: with fewer coins than the cost the client sends nothing, shows "金币不足" and
-        // opens the shop.
+        // The upgrade check: with fewer coins than the cost the client sends nothing, shows "金币不足"
+        // and opens the shop.
         [Fact]
         public void UpgradingWithTooFewCoinsShowsTheToast()
         {
@@ -180,7 +180,7 @@ namespace Game.Tests
             Assert.Equal(5, server.Players.Locked(() => p.Coin));
         }
 
-        // D5: a card from a supply box, looked at in detail, offers the unlock button; it asks
+        // A card from a supply box, looked at in detail, offers the unlock button; it asks
         // whether to spend 99 diamonds; its confirm does nothing (the tip stays), its close closes it.
         [Fact]
         public void TheUnlockButtonOnlyAsks()
@@ -207,8 +207,8 @@ namespace Game.Tests
             return bag < 0 || hand < bag ? "" : screen.Substring(hand);
         }
 
-        // J10, step 2: the guide's hand leads from the Card button to the first card of the
-        // collection and to its Equip; the equip moves the stored guide step on.
+        // The novice guide's step 2: the guide's hand leads from the Card button to the first card
+        // of the collection and to its Equip; the equip moves the stored guide step on.
         [Fact]
         public void GuideStepTwoLeadsToEquippingACard()
         {
@@ -223,8 +223,8 @@ namespace Game.Tests
             Assert.Equal(3, server.Players.Locked(() => p.GuideStep));
         }
 
-        // J10, step 5: the hand leads to an upgradable card, its upgrade button and the detail's
-        // upgrade; the upgrade moves the stored guide step on.
+        // The novice guide's step 5: the hand leads to an upgradable card, its upgrade button and
+        // the detail's upgrade; the upgrade moves the stored guide step on.
         [Fact]
         public void GuideStepFiveLeadsToUpgradingACard()
         {

@@ -7,11 +7,11 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs C3, E1/E2 (as far as the lobby goes), G1 and G2: the second game button, the mode and race
-    /// windows, the explore galaxy and its refresh.</summary>
+    /// <summary>The second game button, the mode and race windows (as far as the lobby goes), the explore galaxy
+    /// and its refresh.</summary>
     public class ExploreTests
     {
-        // C3: the second game button only says it isn't open yet, and the tip closes.
+        // The second game button only says it isn't open yet, and the tip closes.
         [Fact]
         public void SecondGameButtonSaysNotYetOpen()
         {
@@ -22,7 +22,7 @@ namespace Game.Tests
             Assert.DoesNotContain("TipPanel", game.Until("click Tip/Button-Sure\n", Without("TipPanel")));
         }
 
-        // E1/E2: a mode leads to the race window, and so does the race button; a race with fewer than
+        // A mode leads to the race window, and so does the race button; a race with fewer than
         // six cards equipped is refused with a tip, Science goes on to the token check and Matching.
         [Fact]
         public void ModeAndRaceChoiceRefuseAShortDeckAndGoOnToMatching()
@@ -42,7 +42,7 @@ namespace Game.Tests
             Assert.DoesNotContain("TipPanel", game.Until("click RaceReady/Button-Science\n", "MatchingPanel"));
         }
 
-        // G1: opening the galaxy keeps the stars' missions (their AI trees and maps are there, so none is
+        // Opening the galaxy keeps the stars' missions (their AI trees and maps are there, so none is
         // stale), shows each star with its difficulty and the reward line; a completed star can't be
         // attacked, an open one can.
         [Fact]
@@ -67,7 +67,7 @@ namespace Game.Tests
             Assert.Contains("RaceReadyPanel", game.Until("click start1/start1/attack\n", "RaceReadyPanel"));
         }
 
-        // G2: a refresh with energy left only asks to confirm and spends a point; with none it names the
+        // A refresh with energy left only asks to confirm and spends a point; with none it names the
         // diamond price and takes it.
         [Fact]
         public void RefreshSpendsEnergyThenDiamonds()

@@ -7,7 +7,7 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs I1-I7 and E6: friends and challenges between two starts, each with its own data
+    /// <summary>Friends and challenges between two starts, each with its own data
     /// folder and account, over the servers' socket.io and Photon stand-ins.</summary>
     public class FriendsTests
     {
@@ -54,7 +54,7 @@ namespace Game.Tests
         static string OpenFriends(GameProcess game, string friend)
             => game.Until("click Button-Friends\n", s => Regex.IsMatch(s, "<BgOnline>\\s+grdlvImage <\\w+>\\s+Text-Name \"" + friend + "\""));
 
-        // I1: the list shows who is online ("(online/total)", the row's look) and follows a friend
+        // The list shows who is online ("(online/total)", the row's look) and follows a friend
         // going offline while it is open.
         [Fact]
         public void TheListShowsOnlineFriendsAndFollowsThemWhileOpen()
@@ -74,7 +74,7 @@ namespace Game.Tests
             Assert.DoesNotContain("BgOnline", left);
         }
 
-        // I2: adding by nickname: one's own name and an unknown one get their tips; the other's
+        // Adding by nickname: one's own name and an unknown one get their tips; the other's
         // name sends the request, which appears in his open list.
         [Fact]
         public void AddingAFriendByNickname()
@@ -96,7 +96,7 @@ namespace Game.Tests
             Assert.Contains(t.PA.Id, t.Server.Players.Locked(() => t.PB.FriendRequests));
         }
 
-        // I3: two requests; accepting one makes friends, refusing the other tells its sender.
+        // Two requests; accepting one makes friends, refusing the other tells its sender.
         [Fact]
         public void AcceptOneRequestRefuseAnother()
         {
@@ -122,7 +122,7 @@ namespace Game.Tests
             Assert.Empty(t.Server.Players.Locked(() => t.PB.FriendRequests));
         }
 
-        // I4: a friend's info, then deleting him: both lists lose the other.
+        // A friend's info, then deleting him: both lists lose the other.
         [Fact]
         public void AFriendsInfoThenDelete()
         {
@@ -146,7 +146,7 @@ namespace Game.Tests
             Assert.Empty(t.Server.Players.Locked(() => t.PB.Friends));
         }
 
-        // I2's limit: a request to a player whose list is full is not stored, and its sender is told.
+        // The friend list's limit: a request to a player whose list is full is not stored, and its sender is told.
         [Fact]
         public void ARequestToAFullListTellsTheSender()
         {
@@ -181,7 +181,7 @@ namespace Game.Tests
             return t.A.Until("click RaceReady/Button-Science\n", Waiting);
         }
 
-        // I5: challenging a friend: the race window leads to the waiting window, the friend gets the
+        // Challenging a friend: the race window leads to the waiting window, the friend gets the
         // invitation; a cancel withdraws it on his side.
         [Fact]
         public void ChallengeAFriendThenCancel()
@@ -195,7 +195,7 @@ namespace Game.Tests
             Assert.Contains(Cancelled, t.B.ShowUntil(Cancelled, 60));
         }
 
-        // I6: the challenged side refuses, then lets the count-down run out (both tell the challenger
+        // The challenged side refuses, then lets the count-down run out (both tell the challenger
         // he was refused), then accepts: both go to FriendsMatching. A race with fewer than six
         // cards can't be picked.
         [Fact]
@@ -235,7 +235,7 @@ namespace Game.Tests
             Assert.Contains("FriendsMatching", t.A.ShowUntil("FriendsMatching", 60));
         }
 
-        // I7: an accepted challenge puts both in one Photon room: each sees the other on the VS screen and both load
+        // An accepted challenge puts both in one Photon room: each sees the other on the VS screen and both load
         // LevelOne; once the match is played out (the challenger surrenders), each list shows the other online, not in a match.
         [Fact]
         public void AnAcceptedChallengeLeadsBothIntoOneBattle()
@@ -259,7 +259,7 @@ namespace Game.Tests
             Assert.Matches("<BgOnline>\\s+grdlvImage <\\w+>\\s+Text-Name \"甲玩家\"", listB);
         }
 
-        // E6: in an intranet build the matching windows have their close button; a friend who
+        // In an intranet build the matching windows have their close button; a friend who
         // accepts and never joins the room: the room timer ends the wait and tells the challenger.
         // Matching's close button leaves the search.
         [Fact]

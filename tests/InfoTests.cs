@@ -5,11 +5,11 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs J1, J4, J6-J9, J15, J16 and B11's back key: achievements, rank, settings, help, about, the
-    /// grade insignia, the local build, the advice page and the quit dialog.</summary>
+    /// <summary>Achievements, rank, settings, help, about, the grade insignia, the local build, the advice
+    /// page and the back key's quit dialog.</summary>
     public class InfoTests
     {
-        // J1: a player at level 12 has reached the first two levels of the level achievement; each claim
+        // A player at level 12 has reached the first two levels of the level achievement; each claim
         // credits its diamonds once, on the screen and on the server, and the third level waits.
         [Fact]
         public void FinishingAnAchievementCreditsItsDiamonds()
@@ -26,7 +26,7 @@ namespace Game.Tests
             Assert.Equal(170, server.Players.Locked(() => p.Diamond));
         }
 
-        // J4: the rank window opens on the last finished season with its legends and the player's final
+        // The rank window opens on the last finished season with its legends and the player's final
         // ladder; the season under way has no legends yet and shows the tip.
         [Fact]
         public void RankShowsEachSeasonsLegendsAndTheTipWhenThereAreNone()
@@ -50,7 +50,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Button-Left", screen);
         }
 
-        // J6: the music and effect switches turned off stay off at the next start on the same device.
+        // The music and effect switches turned off stay off at the next start on the same device.
         [Fact]
         public void MusicAndEffectSwitchesAreKeptAcrossStarts()
         {
@@ -69,7 +69,7 @@ namespace Game.Tests
             Assert.Contains("Toggle-Effect [ ]", screen);
         }
 
-        // J7: the help's six pages of rules turn with the arrows, each hidden at its end.
+        // The help's six pages of rules turn with the arrows, each hidden at its end.
         [Fact]
         public void HelpPagesTurnWithTheArrows()
         {
@@ -86,7 +86,7 @@ namespace Game.Tests
             Assert.Equal(6, screen.Split("Point(Clone)").Length - 1);
         }
 
-        // J8: the about window shows the service phone and the players' group.
+        // The about window shows the service phone and the players' group.
         [Fact]
         public void AboutShowsTheServicePhoneAndGroup()
         {
@@ -99,7 +99,7 @@ namespace Game.Tests
             Assert.Contains("Text-Qun \"玩家交流QQ群：100000000\"", screen);
         }
 
-        // J9: the grade insignia on the main menu opens the grade window: the grade, its insignia and the
+        // The grade insignia on the main menu opens the grade window: the grade, its insignia and the
         // career wins against the wins it asks for.
         [Fact]
         public void GradeInsigniaOpensTheGradeWindow()
@@ -114,7 +114,7 @@ namespace Game.Tests
             Assert.DoesNotContain("GradeLvImg", game.Until("click closeBtn\n", Without("GradeLvImgPanel")));
         }
 
-        // J15: a local build (Config/VersionCode switched on in a copy of Assets) shows its label and sends
+        // A local build (Config/VersionCode switched on in a copy of Assets) shows its label and sends
         // its HTTP calls to the local address: the account is only on the local server, not on the one
         // the gateway names.
         [Fact]
@@ -130,7 +130,7 @@ namespace Game.Tests
             Assert.Contains("Text-Nickname \"老玩家\"", screen);
         }
 
-        // J16: the advice window's web view loads the quiz page from the game's server.
+        // The advice window's web view loads the quiz page from the game's server.
         [Fact]
         public void AdviseLoadsTheQuizPage()
         {
@@ -140,7 +140,7 @@ namespace Game.Tests
             Assert.Contains("WebView [web: 200 玩家问卷]", game.Until("click Button-Advise\n", "WebView [web: "));
         }
 
-        // B11: the back key asks to quit only from the main menu; cancel keeps the game, confirm ends it:
+        // The back key asks to quit only from the main menu; cancel keeps the game, confirm ends it:
         // nothing runs after the tap.
         [Fact]
         public void BackKeyOpensTheQuitDialogWhoseConfirmQuits()

@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     public class LoadingTests
     {
-        // A2: the gateway reports maintenance: the ServerClose window shows its text, and its
+        // The gateway reports maintenance: the ServerClose window shows its text, and its
         // close button ends the program: nothing runs after the tap.
         [Fact]
         public void MaintenanceShowsTheServerCloseWindowWithItsText()
@@ -24,7 +24,7 @@ namespace Game.Tests
             Assert.DoesNotContain("> show", output.Substring(output.LastIndexOf("> click Button-Close")));
         }
 
-        // A2 with the gateway unreachable: the tip of the failed connection, whose confirm tries again; with the servers
+        // An unreachable gateway shows the tip of the failed connection, whose confirm tries again; with the servers
         // up on the proxy's port by then, the lobby opens.
         [Fact]
         public void AnUnreachableGatewayShowsATipWhoseConfirmTriesAgain()
@@ -41,7 +41,7 @@ namespace Game.Tests
             Assert.Contains("LoginManual", Booted(game));
         }
 
-        // A3: a client older than the version the server expects gets the VersionLoad window,
+        // A client older than the version the server expects gets the VersionLoad window,
         // whose button opens the update page; a closed server gets the CDN's notice.
         [Fact]
         public void AnOldClientIsSentToTheUpdatePage()
@@ -64,7 +64,7 @@ namespace Game.Tests
             Assert.Contains("\"本服已关闭，请前往新服\"", game.ShowUntil("ServerClosePanel", 120));
         }
 
-        // A4: the first start downloads KF.db and Map.zip and unzips the maps; the second finds
+        // The first start downloads KF.db and Map.zip and unzips the maps; the second finds
         // them current and downloads nothing.
         [Fact]
         public void TheFirstStartDownloadsTheDataFilesAndTheSecondFindsThemCurrent()
@@ -88,7 +88,7 @@ namespace Game.Tests
             Assert.Equal(written, (File.GetLastWriteTimeUtc(db), File.GetLastWriteTimeUtc(zip)));
         }
 
-        // A5: the tables and resources load and the lobby opens on the login window.
+        // The tables and resources load and the lobby opens on the login window.
         [Fact]
         public void TheLobbyOpensOnTheLoginWindow()
         {

@@ -5,13 +5,13 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs E1-E5 and J14: matching over Photon against the servers' stand-in, each server with a Photon address of its own.</summary>
+    /// <summary>Matching over Photon against the servers' stand-in, each server with a Photon address of its own.</summary>
     public class MatchingTests
     {
         /// <summary>The screen once it names a player (the VS screen or the battle's HUD) matching the pattern.</summary>
         static string Named(GameProcess game, string name) => game.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*" + name), 120);
 
-        // E1 and E5: the mode and race windows lead into Matching; a player alone gets the AI
+        // The mode and race windows lead into Matching; a player alone gets the AI
         // opponent once the room timer has waited, and the game loads LevelOne.
         [Fact]
         public void APlayerAloneGetsTheAiOpponent()
@@ -29,7 +29,7 @@ namespace Game.Tests
             Assert.Contains("Scene 'LevelOne' loaded", game.End());
         }
 
-        // E3: two starts in Leisure are matched with each other: each sees the other's nickname on the VS screen.
+        // Two starts in Leisure are matched with each other: each sees the other's nickname on the VS screen.
         [Fact]
         public void TwoPlayersInLeisureAreMatched()
         {
@@ -49,7 +49,7 @@ namespace Game.Tests
             }
         }
 
-        // E4: two ladder players near each other (both at the lowest tier, 15) are matched; too far apart (15 and 10) the
+        // Two ladder players near each other (both at the lowest tier, 15) are matched; too far apart (15 and 10) the
         // SQL lobby filter keeps them apart and each gets the ladder's AI.
         [Fact]
         public void LadderMatchesOnlyNearLevels()
@@ -79,7 +79,7 @@ namespace Game.Tests
             }
         }
 
-        // E2 and J14: the main menu's Button-Race leads straight into Matching; a root account
+        // The main menu's Button-Race leads straight into Matching; a root account
         // sees the connection overlay there.
         [Fact]
         public void ARootAccountSeesTheConnectionOverlay()

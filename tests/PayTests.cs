@@ -7,7 +7,7 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs C2 and H5: the gift bags and the diamond packs bought with real money through the
+    /// <summary>The gift bags and the diamond packs bought with real money through the
     /// device's billing, which answers unpaid unless the test writes its paid switch (an order code the
     /// server holds as paid) into the game's data folder; the server credits an order once.</summary>
     public class PayTests
@@ -27,7 +27,7 @@ namespace Game.Tests
             return screen;
         }
 
-        // C2: the gift bag from the main menu's icon, browsed with the arrows (right to the second bag,
+        // The gift bag from the main menu's icon, browsed with the arrows (right to the second bag,
         // left twice round to the last, 铜墙铁壁 at 68); buying it answers unpaid, the shield lifts and
         // nothing is credited. From the shop's gift bag tab, with the test's paid switch, the server
         // credits it (4 large boxes, 8000 coins) and the tip says so.
@@ -58,7 +58,7 @@ namespace Game.Tests
             Assert.Equal((4, 9000), server.Players.Locked(() => (p.Treasures[3], p.Coin)));
         }
 
-        // H5: a diamond pack bought in the shop (the diamond tab's last, 6480): unpaid, the shield lifts
+        // A diamond pack bought in the shop (the diamond tab's last, 6480): unpaid, the shield lifts
         // and nothing is credited; with the test's paid switch the server credits it, doubled as the
         // pack's first purchase, the diamonds show and the pack's badge turns to its later extra; the same
         // order code a second time is refused.

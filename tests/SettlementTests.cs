@@ -5,10 +5,10 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs F9-F11, F15 and E3 played out: the Settlement window and what follows a match.</summary>
+    /// <summary>The Settlement window and what follows a match.</summary>
     public class SettlementTests
     {
-        // F10 after a loss: the Settlement window shows the server's rewards (coins, the level bar
+        // After a loss: the Settlement window shows the server's rewards (coins, the level bar
         // filled past the level), and its Close leads back to the main menu with the new coins and level.
         [Fact]
         public void ALossAgainstTheAiEndsInTheSettlementAndBackAtTheMainMenu()
@@ -67,7 +67,7 @@ namespace Game.Tests
             InBattle(game);
         }
 
-        // F15: after an explore star's match (a card dropped, then surrendered), the lobby's TestReplay button plays that
+        // After an explore star's match (a card dropped, then surrendered), the lobby's TestReplay button plays that
         // match again in LevelOne on the star's map: the recorded card brings its units again.
         [Fact]
         public void TheReplayButtonPlaysTheLastExploreMatchAgain()
@@ -90,7 +90,7 @@ namespace Game.Tests
             Assert.Contains("Spidermine(Clone)", replay);
         }
 
-        // F9: pings answered 300 ms late show the lag marker; the room lost mid-match shows ReConnect, and 30 s later
+        // Pings answered 300 ms late show the lag marker; the room lost mid-match shows ReConnect, and 30 s later
         // LagDialog, whose Sure leads back to the lobby.
         [Fact]
         public void ALaggingThenLostRoomLeadsBackToTheLobby()
@@ -105,9 +105,9 @@ namespace Game.Tests
             Assert.Contains("MainInterface", game.Until("click LagDialog/Button-Sure\n", "MainInterface", 120));
         }
 
-        // F11's shop: a box opened at guide step 9 (the special guide's) takes the guide to step 10, so that after a later loss
-        // the Settlement lists the shop card, which opens StrShop; with too few diamonds the server refuses the box and the shop
-        // offers diamonds for money (billing unpaid); with enough, the server sells it at its discount price.
+        // The Settlement's shop card: a box opened at guide step 9 (the special guide's) takes the guide to step 10, so that
+        // after a later loss the Settlement lists the shop card, which opens StrShop; with too few diamonds the server refuses
+        // the box and the shop offers diamonds for money (billing unpaid); with enough, the server sells it at its discount price.
         [Fact]
         public void TheShopCardSellsABoxAtTheServersDiscount()
         {
@@ -138,7 +138,7 @@ namespace Game.Tests
             Assert.Contains(server.Players.Locked(() => (account.Diamond, account.Treasures[3] + account.Treasures[4])), new[] { (280, 1), (40, 1) });
         }
 
-        // E3 played out: two starts matched in Ladder play one battle; the master's card brings units
+        // Two starts matched in Ladder play one battle; the master's card brings units
         // the other start mirrors, the master surrenders, both see the same result in the Settlement
         // window with the ladder card, and Button-FriendAdd for the human opponent.
         [Fact]

@@ -7,12 +7,12 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs H1-H4 and the novice guide's store step (J10): supply boxes and the shop, from the main menu.</summary>
+    /// <summary>Supply boxes and the shop, and the novice guide's store step, from the main menu.</summary>
     public class ShopTests
     {
         static int CardTotal(TestServer server, Account p) => server.Players.Locked(() => p.Cards.Values.Sum(c => c.num));
 
-        // H1: the one box, a large one (3 cards x 5 and an extra card x 2), is opened, its cards are
+        // The one box, a large one (3 cards x 5 and an extra card x 2), is opened, its cards are
         // revealed and added; with no box left, a player below level 4 is told the shop's boxes
         // unlock at level 4.
         [Fact]
@@ -46,7 +46,7 @@ namespace Game.Tests
             return (first, Toast(game, "click ShopItem(Clone)/Button-Buy\n", "钻石不足"));
         }
 
-        // H2: a supply box bought in the shop (the last of all its items: the super box, 450
+        // A supply box bought in the shop (the last of all its items: the super box, 450
         // diamonds); a second one with the 50 diamonds left shows the toast and the diamond filter.
         [Fact]
         public void ABoxIsBoughtInTheShopAndTooFewDiamondsSwitchTheFilter()
@@ -65,7 +65,7 @@ namespace Game.Tests
             Assert.Equal((1, 50), server.Players.Locked(() => (p.Treasures[4], p.Diamond)));
         }
 
-        // H3: the shop opens on the player's daily deals with their countdown; the bundle of the
+        // The shop opens on the player's daily deals with their countdown; the bundle of the
         // last deal (Thor, epic: 5 at 180 diamonds) is bought, and a second bundle is short of diamonds.
         [Fact]
         public void TheDailyDealsAreShownAndACardBundleIsBought()
@@ -86,7 +86,7 @@ namespace Game.Tests
             Assert.Equal((5, 100), server.Players.Locked(() => (p.Cards[7].num, p.Diamond)));
         }
 
-        // H4: the coin display's add button opens the shop on the coins; their last pack (4500
+        // The coin display's add button opens the shop on the coins; their last pack (4500
         // diamonds for 100000 coins) is bought, and a second one is short of diamonds: the toast,
         // the diamond filter and the shield's error.
         [Fact]
@@ -104,8 +104,8 @@ namespace Game.Tests
             Assert.Equal((101000, 500), server.Players.Locked(() => (p.Coin, p.Diamond)));
         }
 
-        // J10, the store step: the guide's hand leads to the store and to the guide's card among the
-        // deals (15); buying it takes the guide to its next step (the card bag) on the server.
+        // The novice guide's store step: the guide's hand leads to the store and to the guide's card
+        // among the deals (15); buying it takes the guide to its next step (the card bag) on the server.
         [Fact]
         public void TheGuideLeadsToTheStoreToBuyACard()
         {

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     public class StartupTests
     {
-        // A1: the splash runs its logo tweens, and the switch to "Loading" is let through once the
+        // The splash runs its logo tweens, and the switch to "Loading" is let through once the
         // black fade ends, 3.9 s after start; Loading then shows the client's version.
         [Fact]
         public void SplashFadesTheLogoInThenSwitchesToLoading()

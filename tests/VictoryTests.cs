@@ -6,7 +6,7 @@ using static Game.Tests.Scripts;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs F4, F10 and F11 after a win: a veteran's units destroy the AI's towers and base.</summary>
+    /// <summary>After a win: a veteran's units destroy the AI's towers and base.</summary>
     public class VictoryTests
     {
         /// <summary>Five of the deck's last card (Thor, level 6) dropped 6 s apart on the player's spawn tiles.</summary>
@@ -39,9 +39,9 @@ namespace Game.Tests
             return server;
         }
 
-        // F4 and F10 after a win: a damage spell (OrbitalStrike) is cast first, the units walk to the AI's side, a tower
-        // falls, then the base, and the win is settled: the Settlement window with the winner's coins, and back at the
-        // main menu the coins show.
+        // A damage spell (OrbitalStrike) is cast first, then the units walk to the AI's side, a tower falls, then the
+        // base, and the win is settled: the Settlement window with the winner's coins, and back at the main menu the
+        // coins show.
         [Fact]
         public void UnitsDestroyATowerAndTheBaseAndTheWinIsSettled()
         {
@@ -72,7 +72,7 @@ namespace Game.Tests
             Assert.Equal((1, 1), server.Players.Locked(() => (account.CareerTotal, account.CareerWin)));
         }
 
-        // F11: an explore star won brings its supply box, shown by GameEndExtraBonus after the Settlement; the win that
+        // An explore star won brings its supply box, shown by GameEndExtraBonus after the Settlement; the win that
         // reaches the rank's target (grade 1 needs 3) shows PlayerGradeUp, whose close leads back to the main menu.
         [Fact]
         public void AnExploreWinShowsTheExtraBoxThenTheRankPromotion()

@@ -40,7 +40,7 @@ namespace GameServer
         public string[] AiNames = { "星际猎手", "暗影指挥官", "银河游侠", "钢铁守望" };
         public int WinCoins = 30, LoseCoins = 10, WinExp = 40, LoseExp = 15, LevelUpDiamonds = 10, LadderWinDiamonds = 0, WinDiamonds = 0;
         public int LadderExpFull = 5;
-        /// <summary>Network trouble (F9): each ping answered this many ms late, and the room's players dropped once its clock has run this many seconds (0: never).</summary>
+        /// <summary>Network trouble: each ping answered this many ms late, and the room's players dropped once its clock has run this many seconds (0: never).</summary>
         public int PingDelay, DropAfterSeconds;
     }
 
