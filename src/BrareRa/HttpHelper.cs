@@ -1724,15 +1724,7 @@ namespace BrareRa
             {
 
                 Debug.Log(r_data.code + "r_data.coder_data.code");
-                if (r_data.code == (int)StatusCode.QUERY_SUCCESS)
-                {
-                    callback(r_data);
-
-                }
-                else
-                {
-                    callback(r_data);
-                }
+                callback(r_data);
 
             }, url, resultData, false);
         
