@@ -556,7 +556,7 @@ public class BundleManager : ManagerBase<BundleManager>
             }
             else
             {
-                m_DownloadURL = Application.streamingAssetsPath + "/AssetBundles";
+                m_DownloadURL = StreamingURL;
                 if (!m_DownloadURL.Contains("://"))
                 {
                     m_DownloadURL = "file://" + m_DownloadURL;
