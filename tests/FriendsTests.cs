@@ -231,8 +231,13 @@ namespace Game.Tests
             Assert.Contains(Short, t.B.ShowUntil(Short, 60, 0.3));
             t.B.Send("click Tip/Button-Sure\n");
             Assert.Contains(Invited, t.B.ShowUntil(Without("TipPanel"), 60, 0.3));
-            Assert.Contains("FriendsMatching", t.B.Until("click Invite/Button-Yes\n", "FriendsMatching"));
-            Assert.Contains("FriendsMatching", t.A.ShowUntil("FriendsMatching", 60));
+            // Both matching windows last only until the room is made and the battle loads: both are
+            // looked at every 0.3 s from the moment B accepts.
+            string matchingA = null, matchingB = null;
+            Parallel.Invoke(() => matchingA = t.A.ShowUntil("FriendsMatching", 60, 0.3),
+                            () => { t.B.Send("click Invite/Button-Yes\n"); matchingB = t.B.ShowUntil("FriendsMatching", 60, 0.3); });
+            Assert.Contains("FriendsMatching", matchingB);
+            Assert.Contains("FriendsMatching", matchingA);
         }
 
         // An accepted challenge puts both in one Photon room: each sees the other on the VS screen and both load
