@@ -125,9 +125,10 @@ public class KFSocketIOManager
 		} else {
 			UIMainController.GetInstance ().Push (UIType.FriendsFightInvite);
 			UIWindowManager.GetInstance ().GetWindow (UIType.FriendsFightInvite).GetComponent<FriendsFightInvite> ().Init (selfId, userName);
+			// Only a shown invite stores its sender; an automatic refusal keeps the friend of the
+			// match or request under way.
+			KFSocketData.getInstance ().getPromiseFightData ().setFriendId (selfId);
 		}
-		// The friend id is stored in both branches, including the automatic refusal.
-		KFSocketData.getInstance ().getPromiseFightData ().setFriendId (selfId);
 	}
 
 	public void OnRecivePromiseFightResultEvent(Socket socket, Packet packet, params object[] args) {
