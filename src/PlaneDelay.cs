@@ -23,7 +23,10 @@ public class PlaneDelay : MonoBehaviour
     /// </summary>
     public float endX = 700f;
 
-    private bool isDropped = false;
+    /// <summary>
+    /// Set at the drop; the card that sent this plane spawns only on its own plane's drop.
+    /// </summary>
+    public bool isDropped = false;
     private bool isGone = false;
 
     void Update()

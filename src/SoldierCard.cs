@@ -397,7 +397,8 @@ public class SoldierCard : CardBase
 
     public void OnParatroopSuccess(TeamType teamType)
     {
-        if (teamType == this.teamType)
+        // planeDelay is cleared at this card's own drop; before it, a landing spawns nothing.
+        if (teamType == this.teamType && planeDelay == null)
         {
             createSoldier(position, cardName, playerId, cardId, cardLevel, useCardActionType, roadElementId);
         }
@@ -405,12 +406,13 @@ public class SoldierCard : CardBase
 
     public void OnspawnSoldierSuccess(TeamType teamType)
     {
-        if (isDelay)
+        if (isDelay && planeDelay != null && planeDelay.isDropped)
         {
             if (teamType == this.teamType)
             {
                 // The entrance animation plays only for a delayed paratrooper spawn of this card's
-                // own team.
+                // own team, once, when this card's own plane drops.
+                planeDelay = null;
                 GameObject go = PhotonNetwork.InstantiateSceneObject("Map/ParatroopErentranceAnima", position,
                     Quaternion.Euler(0, 0, 0), 0, new object[]{(int) teamType});
                 go.transform.SetParent(
