@@ -186,8 +186,9 @@ public class ThreatenManager
 			if (Manager.getInstance ().gameManager.soldierManager.soldierDic.ContainsKey (enemyListTeams [j])) {
 				List<Element> selfList = Manager.getInstance ().gameManager.soldierManager.soldierDic [enemyListTeams [j]];
 				// The first soldier is preset, so the result is set whenever a list is non-empty,
-				// even if no roadElement matches. A later team's list overrides an earlier one.
-				if (selfList.Count > 0) {
+				// even if no roadElement matches. A later team's list overrides an earlier one
+				// only while no match has been found.
+				if (selfList.Count > 0 && maxThreaten == -1) {
 					enemyMaxThreatenSoldier = selfList [0];
 				}
 				for (int i = 0; i < selfList.Count; i++) {
