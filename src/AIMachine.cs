@@ -87,9 +87,9 @@ public class AIMachine {
 	{
 		if(pNewState == null)
 		{
-			// Only logs; the code goes on and throws NullReferenceException on the target
-			// assignment below.
+			// Logs and keeps the current state.
 			Debug.LogError("can't find this state");
+			return;
 		}
 		if(currentStatus != null)
 		{
@@ -107,7 +107,7 @@ public class AIMachine {
 	/// </summary>
 	public void revertToPreviousState()
 	{
-		// When no earlier state exists, previousStatus is null and changeState throws.
+		// When no earlier state exists, previousStatus is null and the current state stays.
 		changeState(previousStatus);
 	}
 
