@@ -34,9 +34,9 @@ public class AnnouncementToggle : MonoBehaviour
             {
                 return;
             }         
-            // Content split on '@' gives text, then link parts; with only one part there is no
+            // Content split on '@' gives text, title and content; with fewer parts there is no
             // link and the content panel is left unchanged.
-            if (stringContent.Length > 1)//判断是否有超连接
+            if (stringContent.Length > 2)//判断是否有超连接
             {
                 Announcement.instacne.ChangeContentText(stringContent[2], stringContent[1]);
             }            
