@@ -59,9 +59,8 @@ public class CardCreatTimer : MonoBehaviour,IEventListener
 		seconds = num;
 		
 		// Deals a card at startTime and then every intervalTime seconds, e.g. start 5 with
-		// interval 10 gives 5, 15, 25. Negative remainders are never 0, so nothing is dealt before
-		// startTime.
-		if (seconds == startTime || (seconds - startTime)%intervalTime == 0) {
+		// interval 10 gives 5, 15, 25. Nothing is dealt before startTime.
+		if (seconds == startTime || (seconds > startTime && (seconds - startTime)%intervalTime == 0)) {
 			cardList.CreateRandCard();
 		}
 	}	
@@ -82,9 +81,9 @@ public class CardCreatTimer : MonoBehaviour,IEventListener
 
 		Dictionary<int,int> dic = GamePlayData.GetInstance().wheelIntervalTimeDic;
 
-		int temp = 0;
+		int temp = intervalTime;
 		// Keeps the value of the last entry, in dictionary enumeration order, whose key is at
-		// least num. If none match, temp stays 0, and the next event then divides by it.
+		// least num. If none match, the interval stays as it was.
 		foreach(KeyValuePair<int,int> pair in dic){
 			if(num <= pair.Key){
 				temp = pair.Value;
