@@ -23,7 +23,8 @@ public class SocketResponseData
 			msg=(string)result["msg"];
 		}
 		if(result.ContainsKey("data")){
-			m_dataStr = (string)result ["data"];
+			m_dataStr = result ["data"] as string;
+			data = result ["data"] as Hashtable;
 		}
 	}
 }
