@@ -551,7 +551,7 @@ public class BundleManager : ManagerBase<BundleManager>
             log = m_LocalPath;
             if (GetAppInfo().isLogic)
             {
-                m_DownloadURL = string.Format("http://assets.example/game/assets/{0}/{1}/0/{2}",
+                m_DownloadURL = string.Format("https://assets.example/game/assets/{0}/{1}/0/{2}",
                     GetAppInfo().appId, LoadPlatform(), GetAppVersion());
             }
             else
