@@ -264,6 +264,32 @@ namespace Game.Tests
             Assert.Matches("<BgOnline>\\s+grdlvImage <\\w+>\\s+Text-Name \"甲玩家\"", listB);
         }
 
+        // A third player's challenge that reaches the challenger while he waits for his friend is
+        // refused on its own ("正在对战中"), and the challenge under way still leads both into one battle.
+        [Fact]
+        public void AChallengeWhileChallengingIsRefusedAndTheFirstGoesOn()
+        {
+            using Two t = new Two(true);
+            Account pc = PastTheGuide(t.Server, "pilot_three", "丙玩家");
+            t.Server.Players.Locked(() => pc.Friends.Add(t.PA.Id));
+            using GameProcess c = new GameProcess();
+            Parallel.Invoke(() => ReadyToChallenge(t), () => StartToMainMenu(t.Server, c, pc.Username));
+            Online(t.Server, pc);
+            OpenFriends(c, "甲玩家");
+            c.Until("click Friends/Button-Invite\n", "RaceReadyPanel");
+            Challenge(t);
+            const string Fighting = "Text-Title \"您的好友<color=#00ff41ff>甲玩家</color>\\n正在对战中\"";
+            string busy = null;
+            Parallel.Invoke(() => t.B.ShowUntil(Invited, 60, 0.3), () => busy = c.Until("click RaceReady/Button-Science\n", Fighting));
+            Assert.Contains(Fighting, busy);
+            t.B.Send("click Invite/Button-Yes\n");
+            string first = null, second = null;
+            Parallel.Invoke(() => first = t.A.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*乙玩家\""), 120),
+                            () => second = t.B.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*甲玩家\""), 120));
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", first);
+            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", second);
+        }
+
         // In an intranet build the matching windows have their close button; a friend who
         // accepts and never joins the room: the room timer ends the wait and tells the challenger.
         // Matching's close button leaves the search.
