@@ -96,6 +96,34 @@ namespace Game.Tests
             Assert.Contains("CurrentGold \"0/", refused);
         }
 
+        // Two paratrooper cards (ImperialParatrooper) played one right after the other, dropped left of the middle and far right:
+        // the first plane's drop lands the first card only (one landing, while both planes fly), and the second card lands
+        // later on its own plane, beside the first card's paratroopers.
+        [Fact]
+        public void TwoParatrooperCardsEachLandOnTheirOwnPlane()
+        {
+            // The Wheel game (3): its belt cards have no cooldown (the card's 4 s outlasts a plane's flight). A deck of the card
+            // alone; 10 crystals a second for the player (the two cost 8) and none for the AI, which plays nothing.
+            using TestServer server = new TestServer(s =>
+            {
+                s.Room.LeisureTypes = new[] { 3 }; s.Room.Maps = new[] { "normal.kfmap" };
+                s.Room.StartCrystal = 0; s.Room.CrystalPerTick = 10; s.Room.CrystalTickSeconds = 1; s.Room.AiCrystalPerTick = 0;
+            });
+            using GameProcess game = new GameProcess();
+            ToMainMenu(server, game, setup: a => { a.Gdi = 9; a.Cards[46] = (1, 1, 0); for (int i = 1; i <= 3; i++) a.Decks["deck_1_" + i] = "[46]"; });
+            ToBattle(game);
+            CloseRule(game);
+            game.ShowUntil(s => Regex.Matches(s, "CardScienceSoldier\\(Clone\\)").Count >= 2, 60, 0.3);
+            // The planes fly from x -700 at 400 a second: the first drops after about 1.4 s, the second after about 3.2 s.
+            game.Send("drag CardScienceSoldier(Clone)#1 480 300\ndrag CardScienceSoldier(Clone)#1 1200 300\n");
+            string landing = game.ShowUntil("ParatroopErentranceAnima(Clone)", 30, 0.3);
+            string second = game.ShowUntil(s => s.Contains(" ImperialParatrooper(Clone)") && s.Contains("ParatroopErentranceAnima(Clone)"), 20, 0.3);
+            Assert.Equal(2, Regex.Matches(landing, "Plane\\(Clone\\)").Count);
+            Assert.Single(Regex.Matches(landing, "ParatroopErentranceAnima\\(Clone\\)"));
+            Assert.Contains("ParatroopErentranceAnima(Clone)", second);
+            Assert.Contains(" ImperialParatrooper(Clone)", second);
+        }
+
         // The HUD shows the first price; BaseGold with too few crystals sends nothing; with enough the room upgrades the base
         // and names the next price.
         [Fact]
