@@ -181,6 +181,17 @@ namespace Game.Tests
             return t.A.Until("click RaceReady/Button-Science\n", Waiting);
         }
 
+        /// <summary>Each start shows the other's name (the VS screen, then the battle's).</summary>
+        static void FaceEachOther(Two t)
+        {
+            const string Name = "(Text-Name|PlayerName) \"[^\"\n]*{0}\"";
+            string first = null, second = null;
+            Parallel.Invoke(() => first = t.A.ShowUntil(s => Regex.IsMatch(s, string.Format(Name, "乙玩家")), 120),
+                            () => second = t.B.ShowUntil(s => Regex.IsMatch(s, string.Format(Name, "甲玩家")), 120));
+            Assert.Matches(string.Format(Name, "乙玩家"), first);
+            Assert.Matches(string.Format(Name, "甲玩家"), second);
+        }
+
         // Challenging a friend: the race window leads to the waiting window, the friend gets the
         // invitation; a cancel withdraws it on his side.
         [Fact]
@@ -250,16 +261,12 @@ namespace Game.Tests
             Challenge(t);
             t.B.ShowUntil(Invited, 60);
             t.B.Until("click Invite/Button-Yes\n", "FriendsMatching");
-            string first = null, second = null;
-            Parallel.Invoke(() => first = t.A.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*乙玩家\""), 120),
-                            () => second = t.B.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*甲玩家\""), 120));
+            FaceEachOther(t);
             Parallel.Invoke(() => { if (InBattle(t.A).Contains("GameRulePanel")) CloseRule(t.A); }, () => { if (InBattle(t.B).Contains("GameRulePanel")) CloseRule(t.B); });
             Surrender(t.A);
             Settled(t.B, "");
             string listA = null, listB = null;
             Parallel.Invoke(() => { CloseSettlement(t.A); listA = OpenFriends(t.A, "乙玩家"); }, () => { CloseSettlement(t.B); listB = OpenFriends(t.B, "甲玩家"); });
-            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", first);
-            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", second);
             Assert.Matches("<BgOnline>\\s+grdlvImage <\\w+>\\s+Text-Name \"乙玩家\"", listA);
             Assert.Matches("<BgOnline>\\s+grdlvImage <\\w+>\\s+Text-Name \"甲玩家\"", listB);
         }
@@ -283,11 +290,7 @@ namespace Game.Tests
             Parallel.Invoke(() => t.B.ShowUntil(Invited, 60, 0.3), () => busy = c.Until("click RaceReady/Button-Science\n", Fighting));
             Assert.Contains(Fighting, busy);
             t.B.Send("click Invite/Button-Yes\n");
-            string first = null, second = null;
-            Parallel.Invoke(() => first = t.A.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*乙玩家\""), 120),
-                            () => second = t.B.ShowUntil(s => Regex.IsMatch(s, "(Text-Name|PlayerName) \"[^\"\n]*甲玩家\""), 120));
-            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*乙玩家\"", first);
-            Assert.Matches("(Text-Name|PlayerName) \"[^\"\n]*甲玩家\"", second);
+            FaceEachOther(t);
         }
 
         // In an intranet build the matching windows have their close button; a friend who
